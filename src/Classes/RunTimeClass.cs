@@ -1,0 +1,8 @@
+using System.Web;
+
+namespace Re3ayaApp.Classes
+{
+    public class RunTimeClass
+    {
+    }
+}

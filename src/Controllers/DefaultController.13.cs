@@ -1,0 +1,256 @@
+using System;
+using System.Data.Entity;
+using System.Linq;
+using System.Net.Http;
+using System.Web;
+using System.Web.Http;
+using DevExtreme.AspNet.Data;
+using DevExtreme.AspNet.Mvc;
+using Microsoft.AspNet.Identity;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Re3ayaApp.Models;
+using System.Data.Entity.Validation;
+using Stimulsoft.Report;
+using System.Web.Hosting;
+
+namespace Re3ayaApp.Controllers
+{
+  public partial class DefaultController : ApiController
+    {
+
+        #region "PatientRelative_Read_Create_ReadAll"
+
+
+        [HttpGet]
+        [Route("api/PatientRelative/GetPatientRelative/{patientId}")]
+        public IHttpActionResult GetPatientRelative(int patientId)
+        {
+
+            var data = _db.PatientRelatives.Where(r => r.IsDeleted == false && r.PatientID == patientId).Select(r => new { r.ID, r.RelativeType.Title, r.FullName,r.Mobile1,r.Mobile2, r.NationalID }).ToList();
+            return Ok(data);
+
+        }
+
+        [HttpPost]
+        [Route("api/PatientRelative/Delete/{id}")]
+        public IHttpActionResult DeletePatientRelative(int id)
+        {
+            try
+            {
+                var patientrelativedetele = _db.PatientRelatives.Find(id);
+                patientrelativedetele.IsDeleted = true;
+                patientrelativedetele.DeletionDate = DateTime.Now;
+                patientrelativedetele.DeletionUserId = _userId;
+               
+
+                if (_db.SaveChanges() > 0)
+                {
+                    return Ok("ok");
+                }
+                return Ok("Error");
+            }
+            catch (Exception ex)
+            {
+                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+            }
+        }
+
+
+
+        #endregion
+
+
+        [HttpGet]
+        [Route("api/PatientVisit/GetPatientVisitLastStateData/{patientvisitId}")]
+        public IHttpActionResult GetPatientVisitLastStateData(int patientvisitId)
+        {
+            var _lastStatus = _db.fn_GetPatientVisitLastStateInfo(patientvisitId).FirstOrDefault();
+            return Ok(_lastStatus);
+        }
+
+        [Route("api/Dashboard/GetHospitalPatientStatistic/{hospitalId?}")]
+        public IHttpActionResult GetHospitalPatientStatistic(int? hospitalId)
+        {
+            var _data = _db.vw_HospitalPatientStatistic.Where(r => hospitalId.HasValue ? r.ID == hospitalId : true).ToList();
+            var _mydata = new
+            {
+                TotalRegisterPatientVentilatorNeeded = _data.Sum(r => r.TotalRegisterPatientVentilatorNeeded),
+                TotalRegisterPatientVentilatorNotNeeded = _data.Sum(r => r.TotalRegisterPatientVentilatorNotNeeded),
+                TotalWaitingVentilatorNeeded = _data.Sum(r => r.TotalWaitingVentilatorNeeded),
+                TotalWaitingVentilatorNotNeeded = _data.Sum(r => r.TotalWaitingVentilatorNotNeeded)
+            };
+            var _return = new
+            {
+                TotalMdico = _mydata.TotalWaitingVentilatorNeeded + _mydata.TotalWaitingVentilatorNotNeeded,
+                TotalPatients = _mydata.TotalRegisterPatientVentilatorNeeded + _mydata.TotalRegisterPatientVentilatorNotNeeded,
+                UgorPatients = _mydata
+            };
+            return Ok(_return);
+        }
+
+        #region "OxygenTank_Read_Create_ReadAll"
+
+        [HttpGet]
+        [Route("api/OxygenTank/GetHospitalList")]
+        public IHttpActionResult GetHospitalList(string term = "")
+        {
+            try
+            {
+                var data = _db.Hospitals.Where(r => !r.IsDeleted).AsQueryable();
+                if (!string.IsNullOrEmpty(term))
+                {
+                    data = data.Where(a => a.HospitalName.ToLower().Trim().Contains(term.ToLower()));
+                }
+
+                return Ok(data.Select(a => new { ID = a.ID, Name = a.HospitalName }).ToList());
+            }
+            catch (Exception ex)
+            {
+                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+            }
+        }
+        [HttpGet]
+        [Route("api/OxygenTank/GetOxygenTankType")]
+        public IHttpActionResult GetOxygenTankType(string term = "")
+        {
+            try
+            {
+                var data = _db.OxygenTankTypes.AsQueryable();
+                if (!string.IsNullOrEmpty(term))
+                {
+                    data = data.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower()));
+                }
+
+                return Ok(data.Select(a => new { ID = a.ID, Name = a.Title }).ToList());
+            }
+            catch (Exception ex)
+            {
+                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+            }
+        }
+
+
+        [HttpGet]
+        [Route("api/OxygenTank/GetHospitalOxygenTankAll")]
+        public HttpResponseMessage GetHospitalOxygenTankAll(DataSourceLoadOptions loadOptions)
+        {
+            var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+            var data = _db.HospitalOxygenTanks.Where(r => r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true));
+            var data1 = data.Select(r => new { r.ID, r.OxygenTankTitle, r.OxygenMinCapacity, r.OxygenMaxCapacity, r.OxygenTankType.Title, r.Hospital.HospitalName });
+            return Request.CreateResponse(DataSourceLoader.Load(data1, loadOptions));
+        }
+
+
+
+        [HttpGet]
+        [Route("api/OxygenTank/GetByID/{id}")]
+        public IHttpActionResult GetAllHospitalOxygenTankByID(int id)
+        {
+            var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+            var data = _db.HospitalOxygenTanks.Where(r => r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true))
+                                              .Select(r => new { r.ID, r.OxygenTankTitle, r.OxygenMinCapacity, r.OxygenMaxCapacity, r.OxygenTankTypeID, r.HospitalID })
+                                              .FirstOrDefault(r => r.ID == id);
+
+
+            return Ok(data);
+
+        }
+
+        [HttpPost]
+        [Route("api/OxygenTank/Delete")]
+        public IHttpActionResult DeleteHospitalOxygenTank([FromBody] HospitalOxygenTankCustom data)
+        {
+            try
+            {
+                var MyData = _db.HospitalOxygenTanks.Find(data.ID);
+
+                MyData.IsDeleted = true;
+                MyData.DeletionUserId = _userId;
+                MyData.DeletionDate = DateTime.Now;
+                if (_db.SaveChanges() > 0)
+                {
+                    return Ok("ok");
+                }
+                return Ok("Error");
+            }
+            catch (Exception ex)
+            {
+                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+            }
+        }
+
+        [HttpPost]
+        [Route("api/OxygenTank/Post")]
+        public IHttpActionResult PostHospitalOxygenTank([FromBody] HospitalOxygenTankCustom data)
+        {
+            try
+            {
+                if (_db.HospitalOxygenTanks.Any(r => r.OxygenTankTitle == data.OxygenTankTitle.Trim() && r.HospitalID == data.HospitalID && r.ID != data.ID))
+                {
+                    return Ok("موجود من قبل");
+                }
+                if (data.ID > 0)
+                {
+                    var myOxygenTank = _db.HospitalOxygenTanks.FirstOrDefault(r => r.ID == data.ID);
+                    if (myOxygenTank != null)
+                    {
+                        myOxygenTank.OxygenTankTitle = data.OxygenTankTitle;
+                        myOxygenTank.OxygenMinCapacity = data.OxygenMinCapacity;
+                        myOxygenTank.OxygenMaxCapacity = data.OxygenMaxCapacity;
+                        myOxygenTank.OxygenTankTypeID = data.OxygenTankTypeID;
+                    }
+                }
+                else
+                {
+                    var myOxygenTank = new HospitalOxygenTank
+                    {
+                        HospitalID = data.HospitalID,
+                        OxygenTankTypeID = data.OxygenTankTypeID,
+                        OxygenTankTitle = data.OxygenTankTitle,
+                        OxygenMinCapacity = data.OxygenMinCapacity,
+                        OxygenMaxCapacity = data.OxygenMaxCapacity,
+                        IsDeleted = false,
+                        InsertionDate = DateTime.Now,
+                        UserId = _userId
+                    };
+                    _db.HospitalOxygenTanks.Add(myOxygenTank);
+                }
+
+                if (_db.SaveChanges() > 0)
+                {
+                    return Ok("ok");
+                }
+                return Ok("Error");
+            }
+            catch (Exception ex)
+            {
+                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+            }
+        }
+
+        #endregion
+
+        [HttpGet]
+        [Route("api/OxygenTankRate/GetHospitalOxygenTankLastRateAll")]
+        public HttpResponseMessage GetHospitalOxygenTankLastRateAll(DataSourceLoadOptions loadOptions)
+        {
+            int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+            var data = _db.sp_GetHospitalOxygenTankLastRate(HospitalId).AsEnumerable().Select(x => new
+            {
+                id = x.HospitalOxygenTankID,
+                HospitalName = x.HospitalName,
+                OxygenTankTitle = x.OxygenTankTitle,
+                OxygenMinCapacity = x.OxygenMinCapacity,
+                OxygenMaxCapacity = x.OxygenMaxCapacity,
+                lastOxygenRatio = x.LastOxygenRatio,
+                LastReadingValue = x.LastReadingValue,
+                OxygenTankTypeTitle = x.OxygenTankTypeTitle,
+                RemainingHours = x.TimeRemainingPerHour+ " س"
+            }).ToList();
+
+            return Request.CreateResponse(DataSourceLoader.Load(data, loadOptions));
+        }
+
+    }
+}

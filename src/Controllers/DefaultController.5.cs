@@ -1,0 +1,326 @@
+using DevExtreme.AspNet.Data;
+using DevExtreme.AspNet.Mvc;
+using Microsoft.AspNet.Identity;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using Re3ayaApp.Classes;
+using Re3ayaApp.Helpers;
+using Re3ayaApp.Models;
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Web.Http;
+
+namespace Re3ayaApp.Controllers
+{
+    public partial class DefaultController : ApiController
+    {
+        // GetbyID
+        //
+        [Route("api/HospitalEquipmentState/GetbyID/{id}")]
+        [HttpGet]
+        public IHttpActionResult GetbyID(int id)
+        {
+            var item = _db.HospitalEquipmentStates.Select(r => new { r.ID, r.Title, r.HospitalBedAllowed, r.HospitalVentilatorAllowed, r.HospitalUsingAllowed, r.HospitalCostAllowed })
+                                                  .FirstOrDefault(r => r.ID == id);
+
+            return Ok(item);
+        }
+
+        // DeleteHospitalEquipmentState
+        //
+        [Route("api/HospitalEquipmentState/Delete/{id}")]
+        [HttpGet]
+        public IHttpActionResult DeleteHospitalEquipmentState(int id)
+        {
+            var item = _db.HospitalEquipmentStates.FirstOrDefault(r => r.ID == id);
+
+            if (item != null)
+            {
+                item.IsDeleted = true;
+                item.DeletionDate = DateTime.Now;
+                item.DeletionUserId = _userId;
+            }
+
+            return Ok(_db.SaveChanges() > 0 ? "ok" : "لم يتم الحفظ");
+        }
+
+        // Post
+        //
+        [Route("api/HospitalEquipmentState/Post")]
+        [HttpPost]
+        public IHttpActionResult PostHospitalEquipmentState(HospitalEquipmentStateCustom data)
+        {
+            try
+            {
+                if (data.ID > 0)
+                {
+                    var bedNo = _db.HospitalEquipmentStates.FirstOrDefault(r => r.ID == data.ID);
+
+                    if (bedNo != null)
+                    {
+                        bedNo.Title = data.Title;
+                        bedNo.HospitalBedAllowed = data.HospitalBedAllowed;
+                        bedNo.HospitalVentilatorAllowed = data.HospitalVentilatorAllowed;
+                        bedNo.HospitalUsingAllowed = data.HospitalUsingAllowed;
+                        bedNo.HospitalCostAllowed = data.HospitalCostAllowed;
+                    }
+
+                    return Ok(_db.SaveChanges() > 0 ? "ok" : "لايوجد تعديل");
+                }
+                else
+                {
+                    var isExist = _db.HospitalEquipmentStates.Any(r => r.Title == data.Title.Trim());
+
+                    if (isExist == false)
+                    {
+                        var bedNo = _db.HospitalEquipmentStates.FirstOrDefault(r => r.ID == data.ID);
+
+                        if (bedNo != null)
+                        {
+                            bedNo.Title = data.Title;
+                            bedNo.HospitalBedAllowed = data.HospitalBedAllowed;
+                            bedNo.HospitalVentilatorAllowed = data.HospitalVentilatorAllowed;
+                        }
+                        else
+                        {
+                            var hospitalEquipmentState = new HospitalEquipmentState
+                                                         {
+                                                             HospitalBedAllowed = data.HospitalBedAllowed,
+                                                             HospitalVentilatorAllowed = data.HospitalVentilatorAllowed,
+                                                             Title = data.Title
+                                                         };
+
+                            _db.HospitalEquipmentStates.Add(hospitalEquipmentState);
+                        }
+                    }
+                    else
+                    {
+                        return Ok("موجود من قبل");
+                    }
+
+                    return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
+                }
+            }
+            catch (Exception e)
+            {
+                return Ok($" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+            }
+        }
+
+        // DeleteHospitalEquipmentState
+        //
+        [Route("api/HospitalEquipmentState/DeleteHospitalEquipmentState")]
+        [HttpPost]
+        public IHttpActionResult DeleteHospitalEquipmentState(HospitalRoomCustom data)
+        {
+            try
+            {
+                var hospitalEquipmentorState = _db.HospitalEquipmentStates.FirstOrDefault(a => a.ID == data.ID);
+
+                hospitalEquipmentorState.IsDeleted       = true;
+                hospitalEquipmentorState.DeletionDate    = DateTime.Now;
+                hospitalEquipmentorState.DeletionUserId = _userId;
+
+                return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
+            }
+            catch (Exception e)
+            {
+                return Ok($" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+            }
+        }
+
+        // GetOutingReasons
+        //
+        [Route("api/HospitalVentilatorState/OutingReasons")]
+        [HttpGet]
+        public IHttpActionResult GetOutingReasons(string term = "")
+        {
+            try
+            {
+                var result = _db.OutingReasons.Where(r => r.IsDeleted == false).AsQueryable();
+
+                if (string.IsNullOrEmpty(term) == false)
+                {
+                    result = result.Where(a => a.ReasonTitle.ToLower().Trim().Contains(term.ToLower())).AsQueryable();
+                }
+
+                var buildings = result.Select(a => new
+                                                   {
+                                                       a.ID, Name = a.ReasonTitle
+                                                   })
+                                      .ToList();
+
+                return Ok(buildings);
+            }
+            catch (Exception e)
+            {
+                return Ok(
+                          $" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+            }
+        }
+
+        // GetHospitalVentilators
+        //
+        [Route("api/HospitalVentilatorState/HospitalVentilators")]
+        [HttpGet]
+        public IHttpActionResult GetHospitalVentilators(string term = "")
+        {
+            try
+            {
+                var currentUser = _db.AspNetUsers.First(r => r.Id == _userId);
+                int? HospitalId = currentUser.HospitalId;
+
+                var result = _db.HospitalVentilators.Where(r => r.IsDeleted == false && (HospitalId != null ? (r.HospitalID == HospitalId.Value) : true)).AsQueryable();
+
+                if (string.IsNullOrEmpty(term) == false)
+                {
+                    result = result.Where(a => a.VentilatorSerialNo.ToLower().Trim().Contains(term.ToLower()))
+                                   .AsQueryable();
+                }
+
+                var buildings = result.Select(a => new
+                                                   {
+                                                       a.ID,
+                                                       Name = a.VentilatorNo + "-" + a.VentilatorSerialNo
+                                                   })
+                                      .ToList();
+
+                return Ok(buildings);
+            }
+            catch (Exception e)
+            {
+                return Ok(
+                          $" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+            }
+        }
+
+        // GetHospitalEquipmentStates
+        //
+        [Route("api/HospitalVentilatorState/HospitalEquipmentStates")]
+        [HttpGet]
+        public IHttpActionResult GetHospitalEquipmentStates(string term = "")
+        {
+            try
+            {
+                var result = _db.HospitalEquipmentStates.Where(r => r.HospitalVentilatorAllowed == true && r.IsDeleted == false).AsQueryable();
+
+                if (string.IsNullOrEmpty(term) == false)
+                {
+                    result = result.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower())).AsQueryable();
+                }
+
+                var buildings = result.Select(a => new
+                                                   {
+                                                       a.ID, Name = a.Title
+                                                   })
+                                      .ToList();
+
+                return Ok(buildings);
+            }
+            catch (Exception e)
+            {
+                return Ok(
+                          $" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+            }
+        }
+
+        // grid part
+        //
+        [HttpGet]
+        [Route("api/HospitalVentilatorState/GetAll")]
+        public HttpResponseMessage GetAllHospitalVentilatorState(DataSourceLoadOptions loadOptions)
+        {
+            var currentUser = _db.AspNetUsers.First(r => r.Id == _userId);
+            int? HospitalId = currentUser.HospitalId;
+
+            var data = _db.HospitalVentilatorStates.Where(r => r.IsDeleted == false && (HospitalId != null ? (r.HospitalVentilator.HospitalID == HospitalId.Value) : true))
+                          .Select(r => new
+                                       {
+                                           r.ID,
+                                           r.HospitalVentilator.VentilatorNo,
+                                           r.HospitalVentilator.VentilatorSerialNo,
+                                           r.HospitalVentilatorStateRemark,
+                                           r.HospitalVentilator.Hospital.HospitalName,
+                                           State = r.HospitalEquipmentState.Title
+                                       });
+
+            return Request.CreateResponse(DataSourceLoader.Load(data, loadOptions));
+        }
+
+        // Delete
+        //
+        [Route("api/HospitalVentilatorState/Delete")]
+        [HttpPost]
+        public IHttpActionResult DeleteHospitalVentilatorState(HospitalVentilatorCustom data)
+        {
+            try
+            {
+                var currentUser = _db.AspNetUsers.First(r => r.Id == _userId);
+                int? HospitalId = currentUser.HospitalId;
+
+                var item = _db.HospitalVentilatorStates.FirstOrDefault(r => r.ID == data.ID && (HospitalId != null ? (r.HospitalVentilator.HospitalID == HospitalId.Value) : true));
+
+                item.IsDeleted       = true;
+                item.DeletionDate    = DateTime.Now;
+                item.DeletionUserId = _userId;
+
+                return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
+            }
+            catch (Exception e)
+            {
+                return Ok($" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+            }
+        }
+
+        // Post
+        //
+        [Route("api/HospitalVentilatorState/Post")]
+        [HttpPost]
+        public IHttpActionResult PostHospitalVentilatorState(HospitalVentilatorStateCustom data)
+        {
+            try
+            {
+                var currentUser = _db.AspNetUsers.First(r => r.Id == _userId);
+                int? HospitalId = currentUser.HospitalId;
+
+                var ventilatorInHospital = _db.HospitalVentilators.Any(r => r.ID == data.HospitalVentilatorID && (HospitalId != null ? (r.HospitalID == HospitalId.Value) : true));
+
+                if (ventilatorInHospital == false)
+                {
+                    return Ok("Error");
+                }
+
+                var hospitalVentilatorState = new HospitalVentilatorState
+                                              {
+                                                  HospitalEquipmentStateID = data.HospitalEquipmentStateID,
+                                                  HospitalVentilatorID = data.HospitalVentilatorID,
+                                                  HospitalVentilatorStateRemark = data.HospitalVentilatorRemarks,
+                                                  HospitalEquipmentCost = data.HospitalEquipmentCost > 0 ? data.HospitalEquipmentCost : 0,
+                                                  IsDeleted = false,
+                                                  InsertionDate = DateTime.Now,
+                                                  UserId = _userId
+                                              };
+
+                var state = _db.HospitalEquipmentStates.SingleOrDefault(s => s.ID == hospitalVentilatorState.HospitalEquipmentStateID);
+
+                _db.HospitalVentilatorStates.Add(hospitalVentilatorState);
+
+                var result = _db.SaveChanges();
+
+                if (state.HospitalUsingAllowed == false)
+                {
+                    var notificationManager = new NotificationManager();
+
+                    notificationManager.VentilatorMaintenanceRequestFireNotification(hospitalVentilatorState.ID);
+                }
+
+                return Ok(result > 0 ? "ok" : "Error");
+            }
+            catch (Exception e)
+            {
+                return Ok($" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Re3ayaApp.Forms.us
+{
+    public partial class ucPatientVisitMedicalRecord : System.Web.UI.UserControl
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace Re3ayaApp.Models
+{
+    using System;
+    
+    public partial class PatientVisitMedicalRecord
+    {
+        public int ID { get; set; }
+        public int DoctorID { get; set; }
+        public int PatientVisitID { get; set; }
+        public int PatientStateID { get; set; }
+        public string MedicalFileUrl { get; set; }
+        public Nullable<int> OxygenLevel { get; set; }
+        public string MedicalDescription { get; set; }
+        public string UserId { get; set; }
+        public System.DateTime InsertionDate { get; set; }
+        public bool IsDeleted { get; set; }
+        public Nullable<System.DateTime> DeletionDate { get; set; }
+        public string DeletionUserId { get; set; }
+    
+        public virtual Doctor Doctor { get; set; }
+        public virtual PatientState PatientState { get; set; }
+        public virtual PatientVisit PatientVisit { get; set; }
+    }
+}
