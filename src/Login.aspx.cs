@@ -89,7 +89,7 @@ namespace Re3ayaApp
                             var res = PostAspNetUserDevice(new Classes.RtcAspNetUserDevice()
                             {
                                 DeviceType = (int)Classes.Enums.DeviceTypes.Browser,
-                                TokenKey = DeviceType.Value,
+                                TokenKey = DeviceKey.Value,
                                 DeviceId = DeviceId.Value,
                                 UserId = _userid
                             });

@@ -3,7 +3,6 @@ using DevExtreme.AspNet.Mvc;
 using Microsoft.AspNet.Identity;
 using Newtonsoft.Json;
 using Re3ayaApp.Models;
-using Re3ayaApp.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Data;

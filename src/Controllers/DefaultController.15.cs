@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.Http;
-using System.Web.Mvc;
 using System.Web.Security;
 using Newtonsoft.Json;
 using System.Data.SqlClient;

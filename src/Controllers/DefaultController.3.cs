@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Web.Http;
 using Re3ayaApp.Models;
 using Re3ayaApp.Classes;
-using Re3ayaApp.ViewModels;
 
 namespace Re3ayaApp.Controllers
 {

@@ -4,7 +4,6 @@ using Microsoft.AspNet.Identity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Re3ayaApp.Classes;
-using Re3ayaApp.Helpers;
 using Re3ayaApp.Models;
 using System;
 using System.Linq;

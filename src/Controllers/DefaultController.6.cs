@@ -10,7 +10,6 @@ using System.Web.Http.Results;
 using DevExtreme.AspNet.Data;
 using DevExtreme.AspNet.Mvc;
 using Microsoft.Owin.Security;
-using static Re3ayaApp.Controllers.WareHouseController;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.SqlServer;
 using System.Data.SqlClient;

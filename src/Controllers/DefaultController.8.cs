@@ -2,7 +2,6 @@ using DevExtreme.AspNet.Data;
 using DevExtreme.AspNet.Mvc;
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
-using Re3ayaApp.Common;
 using Re3ayaApp.Models;
 using System;
 using System.Data;

@@ -10,7 +10,6 @@ using Re3ayaApp.Models;
 using System.IO;
 using System.Linq;
 using System.Web.Security;
-using static Resources.Resources;
 
 namespace Re3ayaApp.Forms
 {

@@ -1,4 +1,3 @@
-using DevExtreme.AspNet.Mvc.Builders;
 using System;
 
 namespace Re3ayaApp.Forms.us

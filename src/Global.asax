@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Re3ayaApp.Global" Language="C#" %>

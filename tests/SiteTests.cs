@@ -1,0 +1,21 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Re3ayaApp.Tests
+{
+    public class SiteTests
+    {
+        [Fact]
+        public void LayoutBundlesAnswerWithTheScriptsTheyName()
+        {
+            var b = new Browser();
+            var page = b.Get("/Login");
+            var src = Regex.Match(page.Html, "src=\"(/Scripts/DevExtremeBundle[^\"]*)\"").Groups[1].Value;
+            Assert.NotEqual("", src);
+            var js = b.Get(src.Replace("&amp;", "&")).Html;
+            Assert.Contains("Globalize", js);
+            Assert.Contains("DevExpress", js);
+            Assert.Contains("DevExpress.data.AspNet", js);
+        }
+    }
+}
