@@ -100,8 +100,10 @@ EOF
   nginx -c "$B/nginx.conf"
   # The first request compiles the site; wait until it answers.
   for _ in $(seq 1 120); do
-    if curl -s -o /dev/null "http://127.0.0.1:8080/Login"; then return 0; fi
-    sleep 1
+    case $(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:8080/Login") in
+      000|502|504) sleep 1 ;;
+      *) return 0 ;;
+    esac
   done
   echo "the site did not start; see $B/fastcgi.out" >&2
   return 1

@@ -83,3 +83,54 @@ namespace Re3ayaApp.Models
         }
     }
 }
+
+namespace Re3ayaApp
+{
+    /// <summary>
+    /// Query-string keys of the account links, and the redirect after sign-in.
+    /// </summary>
+    public static class IdentityHelper
+    {
+        public const string CodeKey = "code";
+        public const string UserIdKey = "userId";
+
+        public static string GetCodeFromRequest(HttpRequest request)
+        {
+            return request.QueryString[CodeKey];
+        }
+
+        public static string GetUserIdFromRequest(HttpRequest request)
+        {
+            return HttpUtility.UrlDecode(request.QueryString[UserIdKey]);
+        }
+
+        /// <summary>
+        /// A path on this site: "/x" (but not "//host" or "/\host") or "~/x".
+        /// </summary>
+        private static bool IsLocalUrl(string url)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return false;
+            }
+            if (url[0] == '/')
+            {
+                return url.Length == 1 || (url[1] != '/' && url[1] != '\\');
+            }
+            return url.Length > 1 && url[0] == '~' && url[1] == '/';
+        }
+
+        /// <summary>Redirects to <paramref name="returnUrl"/> if it is local, else to the home page.</summary>
+        public static void RedirectToReturnUrl(string returnUrl, HttpResponse response)
+        {
+            if (IsLocalUrl(returnUrl))
+            {
+                response.Redirect(returnUrl);
+            }
+            else
+            {
+                response.Redirect("~/");
+            }
+        }
+    }
+}
