@@ -8,8 +8,8 @@ namespace Re3ayaApp.Tests
         [Fact]
         public void LayoutBundlesAnswerWithTheScriptsTheyName()
         {
-            var b = new Browser();
-            var page = b.Get("/Login");
+            var b = Browser.Admin();
+            var page = b.Get("/Forms/Index");
             var src = Regex.Match(page.Html, "src=\"(/Scripts/DevExtremeBundle[^\"]*)\"").Groups[1].Value;
             Assert.NotEqual("", src);
             var js = b.Get(src.Replace("&amp;", "&")).Html;

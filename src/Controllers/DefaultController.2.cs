@@ -190,7 +190,7 @@ namespace Re3ayaApp.Controllers
         public HttpResponseMessage GetAllHospitalRoom(DataSourceLoadOptions loadOptions)
         {
             var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-            var details = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == (int)HospitalId : true)).Select(r => new
+            var details = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == HospitalId : true)).Select(r => new
             {
                 r.ID,
                 r.RoomNo,
@@ -207,7 +207,7 @@ namespace Re3ayaApp.Controllers
         {
             var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
 
-            var HospitalRooms = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == (int)HospitalId : true))
+            var HospitalRooms = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == HospitalId : true))
                 .Select(r => new
                 {
                     r.ID,
@@ -227,7 +227,7 @@ namespace Re3ayaApp.Controllers
             try
             {
                 var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-                var item = _db.HospitalRooms.FirstOrDefault(r => r.ID == data.ID && (HospitalId != null ? r.HospitalID == (int)HospitalId : true));
+                var item = _db.HospitalRooms.FirstOrDefault(r => r.ID == data.ID && (HospitalId != null ? r.HospitalID == HospitalId : true));
 
                 item.IsDeleted = true;
                 item.DeletionDate = DateTime.Now;
@@ -251,7 +251,7 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                if (_db.HospitalRooms.Any(r => r.RoomNo == data.RoomNo.Trim() && r.RoomTitle == data.RoomTitle.Trim()))
+                if (_db.HospitalRooms.Any(r => r.ID != data.ID && !r.IsDeleted && r.RoomNo == data.RoomNo.Trim() && r.RoomTitle == data.RoomTitle.Trim()))
                 {
                     return Ok("موجود من قبل");
                 }
@@ -260,12 +260,13 @@ namespace Re3ayaApp.Controllers
                     if (data.ID > 0)
                     { 
                         var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-                        var item = _db.HospitalRooms.FirstOrDefault(r => r.ID == data.ID && (HospitalId != null ? r.HospitalID == (int)HospitalId : true));
+                        var item = _db.HospitalRooms.FirstOrDefault(r => r.ID == data.ID && (HospitalId != null ? r.HospitalID == HospitalId : true));
 
                         if (item != null)
                         {
                             item.RoomNo = data.RoomNo;
                             item.RoomTitle = data.RoomTitle;
+                            item.HospitalCareTypeID = data.HospitalCareTypeID ?? item.HospitalCareTypeID;
                         }
                     }
                     else

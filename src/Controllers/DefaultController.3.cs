@@ -20,7 +20,7 @@ namespace Re3ayaApp.Controllers
             try
             {
                 int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-                var q = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == (int)HospitalId : true)).AsQueryable();
+                var q = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == HospitalId : true)).AsQueryable();
 
                 if (!string.IsNullOrEmpty(term))
                 {
@@ -66,7 +66,7 @@ namespace Re3ayaApp.Controllers
         public HttpResponseMessage GetAllHospitalBed(DataSourceLoadOptions loadOptions)
         {
             int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-            var Q = _db.HospitalBeds.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalRoom.HospitalID == (int)HospitalId : true)).Select(r => new
+            var Q = _db.HospitalBeds.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalRoom.HospitalID == HospitalId : true)).Select(r => new
             {
                 ID = r.ID,
                 BedNo = r.BedNo,
@@ -191,7 +191,7 @@ namespace Re3ayaApp.Controllers
 
                 int i = _db.SaveChanges();
 
-                if (!_HospitalBedState.HospitalEquipmentState.HospitalUsingAllowed)
+                if (!_db.HospitalEquipmentStates.Find(_HospitalBedState.HospitalEquipmentStateID).HospitalUsingAllowed)
                 {
                     var _NotificationManager = new NotificationManager();
                     _NotificationManager.BedMaintenanceRequestFireNotification(_HospitalBedState.ID);
@@ -310,15 +310,13 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var Q = new RelativeType
+                var Q = data.ID > 0 ? _db.RelativeTypes.Find(data.ID) : _db.RelativeTypes.Add(new RelativeType
                 {
-
-                    Title = data.Title,
                     IsDeleted = false,
                     InsertionDate = DateTime.Now,
                     UserId = _userId
-                };
-                _db.RelativeTypes.Add(Q);
+                });
+                Q.Title = data.Title;
 
                 string str = _db.SaveChanges() > 0 ? "ok" : "Error";
                 return Ok(str);
