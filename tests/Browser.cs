@@ -16,9 +16,9 @@ namespace Re3ayaApp.Tests
         public const string AdminName = "admin", AdminPassword = "Admin@123";
         readonly HttpClient _http;
 
-        public Browser()
+        public Browser(bool followRedirects = true)
         {
-            _http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() })
+            _http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = followRedirects })
             { BaseAddress = new Uri(Site), Timeout = TimeSpan.FromMinutes(5) };
         }
 
@@ -27,13 +27,14 @@ namespace Re3ayaApp.Tests
         static Page Read(HttpResponseMessage r) => new Page
         {
             Status = r.StatusCode,
-            Path = r.RequestMessage.RequestUri.PathAndQuery,
+            Path = r.Headers.Location?.OriginalString ?? r.RequestMessage.RequestUri.PathAndQuery,
             Html = r.Content.ReadAsStringAsync().Result
         };
 
         public Page Get(string path) => Read(_http.GetAsync(path).Result);
 
-        /// <summary>Posts a page's form back as its button would, with the page's hidden fields.</summary>
+        /// <summary>Posts a page's form back as its button would, with the page's hidden fields;
+        /// controls are named by their ID, as the master page prefixes their names.</summary>
         public Page Submit(Page page, string button, IDictionary<string, string> fields)
         {
             var form = new Dictionary<string, string>();
@@ -43,9 +44,15 @@ namespace Re3ayaApp.Tests
                 var value = Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value;
                 if (name != "") form[name] = WebUtility.HtmlDecode(value);
             }
-            foreach (var f in fields) form[f.Key] = f.Value;
-            form[button] = "x";
+            foreach (var f in fields) form[NameOf(page, f.Key)] = f.Value;
+            form[NameOf(page, button)] = "x";
             return Read(_http.PostAsync(page.Path, new FormUrlEncodedContent(form)).Result);
+        }
+
+        static string NameOf(Page page, string id)
+        {
+            var m = Regex.Match(page.Html, "name=\"([^\"]*\\$)?" + id + "\"");
+            return m.Success ? m.Value.Substring(6, m.Value.Length - 7) : id;
         }
 
         public Page SignIn(string user, string password) =>
@@ -72,6 +79,22 @@ namespace Re3ayaApp.Tests
             var body = r.Content.ReadAsStringAsync().Result;
             if (!r.IsSuccessStatusCode) throw new Exception(path + " answered " + (int)r.StatusCode + ": " + body);
             return JToken.Parse(body);
+        }
+
+        /// <summary>Makes a user of a role through the user management route; the password is the name.</summary>
+        public string NewUser(string role, int? hospitalId = null)
+        {
+            var name = Unique("u");
+            var answer = (string)PostJson("/api/UserManagment/Post", new { ID = "0", UserName = name, Password = name + "@Pw1", Email = name + "@example.org", UserFullName = "User " + name, JobTitle = role, RoleID = role, HospitalId = hospitalId });
+            if (answer != "ok") throw new Exception("user not made: " + answer);
+            return name;
+        }
+
+        public static Browser As(string user)
+        {
+            var b = new Browser();
+            b.SignIn(user, user + "@Pw1");
+            return b;
         }
 
         /// <summary>A name no earlier run has used, for rows a test makes.</summary>

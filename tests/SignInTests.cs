@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Net;
+using Xunit;
+
+namespace Re3ayaApp.Tests
+{
+    /// <summary>Sign-in, the page check of the master page and the change of password.</summary>
+    public class SignInTests
+    {
+        [Fact]
+        public void WrongPasswordShowsTheFailureText()
+        {
+            var page = new Browser().SignIn(Browser.AdminName, "not the password");
+            Assert.Equal("/Login", page.Path);
+            Assert.Contains("إسم المستخدم غير مفعل إتصل بالدعم الفني", page.Html);
+        }
+
+        [Fact]
+        public void UserLandsOnTheRolesStartPageAndIsSentToLoginFromAPageNotTheirs()
+        {
+            var admin = Browser.Admin();
+            var hospital = DataLayerTests.NewHospital(admin, Browser.Unique("Reception hospital "));
+            var user = admin.NewUser("Hospital Reception", hospital);
+
+            var b = new Browser(followRedirects: false);
+            var signedIn = b.SignIn(user, user + "@Pw1");
+            Assert.Equal(HttpStatusCode.Found, signedIn.Status);
+            Assert.EndsWith("/Forms/ReceptionPatientManagement", signedIn.Path);
+            Assert.Equal(HttpStatusCode.OK, b.Get("/Forms/ReceptionPatientManagement").Status);
+            var refused = b.Get("/Forms/UserManagement");
+            Assert.Equal(HttpStatusCode.Found, refused.Status);
+            Assert.EndsWith("/Login", refused.Path);
+        }
+
+        [Fact]
+        public void ChangedPasswordIsTheOneThatSignsIn()
+        {
+            var user = Browser.Admin().NewUser("System Administrator");
+            var b = Browser.As(user);
+            var form = b.Get("/Forms/ChangePassword");
+            var done = b.Submit(form, "btnChangePassword", new Dictionary<string, string>
+            {
+                ["CurrentPassword"] = user + "@Pw1", ["NewPassword"] = "New@" + user, ["ConfirmNewPassword"] = "New@" + user
+            });
+            Assert.Contains("تم تغيير كلمة المرور بنجاح", done.Html);
+
+            Assert.Equal("/Login", new Browser().SignIn(user, user + "@Pw1").Path);
+            Assert.Equal("/Forms/Index", new Browser().SignIn(user, "New@" + user).Path);
+        }
+    }
+}
