@@ -113,6 +113,10 @@ stop_site() {
   [ -f "$B/nginx/nginx.pid" ] && nginx -c "$B/nginx.conf" -s stop 2>/dev/null || true
   if [ -f "$B/fastcgi.pid" ]; then kill "$(cat "$B/fastcgi.pid")" 2>/dev/null || true; rm -f "$B/fastcgi.pid"; fi
   pkill -f 'fastcgi-mono-server4.exe /applications=/:'"$ROOT" 2>/dev/null || true
+  for _ in $(seq 1 30); do
+    pgrep -f 'fastcgi-mono-server4.exe /applications=/:'"$ROOT" >/dev/null || break
+    sleep 1
+  done
 }
 
 run_tests() {

@@ -28,6 +28,7 @@ namespace Re3ayaApp
         static void RegisterRoutes(RouteCollection routes)
         {
             routes.RouteExistingFiles = false;
+            routes.Ignore("{resource}.axd/{*pathInfo}");
             routes.MapPageRoute("Forms", "Forms/{page}", "~/Forms/{page}.aspx");
             routes.MapPageRoute("Account", "Account/{page}", "~/Account/{page}.aspx");
             routes.MapPageRoute("Root", "{page}", "~/{page}.aspx");

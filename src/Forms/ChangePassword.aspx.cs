@@ -2,6 +2,7 @@ using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
 using Re3ayaApp.Models;
 using System;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -53,7 +54,7 @@ namespace Re3ayaApp.Forms
         {
             foreach (string error in result.Errors)
             {
-                ModelState.AddModelError("", error);
+                Validators.Add(new CustomValidator { IsValid = false, ErrorMessage = error });
             }
         }
     }
