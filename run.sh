@@ -68,6 +68,7 @@ start_site() {
   stop_site
   mkdir -p "$B/nginx"
   cat > "$B/nginx.conf" <<EOF
+user root;
 worker_processes 1;
 pid $B/nginx/nginx.pid;
 error_log $B/nginx/error.log;
@@ -89,12 +90,13 @@ http {
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
       fastcgi_param PATH_INFO "";
       fastcgi_read_timeout 300;
-      fastcgi_pass 127.0.0.1:9000;
+      fastcgi_pass unix:$B/fastcgi.sock;
     }
   }
 }
 EOF
-  fastcgi-mono-server4 /applications=/:"$ROOT/src/" /socket=tcp:127.0.0.1:9000 \
+  rm -f "$B/fastcgi.sock"
+  fastcgi-mono-server4 /applications=/:"$ROOT/src/" /socket=unix:"$B/fastcgi.sock" \
     /logfile="$B/fastcgi.log" /loglevels=Error >"$B/fastcgi.out" 2>&1 &
   echo $! > "$B/fastcgi.pid"
   nginx -c "$B/nginx.conf"

@@ -674,7 +674,8 @@ LANGUAGE sql STABLE AS $$
     ORDER BY u."Id";
 $$;
 
--- Notifications received by the user, with their type and the sender's and receiver's names.
+-- Notifications received by the user, with their type and the sender's and receiver's names; a
+-- sender without a picture gets the default one.
 CREATE FUNCTION dbo."sp_GetEmployeeNotification"(p_userid text)
 RETURNS TABLE (
     "NotificationTransactionID" integer, "NotificationTypeID" integer, "NotifierUserId" text,
@@ -690,7 +691,8 @@ LANGUAGE sql STABLE AS $$
            t."InsertionDate", t."Parameter1", t."Parameter2",
            nt."NotificationTitleAr"::text, nt."NotificationMessage"::text, nt."RedirectionPageUrl"::text,
            nt."NotificationIcon"::text, nt."NotificationImageType",
-           s."JobTitle"::text, s."UserFullName"::text, s."ImageProfileUrl"::text,
+           s."JobTitle"::text, s."UserFullName"::text,
+           COALESCE(s."ImageProfileUrl", '~/assets-custom/images/boy.png')::text,
            r."JobTitle"::text, r."UserFullName"::text, r."ImageProfileUrl"::text
     FROM dbo."NotificationTransactions" t
     JOIN dbo."NotificationTypes" nt ON nt."ID" = t."NotificationTypeID"

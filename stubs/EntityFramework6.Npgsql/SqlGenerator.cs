@@ -643,9 +643,10 @@ namespace Npgsql
                 case "Reverse": return "reverse(" + a[0] + ")";
                 case "ToLower": return "lower(" + a[0] + ")";
                 case "ToUpper": return "upper(" + a[0] + ")";
-                case "Trim": return "btrim(" + a[0] + ")";
-                case "LTrim": return "ltrim(" + a[0] + ")";
-                case "RTrim": return "rtrim(" + a[0] + ")";
+                // trimmed text stays citext, so that it compares ignoring case as the column does
+                case "Trim": return "btrim(" + a[0] + ")::citext";
+                case "LTrim": return "ltrim(" + a[0] + ")::citext";
+                case "RTrim": return "rtrim(" + a[0] + ")::citext";
                 // date parts
                 case "Year": return DatePart("year", a[0]);
                 case "Month": return DatePart("month", a[0]);
