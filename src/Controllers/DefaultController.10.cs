@@ -202,6 +202,8 @@ namespace Re3ayaApp.Controllers
                     newRes.DeletionUserId = lastResOldICU.DeletionUserId;
 
                     _db.PatientVisitResidences.Add(newRes);
+                    // The copy replaces the old residence (as in PatientVisitChangeVentilator), so only one stays live.
+                    lastResOldICU.IsDeleted = true; lastResOldICU.DeletionDate = DateTime.Now; lastResOldICU.DeletionUserId = _userId;
                     result = _db.SaveChanges();
 
                     NotificationManager notif = new NotificationManager();
@@ -377,6 +379,8 @@ namespace Re3ayaApp.Controllers
                     newRes.DeletionUserId = lastResOldICU.DeletionUserId;
 
                     _db.PatientVisitResidences.Add(newRes);
+                    // The copy replaces the old residence (as in PatientVisitChangeVentilator), so only one stays live.
+                    lastResOldICU.IsDeleted = true; lastResOldICU.DeletionDate = DateTime.Now; lastResOldICU.DeletionUserId = _userId;
                     result = _db.SaveChanges();
 
                     if (result > 0)
@@ -578,15 +582,13 @@ namespace Re3ayaApp.Controllers
         public IHttpActionResult EditStandardPatientData(RTcPatient rTcPatient)
         {
 
-            DateTime? birthDate = null;
-            if (rTcPatient.Age.HasValue)
-            {
-                birthDate = DateTime.Now.AddYears(-rTcPatient.Age.Value);
-            }
-
             Patient patient = _db.Patients.FirstOrDefault(a => a.ID == rTcPatient.ID);
+            // Keep the stored birth date unless a different age is sent.
+            if (rTcPatient.Age.HasValue && (!patient.BirthDate.HasValue || CalculateAge(patient.BirthDate.Value) != rTcPatient.Age.Value))
+            {
+                patient.BirthDate = DateTime.Now.AddYears(-rTcPatient.Age.Value);
+            }
             patient.FullName = rTcPatient.FullName;
-            patient.BirthDate = birthDate;
             patient.NationalID = rTcPatient.NationalID;
             patient.InsuranceNo = rTcPatient.InsuranceNo;
             patient.Mobile1 = rTcPatient.Mobile1;

@@ -72,7 +72,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/Dashboard/GetHospitalPatientStatistic/{hospitalId?}")]
         public IHttpActionResult GetHospitalPatientStatistic(int? hospitalId)
         {
-            var _data = _db.vw_HospitalPatientStatistic.Where(r => hospitalId.HasValue ? r.ID == hospitalId : true).ToList();
+            var _data = _db.vw_HospitalPatientStatistic.Where(r => hospitalId > 0 ? r.ID == hospitalId : true).ToList(); // 0 = all hospitals, as in the other dashboard routes
             var _mydata = new
             {
                 TotalRegisterPatientVentilatorNeeded = _data.Sum(r => r.TotalRegisterPatientVentilatorNeeded),

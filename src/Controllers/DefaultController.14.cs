@@ -326,7 +326,7 @@ namespace Re3ayaApp.Controllers
                                         Select(r => new
                                         {
                                             DoctorShiftID = r.ID,
-                                            DoctorID = r.ID,
+                                            DoctorID = r.DoctorID,
                                             //------- Doctor Data ---------
                                             DoctorJobTitle = r.Doctor.AspNetUser.JobTitle,
                                             DoctorFullName = r.Doctor.AspNetUser.UserFullName,

@@ -49,7 +49,7 @@ namespace Re3ayaApp.Controllers
                    
                    
                 }
-                else { return null;}
+                else { return Ok(new object[0]); }
             }
             catch (Exception ex) { return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message); }
         }
@@ -67,9 +67,9 @@ namespace Re3ayaApp.Controllers
                 var _HospitalShift = _db.HospitalShifts.SingleOrDefault(x => x.ID == _HospitalShiftID);
                 var _AttendTime = _AttendanceDate + _HospitalShift.TimeFrom;
                 var _LeaveTime = _AttendanceDate + _HospitalShift.TimeTo;
-                var _datelist = _db.sp_GetDoctorShiftList(_doctorid).AsEnumerable().Where(x =>
-                                ((x.HospitalShiftDateTimeFrom <= _AttendTime && x.HospitalShiftDateTimeTo >= _AttendTime) ||
-                                 (x.HospitalShiftDateTimeFrom <= _LeaveTime && x.HospitalShiftDateTimeTo >= _LeaveTime))).ToList();
+                if (_LeaveTime <= _AttendTime) _LeaveTime = _LeaveTime.AddDays(1);
+                var _datelist = _db.sp_GetDoctorShiftList(_doctorid).AsEnumerable().Where(x => x.DoctorShiftID != data.ID &&
+                                x.HospitalShiftDateTimeFrom < _LeaveTime && x.HospitalShiftDateTimeTo > _AttendTime).ToList();
 
                 if (_datelist.Count > 0) { return Ok("الطبيب لديه وردية متقاطعة مع الوردية المحددة حاليا "); }
                 else
@@ -144,7 +144,7 @@ namespace Re3ayaApp.Controllers
                     if (data.ConfirmationTimeFrom!=null)
                         { doctorshift.ConfirmationTimeFrom = Convert.ToDateTime(data.ConfirmationTimeFrom); }
 
-                    if (data.ConfirmationTimeFrom != null)
+                    if (data.ConfirmationTimeTo != null)
                         {
                             if (Convert.ToDateTime(data.ConfirmationTimeTo) <= Convert.ToDateTime(data.ConfirmationTimeFrom))
                             { doctorshift.ConfirmationTimeTo = Convert.ToDateTime(data.ConfirmationTimeTo).AddDays(1);}
@@ -237,10 +237,10 @@ namespace Re3ayaApp.Controllers
                     _hospitalshiftto = r.HospitalShiftDateTimeTo,
                     _attendancedatetimeallowed = r.DoctorAttendanceDateTimeAllowed,
                     _leavedatetimeallowed = r.DoctorLeavingDateTimeAllowed,
-                    _startshiftallowed = (r.DoctorAttendanceDateTimeAllowed >= DateTime.Now) && r.DoctorLeavingDateTimeAllowed <= DateTime.Now && r.DoctorAttendanceTime == null ? true : false,
-                    _endshiftallowed = (r.DoctorAttendanceDateTimeAllowed >= DateTime.Now) && r.DoctorLeavingDateTimeAllowed <= DateTime.Now && r.DoctorAttendanceTime != null ? true : false,
+                    _startshiftallowed = (r.DoctorAttendanceDateTimeAllowed <= DateTime.Now) && r.DoctorLeavingDateTimeAllowed >= DateTime.Now && r.DoctorAttendanceTime == null ? true : false,
+                    _endshiftallowed = (r.DoctorAttendanceDateTimeAllowed <= DateTime.Now) && r.DoctorLeavingDateTimeAllowed >= DateTime.Now && r.DoctorAttendanceTime != null ? true : false,
 
-                }).ToList().OrderBy(x => x.AttendanceDate);
+                }).ToList().OrderBy(x => x._hospitalshiftfrom);
                 return Ok(_shiftlist);
            }
 

@@ -18,7 +18,7 @@ namespace Re3ayaApp.Controllers
             DateTime _endDate = _startDate.AddMonths(1).AddDays(-1);
 
             var _currentUserHospitalID = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-            var _listDoctorShift = _db.DoctorShifts.Where(r => !r.IsDeleted && r.AttendanceDate >= _startDate && r.AttendanceDate <= _endDate).AsEnumerable().Select(r =>
+            var _listDoctorShift = _db.DoctorShifts.Where(r => !r.IsDeleted && r.AttendanceDate >= _startDate && r.AttendanceDate <= _endDate && (_currentUserHospitalID == null || r.HospitalShift.HospitalID == _currentUserHospitalID)).AsEnumerable().Select(r =>
                     new
                     {
                         r.ID,
@@ -26,7 +26,7 @@ namespace Re3ayaApp.Controllers
                         r.HospitalShift.Name,
                         r.HospitalShift.Prefix,
                         StartEvent = (r.AttendanceDate + r.HospitalShift.TimeFrom),
-                        EndEvent = (r.AttendanceDate + r.HospitalShift.TimeTo),
+                        EndEvent = (r.AttendanceDate + r.HospitalShift.TimeTo).AddDays(r.HospitalShift.TimeTo <= r.HospitalShift.TimeFrom ? 1 : 0),
                         HospitalName = r.HospitalShift.Hospital.HospitalName,
                         r.AttendanceDate,
                     }).ToList();
@@ -111,7 +111,7 @@ namespace Re3ayaApp.Controllers
         [HttpGet, Route("api/AttendanceLog/GetLastAttendanceType")]
         public IHttpActionResult GetLastAttendanceType()
         {
-            var _doctor = _db.Doctors.SingleOrDefault(x => x.DoctorUserId == _userId);
+            var _doctor = _db.Doctors.FirstOrDefault(x => x.DoctorUserId == _userId && !x.IsDeleted);
 
             if (_doctor != null)
             {
@@ -166,8 +166,6 @@ namespace Re3ayaApp.Controllers
 
                 if (_activityType != null)
                 {
-                    int _doctorId = _db.Doctors.SingleOrDefault(x => x.DoctorUserId == _userId).ID;
-
                     AspNetUserLog _aspNetUserLog = new AspNetUserLog();
 
                     _aspNetUserLog.UserId = _userId;

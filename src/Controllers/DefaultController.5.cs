@@ -87,6 +87,8 @@ namespace Re3ayaApp.Controllers
                                                          {
                                                              HospitalBedAllowed = data.HospitalBedAllowed,
                                                              HospitalVentilatorAllowed = data.HospitalVentilatorAllowed,
+                                                             HospitalUsingAllowed = data.HospitalUsingAllowed,
+                                                             HospitalCostAllowed = data.HospitalCostAllowed,
                                                              Title = data.Title
                                                          };
 

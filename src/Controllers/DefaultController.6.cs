@@ -31,7 +31,7 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var data = _db.Diagnoses.Where(r => !r.IsDeleted && r.ParentID == null)
+                var data = _db.Diagnoses.Where(r => !r.IsDeleted)
                         .Select(r => new
                         {
                             ID = r.ID,
@@ -123,16 +123,13 @@ namespace Re3ayaApp.Controllers
             try
             {
 
-                var isExists = _db.PatientStates.Where(r => r.Title == data.Title).Any();
+                var isExists = _db.PatientStates.Where(r => r.Title == data.Title && r.ID != data.ID).Any();
                 if (!isExists)
                 {
-                    var record = new PatientState
-                    {
-                        Title = data.Title,
-                        IsReceptionState = data.IsReceptionState,
-                        IsIntensiveCareState = data.IsIntensiveCareState
-                    };
-                    _db.PatientStates.Add(record);
+                    var record = data.ID > 0 ? _db.PatientStates.Find(data.ID) : _db.PatientStates.Add(new PatientState());
+                    record.Title = data.Title;
+                    record.IsReceptionState = data.IsReceptionState;
+                    record.IsIntensiveCareState = data.IsIntensiveCareState;
                     var result = _db.SaveChanges() > 0 ? "ok" : "Error";
                     return Ok(result);
 

@@ -29,7 +29,7 @@ namespace Re3ayaApp.Controllers
                 r.UserName,
                 r.ImageProfileUrl,
                 HospitalName = r.HospitalId.HasValue ? r.Hospital.HospitalName : "",
-                IsDoctor = r.Doctors.Any(),
+                IsDoctor = r.Doctors.Any(x => !x.IsDeleted),
                 IsActive = r.IsApproved
             });
             return Request.CreateResponse(DataSourceLoader.Load(Data, loadOptions));
@@ -49,7 +49,7 @@ namespace Re3ayaApp.Controllers
                 r.JobTitle,
                 r.ImageProfileUrl,
                 HospitalName = r.HospitalId.HasValue ? r.Hospital.HospitalName : "",
-                IsDoctor = r.Doctors.Any(),
+                IsDoctor = r.Doctors.Any(x => !x.IsDeleted),
                 IsActive = r.IsApproved
             }).FirstOrDefault(r => r.ID == id);
             return Ok(data);
@@ -70,7 +70,7 @@ namespace Re3ayaApp.Controllers
                 r.UserName,
                 r.ImageProfileUrl,
                 HospitalName = r.HospitalId.HasValue ? r.Hospital.HospitalName : "",
-                IsDoctor = r.Doctors.Any(),
+                IsDoctor = r.Doctors.Any(x => !x.IsDeleted),
                 r.IsApproved
             }).FirstOrDefault();
             return Ok(Data);
@@ -133,7 +133,8 @@ namespace Re3ayaApp.Controllers
                     DoctorUserId = data.ID,
                     UserId = _userId,
                 };
-                _db.Doctors.Add(newDoctor);
+                if (!_db.Doctors.Any(r => r.DoctorUserId == data.ID && !r.IsDeleted))
+                    _db.Doctors.Add(newDoctor);
 
             }
             else

@@ -229,7 +229,7 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                if (_db.Hospitals.Any(r => r.HospitalName == data.HospitalName.Trim() && r.HospitalAddress == data.HospitalAddress && r.HospitalLogoUrl == data.HospitalLogoUrl))
+                if (_db.Hospitals.Any(r => r.ID != data.ID && !r.IsDeleted && r.HospitalName == data.HospitalName.Trim() && r.HospitalAddress == data.HospitalAddress && r.HospitalLogoUrl == data.HospitalLogoUrl))
                     return Ok("اسم المستشفى مسجل من قبل");
 
                 if (data.ID > 0)
@@ -240,6 +240,8 @@ namespace Re3ayaApp.Controllers
                     {
                         hospital.HospitalName = data.HospitalName;
                         hospital.HospitalAddress = data.HospitalAddress;
+                        hospital.Latitude = data.Latitude;
+                        hospital.Longitude = data.Longitude;
                         if (!string.IsNullOrEmpty(data.HospitalLogoUrl))
                         {
                             hospital.HospitalLogoUrl = data.HospitalLogoUrl;
