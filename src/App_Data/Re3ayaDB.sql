@@ -1077,7 +1077,7 @@ SELECT
     ru."UserFullName"                       AS "LastPatientVisitResidenceDoctorName",
     (r."ID" IS NOT NULL)                    AS "IsRegisted",
     r."IsApproved"                          AS "IsApproved",
-    COALESCE(r."IsConfirmed", false)        AS "IsConfirmed",
+    r."IsConfirmed"                         AS "IsConfirmed",
     -- true when the newest request of the visit was canceled or rejected (it is then not its residence)
     COALESCE((SELECT x."IsCanceled" FROM dbo."PatientVisitResidences" x
                WHERE x."PatientVisitID" = v."ID" AND NOT x."IsDeleted"
@@ -1291,7 +1291,7 @@ GROUP BY h."ID", h."HospitalName";
 CREATE OR REPLACE VIEW dbo."vw_MasterDashboardWaitingPatientCount" AS
 WITH pat AS (SELECT pv."PatientVisitID", pv."HospitalID"
                FROM dbo."vw_PatientVisit" pv
-              WHERE pv."DischargeDate" IS NULL AND NOT pv."IsConfirmed"),
+              WHERE pv."DischargeDate" IS NULL AND pv."IsConfirmed" IS NOT TRUE),
      dg AS (SELECT DISTINCT pvd."PatientVisitID",
                    lower(regexp_replace(t.title, '[^A-Za-z0-9]', '', 'g')) AS k
               FROM dbo."PatientVisitDiagnoses" pvd
@@ -1630,10 +1630,10 @@ SELECT NULLIF($1, 0),
                                  AND f."HospitalVentilatorID" IS NOT NULL)::int,
        (SELECT count(*) FROM f WHERE f."DischargeDate" IS NULL AND f."IsConfirmed"
                                  AND f."HospitalVentilatorID" IS NULL)::int,
-       (SELECT count(*) FROM f WHERE f."DischargeDate" IS NULL AND NOT f."IsConfirmed")::int,
-       (SELECT count(*) FROM f WHERE f."DischargeDate" IS NULL AND NOT f."IsConfirmed"
+       (SELECT count(*) FROM f WHERE f."DischargeDate" IS NULL AND f."IsConfirmed" IS NOT TRUE)::int,
+       (SELECT count(*) FROM f WHERE f."DischargeDate" IS NULL AND f."IsConfirmed" IS NOT TRUE
                                  AND f."IsVentilatorNeeded")::int,
-       (SELECT count(*) FROM f WHERE f."DischargeDate" IS NULL AND NOT f."IsConfirmed"
+       (SELECT count(*) FROM f WHERE f."DischargeDate" IS NULL AND f."IsConfirmed" IS NOT TRUE
                                  AND f."IsVentilatorNeeded" IS NOT TRUE)::int,
        (SELECT count(*) FROM f WHERE f."DischargeDate" IS NOT NULL)::int,
        (SELECT count(*) FROM f WHERE f."DischargeDate" IS NOT NULL AND f."IsVentilatorNeeded")::int,
@@ -1680,7 +1680,7 @@ WITH icu AS (SELECT pv."PatientID", pv."PatientVisitID", pv."LastPatientVisitRes
               WHERE pv."DischargeDate" IS NULL AND pv."IsConfirmed"),
      wait AS (SELECT pv."PatientID", pv."PatientVisitID", pv."HospitalID" AS h_id, pv."RegistrationDate" AS t
                 FROM dbo."vw_PatientVisit" pv
-               WHERE pv."DischargeDate" IS NULL AND NOT pv."IsConfirmed")
+               WHERE pv."DischargeDate" IS NULL AND pv."IsConfirmed" IS NOT TRUE)
 SELECT h."ID",
        (SELECT count(*) FROM dbo."sp_MissedPatientInformationRecordCount"(h."ID"))::int,
        (SELECT count(*) FROM dbo."sp_MissedPatientDoctorTransactionList"(h."ID"))::int,

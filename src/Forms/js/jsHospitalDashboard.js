@@ -1,0 +1,99 @@
+// Dashboards: one hospital (HospitalDashboard?HospitalID=n) or, with no HospitalID, all hospitals (the ministry dashboard of Forms/Index).
+// Shared helpers (repeated in each page/control script; the first one loaded wins).
+var r3 = window.r3 = window.r3 || {
+    say: function (r) {
+        var ok = r === "ok";
+        DevExpress.ui.notify(ok ? "تم بنجاح" : (typeof r === "string" ? r : JSON.stringify(r)), ok ? "success" : "error", 4000);
+    },
+    post: function (url, data, done) {
+        return $.ajax({ url: url, type: "POST", contentType: "application/json", data: JSON.stringify(data) })
+            .done(function (r) { r3.say(r); if (r === "ok" && done) done(r); })
+            .fail(function (x) { r3.say(x.status + " " + (x.responseText || "").substring(0, 300)); });
+    },
+    get: function (url, done) {
+        return $.getJSON(url).done(done).fail(function (x) { r3.say(x.status + " " + (x.responseText || "").substring(0, 300)); });
+    },
+    pop: function (id, title, width) {
+        return $("<div>").appendTo("body").dxPopup({
+            title: title, width: width || 600, height: "auto", maxHeight: "90%", showCloseButton: true,
+            contentTemplate: function () { return $("#" + id).show(); }
+        }).dxPopup("instance");
+    },
+    files: function (input, done) { // reads the chosen files as data URLs: [{File: "data:..."}]
+        var list = input.files ? Array.prototype.slice.call(input.files) : [], out = [];
+        if (!list.length) { done(out); return; }
+        list.forEach(function (f, i) {
+            var rd = new FileReader();
+            rd.onload = function () { out[i] = { File: rd.result }; if (out.filter(Boolean).length === list.length) done(out); };
+            rd.readAsDataURL(f);
+        });
+    },
+    link: function (url, text) {
+        return url ? $("<a>").attr({ href: url, target: "_blank", download: /^data:/.test(url) ? "file" : null }).text(text || "فتح") : "";
+    }
+};
+// Enter in a text box must not submit the page's server form (a postback would lose the work on the page).
+$(document).off("keydown.r3").on("keydown.r3", "form .dx-texteditor-input", function (e) { if (e.key === "Enter") e.preventDefault(); });
+
+$(function () {
+    var id = +(new URLSearchParams(location.search).get("HospitalID") || 0), root = $("#dashboard"), detail, detailTitle;
+    var table = function (title) { return $("<table border='1' cellpadding='4' style='border-collapse:collapse;margin-bottom:10px'>").appendTo($("<div>").append($("<h4>").text(title)).appendTo(root)); };
+    var hasUc = function (n) { return !!window[n]; };
+    function show(title, url) {
+        detailTitle.text(title);
+        r3.get(url, function (rows) {
+            rows = $.isArray(rows) ? rows : [];
+            var cols = rows.length ? Object.keys(rows[0]).map(function (k) { return { dataField: k }; }) : [];
+            if (rows.length && "HospitalID" in rows[0] && !id)
+                cols.push({ caption: "", cellTemplate: function (c, o) { $("<a>").attr("href", "/Forms/HospitalDashboard?HospitalID=" + o.data.HospitalID).text("لوحة المستشفى").appendTo(c); } });
+            if (rows.length && "PatientVisitID" in rows[0] && hasUc("ucPatientVisitMedicalRecordSlid"))
+                cols.push({ type: "buttons", buttons: [
+                    { text: "الملف", onClick: function (e) { ucPatientVisitMedicalRecordSlid.show(e.row.data.PatientVisitID); } },
+                    { text: "المرفقات", onClick: function (e) { ucPatientVisitAttachmentSlid.show(e.row.data.PatientVisitID); } },
+                    { text: "التشخيص", onClick: function (e) { ucPatientVisitDiagnoseAdd.show(e.row.data.PatientVisitID); } },
+                    { text: "الرعاية", onClick: function (e) { ucPatientVisitCareAdd.show(e.row.data.PatientVisitID); } },
+                    { text: "جهاز التنفس", onClick: function (e) { ucChangeVentilator.show({ PatientVisitID: e.row.data.PatientVisitID, IsVentilatorNeeded: e.row.data.IsVentilatorNeeded === "نعم" || e.row.data.IsVentilatorNeeded === true }, ""); } }] });
+            detail.option({ columns: cols, dataSource: rows });
+        });
+    }
+    function rowsOf(t, data, items) {
+        items.forEach(function (it) {
+            var v = data ? data[it[0]] : null, td = $("<td>");
+            if (it[2] && v) $("<a href='javascript:void(0)'>").text(v).on("click", function () { show(it[1], "/api/" + it[2] + "/" + id); }).appendTo(td);
+            else td.text(v == null ? 0 : v);
+            $("<tr>").append($("<th>").text(it[1]), td).appendTo(t);
+        });
+    }
+    var H = "HospitalDashboard/";
+    var t1 = table("المرضى"), t2 = table("الأسرة"), t3 = table("أجهزة التنفس"), t4 = table("إحصاء المرضى"), t5 = table("متابعة المرضى");
+    r3.get("/api/HospitalDashboard/GetDashboardData/" + id, function (d) {
+        rowsOf(t1, d, [["AllPatientVisitTotalCount", "كل الزيارات"], ["PatientVisitTotalCount", "المرضى الحاليون"],
+            ["PatientVisitOnBedCount", "على سرير عناية", H + "MasterDashboardICUPatientTable"], ["PatientVisitOnBedWithVentilatorCount", "على سرير مع جهاز تنفس"],
+            ["PatientVisitOnBedWithoutVentilatorCount", "على سرير بدون جهاز تنفس"], ["PatientVisitWaitingCount", "في الانتظار", H + "MasterDashboardWaitingPatientTable"],
+            ["PatientVisitWaitingWithVentilatorCount", "في الانتظار ويحتاج جهاز تنفس"], ["PatientVisitWaitingWithoutVentilatorCount", "في الانتظار ولا يحتاج جهاز تنفس"],
+            ["PatientVisitOutBedCount", "خرجوا"]]);
+        rowsOf(t2, d, [["BedTotalCount", "كل الأسرة"], ["BedOccupiedCount", "مشغولة", H + "MasterDashboardHospitalBedInUseTable"],
+            ["BedEmptyCount", "فارغة", H + "MasterDashboardHospitalBedAvailableTable"], ["BedReadyCount", "جاهزة"],
+            ["BedMaintenanceCount", "في الصيانة", H + "MasterDashboardHospitalBedMaintenanceTable"], ["BedMaintenanceCost", "تكلفة الصيانة"]]);
+        rowsOf(t3, d, [["VentilatorTotalCount", "كل الأجهزة"], ["VentilatorOccupiedCount", "مشغولة", H + "MasterDashboardHospitalVentilatorInUseTable"],
+            ["VentilatorEmptyCount", "فارغة", H + "MasterDashboardHospitalVentilatorAvailableTable"], ["VentilatorReadyCount", "جاهزة"],
+            ["VentilatorMaintenanceCount", "في الصيانة", H + "MasterDashboardHospitalVentilatorMaintenanceTable"], ["VentilatorMaintenanceCost", "تكلفة الصيانة"]]);
+    });
+    r3.get("/api/Dashboard/GetHospitalPatientStatistic/" + id, function (s) {
+        var u = (s && s.UgorPatients) || {};
+        rowsOf(t4, $.extend({}, s, u), [["TotalPatients", "المسجلون"], ["TotalRegisterPatientVentilatorNeeded", "المسجلون ويحتاجون جهاز تنفس"],
+            ["TotalRegisterPatientVentilatorNotNeeded", "المسجلون ولا يحتاجون جهاز تنفس"], ["TotalMdico", "في الانتظار"],
+            ["TotalWaitingVentilatorNeeded", "في الانتظار ويحتاجون جهاز تنفس"], ["TotalWaitingVentilatorNotNeeded", "في الانتظار ولا يحتاجون جهاز تنفس"]]);
+    });
+    r3.get("/api/HospitalDashboard/GetHospitalDashboardData/" + id, function (d) {
+        rowsOf(t5, d, [["MissedPatientInformationRecordCount", "مرضى بلا سجل حديث", H + "MissedPatientInformationRecordList"],
+            ["MissedPatientDoctorTransactionCount", "مرضى بلا متابعة طبيب", H + "MissedPatientDoctorTransactionList"],
+            ["OldestICUPatientPeriod", "أقدم مريض عناية (ساعات)"], ["OldestWaitingPatientPeriod", "أقدم مريض انتظار (ساعات)"]]);
+    });
+    var links = $("<div>").appendTo(root);
+    [["الأطباء", H + "HospitalDashboardDoctorTable"], ["لوحة المستشفيات", H + "HospitalMedicalDashboard"]].forEach(function (l) {
+        $("<span style='margin-left:8px'>").appendTo(links).dxButton({ text: l[0], onClick: function () { show(l[0], "/api/" + l[1] + "/" + id); } });
+    });
+    detailTitle = $("<h4>").appendTo(root);
+    detail = $("<div>").appendTo(root).dxDataGrid({ dataSource: [], showBorders: true, columnAutoWidth: true, noDataText: "لا توجد بيانات" }).dxDataGrid("instance");
+});
