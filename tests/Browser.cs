@@ -45,13 +45,13 @@ namespace Re3ayaApp.Tests
                 if (name != "") form[name] = WebUtility.HtmlDecode(value);
             }
             foreach (var f in fields) form[NameOf(page, f.Key)] = f.Value;
-            form[NameOf(page, button)] = "x";
+            form[NameOf(page, button)] = "1";
             return Read(_http.PostAsync(page.Path, new FormUrlEncodedContent(form)).Result);
         }
 
         static string NameOf(Page page, string id)
         {
-            var m = Regex.Match(page.Html, "name=\"([^\"]*\\$)?" + id + "\"");
+            var m = Regex.Match(page.Html, "name=\"([^\"]*\\$)?" + Regex.Escape(id) + "\"");
             return m.Success ? m.Value.Substring(6, m.Value.Length - 7) : id;
         }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Re3ayaApp.Tests
@@ -46,6 +47,25 @@ namespace Re3ayaApp.Tests
 
             Assert.Equal("/Login", new Browser().SignIn(user, user + "@Pw1").Path);
             Assert.Equal("/Forms/Index", new Browser().SignIn(user, "New@" + user).Path);
+        }
+
+        [Fact]
+        public void MenuAndHeaderShowTheUsersPagesAndName()
+        {
+            var b = Browser.Admin();
+            Assert.Contains("/Forms/HospitalManagement", (string)b.GetJson("/api/LoadMenu"));
+            Assert.Equal("مدير النظام", (string)b.GetJson("/api/MenuData/GetMenuHeaderData")["UserFullName"]);
+        }
+
+        [Fact]
+        public void SignOutFromTheMasterPageEndsTheSession()
+        {
+            var b = new Browser(followRedirects: false);
+            b.SignIn(Browser.AdminName, Browser.AdminPassword);
+            var page = b.Get("/Forms/Index");
+            var logout = Regex.Match(page.Html, "name=\"([^\"]*ibLogOutButton)\"").Groups[1].Value;
+            Assert.EndsWith("/Login.aspx", b.Submit(page, logout + ".x", new Dictionary<string, string> { [logout + ".y"] = "1" }).Path);
+            Assert.EndsWith("/Login", b.Get("/Forms/Index").Path);
         }
     }
 }
