@@ -1259,10 +1259,12 @@ WHERE NOT h."IsDeleted";
 -- diagnosis' parent, has that title (compared on letters and digits only, ignoring case: "Brain Stroke",
 -- "Covid-19", "Septic shock" ...).
 ------------------------------------------------------------------------------------------------------
-CREATE OR REPLACE VIEW dbo."vw_MasterDashboardICUPatientCount" AS
-WITH pat AS (SELECT pv."PatientVisitID", pv."LastPatientVisitResidenceHospitalID" AS "HospitalID"
+-- Both views come from one count per hospital and kind (InICU true: ICU patients, false: waiting).
+CREATE OR REPLACE VIEW dbo."vw_MasterDashboardPatientCount" AS
+WITH pat AS (SELECT pv."PatientVisitID", pv."IsConfirmed" IS TRUE AS "InICU",
+                    CASE WHEN pv."IsConfirmed" THEN pv."LastPatientVisitResidenceHospitalID" ELSE pv."HospitalID" END AS "HospitalID"
                FROM dbo."vw_PatientVisit" pv
-              WHERE pv."DischargeDate" IS NULL AND pv."IsConfirmed"),
+              WHERE pv."DischargeDate" IS NULL),
      dg AS (SELECT DISTINCT pvd."PatientVisitID",
                    lower(regexp_replace(t.title, '[^A-Za-z0-9]', '', 'g')) AS k
               FROM dbo."PatientVisitDiagnoses" pvd
@@ -1270,7 +1272,7 @@ WITH pat AS (SELECT pv."PatientVisitID", pv."LastPatientVisitResidenceHospitalID
               LEFT JOIN dbo."Diagnoses" pd ON pd."ID" = d."ParentID"
               CROSS JOIN LATERAL (VALUES (d."DiagnoseTitle"::text), (pd."DiagnoseTitle"::text)) t(title)
              WHERE NOT pvd."IsDeleted" AND t.title IS NOT NULL)
-SELECT h."ID" AS "HospitalID", h."HospitalName",
+SELECT h."ID" AS "HospitalID", h."HospitalName", kind."InICU",
        count(DISTINCT pat."PatientVisitID")::int AS "HospitalICUPatientCount",
        count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'brainstroke')::int AS "BrainStroke",
        count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'ckd')::int AS "CKD",
@@ -1283,39 +1285,21 @@ SELECT h."ID" AS "HospitalID", h."HospitalName",
        count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'surgicalcondition')::int AS "SurgicalCondition",
        count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k IN ('truma', 'trauma'))::int AS "TRUMA"
 FROM dbo."Hospitals" h
-LEFT JOIN pat ON pat."HospitalID" = h."ID"
+CROSS JOIN (VALUES (true), (false)) kind("InICU")
+LEFT JOIN pat ON pat."HospitalID" = h."ID" AND pat."InICU" = kind."InICU"
 LEFT JOIN dg ON dg."PatientVisitID" = pat."PatientVisitID"
 WHERE NOT h."IsDeleted"
-GROUP BY h."ID", h."HospitalName";
+GROUP BY h."ID", h."HospitalName", kind."InICU";
+
+CREATE OR REPLACE VIEW dbo."vw_MasterDashboardICUPatientCount" AS
+SELECT "HospitalID", "HospitalName", "HospitalICUPatientCount", "BrainStroke", "CKD", "Covid19", "DM", "HTN",
+       "IHD", "LiverCirrhosis", "SepticShock", "SurgicalCondition", "TRUMA"
+FROM dbo."vw_MasterDashboardPatientCount" WHERE "InICU";
 
 CREATE OR REPLACE VIEW dbo."vw_MasterDashboardWaitingPatientCount" AS
-WITH pat AS (SELECT pv."PatientVisitID", pv."HospitalID"
-               FROM dbo."vw_PatientVisit" pv
-              WHERE pv."DischargeDate" IS NULL AND pv."IsConfirmed" IS NOT TRUE),
-     dg AS (SELECT DISTINCT pvd."PatientVisitID",
-                   lower(regexp_replace(t.title, '[^A-Za-z0-9]', '', 'g')) AS k
-              FROM dbo."PatientVisitDiagnoses" pvd
-              JOIN dbo."Diagnoses" d ON d."ID" = pvd."DiagnoseID"
-              LEFT JOIN dbo."Diagnoses" pd ON pd."ID" = d."ParentID"
-              CROSS JOIN LATERAL (VALUES (d."DiagnoseTitle"::text), (pd."DiagnoseTitle"::text)) t(title)
-             WHERE NOT pvd."IsDeleted" AND t.title IS NOT NULL)
-SELECT h."ID" AS "HospitalID", h."HospitalName",
-       count(DISTINCT pat."PatientVisitID")::int AS "HospitalICUPatientCount",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'brainstroke')::int AS "BrainStroke",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'ckd')::int AS "CKD",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k IN ('covid19', 'covid'))::int AS "Covid19",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'dm')::int AS "DM",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'htn')::int AS "HTN",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'ihd')::int AS "IHD",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'livercirrhosis')::int AS "LiverCirrhosis",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'septicshock')::int AS "SepticShock",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k = 'surgicalcondition')::int AS "SurgicalCondition",
-       count(DISTINCT pat."PatientVisitID") FILTER (WHERE dg.k IN ('truma', 'trauma'))::int AS "TRUMA"
-FROM dbo."Hospitals" h
-LEFT JOIN pat ON pat."HospitalID" = h."ID"
-LEFT JOIN dg ON dg."PatientVisitID" = pat."PatientVisitID"
-WHERE NOT h."IsDeleted"
-GROUP BY h."ID", h."HospitalName";
+SELECT "HospitalID", "HospitalName", "HospitalICUPatientCount", "BrainStroke", "CKD", "Covid19", "DM", "HTN",
+       "IHD", "LiverCirrhosis", "SepticShock", "SurgicalCondition", "TRUMA"
+FROM dbo."vw_MasterDashboardPatientCount" WHERE NOT "InICU";
 
 ------------------------------------------------------------------------------------------------------
 -- vw_HospitalPatientStatistic: per hospital, its open visits ("Register", by the visit's HospitalID)
@@ -1533,13 +1517,16 @@ $$;
 -- no national id, no mobile, no birth date, no sex, or no non-deleted relative.
 -- Both return the same display row (Sex 'ذكر'/'أنثى', IsVentilatorNeeded 'نعم'/'لا').
 ------------------------------------------------------------------------------------------------------
-CREATE OR REPLACE FUNCTION dbo."sp_MissedPatientDoctorTransactionList"("hospitalID" integer)
-RETURNS TABLE (
+CREATE TYPE dbo."MissedPatientRow" AS (
     "PatientVisitID" integer, "FullName" text, "Age" text, "Mobile" text, "Sex" text,
     "RegistrationDate" timestamp, "RegisterDoctor" text, "IsVentilatorNeeded" text, "Diagnose" text,
     "MedicalCare" text, "OxygenLevel" text, "BedNo" text, "VentilatorNo" text,
     "LastPatientVisitResidenceInsertionTime" timestamp, "LastPatientVisitResidenceDoctorName" text,
-    "IsRegisted" boolean, "IsConfirmed" boolean)
+    "IsRegisted" boolean, "IsConfirmed" boolean);
+
+-- The rows of both lists: missingInformation picks the incomplete-data list, else the no-record one.
+CREATE OR REPLACE FUNCTION dbo."MissedPatientRows"("hospitalID" integer, "missingInformation" boolean)
+RETURNS SETOF dbo."MissedPatientRow"
 LANGUAGE sql STABLE AS $$
 SELECT pv."PatientVisitID", pv."FullName"::text, pv."Age", COALESCE(pv."Mobile1", pv."Mobile2")::text,
        CASE pv."Sex" WHEN true THEN 'ذكر' WHEN false THEN 'أنثى' END,
@@ -1553,39 +1540,26 @@ FROM dbo."vw_PatientVisit" pv
 WHERE pv."DischargeDate" IS NULL
   AND ($1 IS NULL OR $1 = 0
        OR COALESCE(CASE WHEN pv."IsConfirmed" THEN pv."LastPatientVisitResidenceHospitalID" END, pv."HospitalID") = $1)
-  AND COALESCE(pv."LastPatientVisitMedicalRecordInsertionDate", pv."RegistrationDate")
-      < LOCALTIMESTAMP - interval '24 hours'
+  AND CASE WHEN $2
+      THEN COALESCE(btrim(pv."NationalID"), '') = ''
+           OR COALESCE(btrim(pv."Mobile1"), btrim(pv."Mobile2"), '') = ''
+           OR pv."BirthDate" IS NULL
+           OR pv."Sex" IS NULL
+           OR NOT EXISTS (SELECT 1 FROM dbo."PatientRelatives" pr
+                           WHERE pr."PatientID" = pv."PatientID" AND NOT pr."IsDeleted")
+      ELSE COALESCE(pv."LastPatientVisitMedicalRecordInsertionDate", pv."RegistrationDate")
+           < LOCALTIMESTAMP - interval '24 hours'
+      END
 ORDER BY pv."PatientVisitID";
 $$;
 
+CREATE OR REPLACE FUNCTION dbo."sp_MissedPatientDoctorTransactionList"("hospitalID" integer)
+RETURNS SETOF dbo."MissedPatientRow"
+LANGUAGE sql STABLE AS $$ SELECT * FROM dbo."MissedPatientRows"($1, false) $$;
+
 CREATE OR REPLACE FUNCTION dbo."sp_MissedPatientInformationRecordCount"("hospitalID" integer)
-RETURNS TABLE (
-    "PatientVisitID" integer, "FullName" text, "Age" text, "Mobile" text, "Sex" text,
-    "RegistrationDate" timestamp, "RegisterDoctor" text, "IsVentilatorNeeded" text, "Diagnose" text,
-    "MedicalCare" text, "OxygenLevel" text, "BedNo" text, "VentilatorNo" text,
-    "LastPatientVisitResidenceInsertionTime" timestamp, "LastPatientVisitResidenceDoctorName" text,
-    "IsRegisted" boolean, "IsConfirmed" boolean)
-LANGUAGE sql STABLE AS $$
-SELECT pv."PatientVisitID", pv."FullName"::text, pv."Age", COALESCE(pv."Mobile1", pv."Mobile2")::text,
-       CASE pv."Sex" WHEN true THEN 'ذكر' WHEN false THEN 'أنثى' END,
-       pv."RegistrationDate", pv."RegisterDoctor"::text,
-       CASE WHEN pv."IsVentilatorNeeded" THEN 'نعم' ELSE 'لا' END,
-       pv."Diagnose", pv."MedicalCare", pv."LastPatientVisitMedicalRecordOxygenLevel",
-       pv."BedNo"::text, pv."VentilatorNo"::text,
-       pv."LastPatientVisitResidenceInsertionTime", pv."LastPatientVisitResidenceDoctorName"::text,
-       pv."IsRegisted", pv."IsConfirmed"
-FROM dbo."vw_PatientVisit" pv
-WHERE pv."DischargeDate" IS NULL
-  AND ($1 IS NULL OR $1 = 0
-       OR COALESCE(CASE WHEN pv."IsConfirmed" THEN pv."LastPatientVisitResidenceHospitalID" END, pv."HospitalID") = $1)
-  AND (COALESCE(btrim(pv."NationalID"), '') = ''
-       OR COALESCE(btrim(pv."Mobile1"), btrim(pv."Mobile2"), '') = ''
-       OR pv."BirthDate" IS NULL
-       OR pv."Sex" IS NULL
-       OR NOT EXISTS (SELECT 1 FROM dbo."PatientRelatives" pr
-                       WHERE pr."PatientID" = pv."PatientID" AND NOT pr."IsDeleted"))
-ORDER BY pv."PatientVisitID";
-$$;
+RETURNS SETOF dbo."MissedPatientRow"
+LANGUAGE sql STABLE AS $$ SELECT * FROM dbo."MissedPatientRows"($1, true) $$;
 
 ------------------------------------------------------------------------------------------------------
 -- sp_MasterMedicalDashboard(hospitalID): one summary row for the hospital (all hospitals when 0/NULL;
