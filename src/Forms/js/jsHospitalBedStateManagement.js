@@ -31,20 +31,5 @@ $(function () {
             HospitalEquipmentCost: d.HospitalEquipmentCost || 0 }, function () { editor.close(); refresh(); });
     });
 
-    var historyGrid;
-    var historyPopup = $("#historyPopup").dxPopup({
-        title: "سجل حالات السرير", width: 520, height: 420, showCloseButton: true, deferRendering: false,
-        contentTemplate: function (c) {
-            historyGrid = $("<div>").appendTo(c).dxDataGrid({ showBorders: true, columns: [
-                { dataField: "Title", caption: "الحالة" },
-                { dataField: "InsertionDate", caption: "التاريخ", dataType: "datetime", format: "yyyy-MM-dd HH:mm" }
-            ] }).dxDataGrid("instance");
-        }
-    }).dxPopup("instance");
-    function showHistory(id) {
-        $.getJSON("/api/HospitalBed/GetHospitalBedStateHistoryByID/" + id).done(function (r) {
-            historyPopup.show();
-            historyGrid.option("dataSource", r || []);
-        });
-    }
+    var showHistory = stateHistory("#historyPopup", "سجل حالات السرير", "/api/HospitalBed/GetHospitalBedStateHistoryByID/");
 });

@@ -57,20 +57,5 @@ $(function () {
             function () { stateEditor.close(); refresh(); });
     });
 
-    var historyGrid;
-    var historyPopup = $("#historyPopup").dxPopup({
-        title: "سجل حالات الجهاز", width: 520, height: 420, showCloseButton: true, deferRendering: false,
-        contentTemplate: function (c) {
-            historyGrid = $("<div>").appendTo(c).dxDataGrid({ showBorders: true, columns: [
-                { dataField: "Title", caption: "الحالة" },
-                { dataField: "InsertionDate", caption: "التاريخ", dataType: "datetime", format: "yyyy-MM-dd HH:mm" }
-            ] }).dxDataGrid("instance");
-        }
-    }).dxPopup("instance");
-    function showHistory(id) {
-        $.getJSON("/api/HospitalVentilator/GetHospitalVentilatorStateHistoryByID/" + id).done(function (r) {
-            historyPopup.show();
-            historyGrid.option("dataSource", r || []);
-        });
-    }
+    var showHistory = stateHistory("#historyPopup", "سجل حالات الجهاز", "/api/HospitalVentilator/GetHospitalVentilatorStateHistoryByID/");
 });

@@ -54,3 +54,45 @@ function addButton(onClick) {
             options: { icon: "add", text: "إضافة", elementAttr: { id: "addButton" }, onClick: onClick } });
     };
 }
+// A popup listing an equipment's states (Title, InsertionDate); the returned show(id) loads url + id.
+function stateHistory(selector, title, url) {
+    var grid;
+    var popup = $(selector).dxPopup({
+        title: title, width: 520, height: 420, showCloseButton: true, deferRendering: false,
+        contentTemplate: function (c) {
+            grid = $("<div>").appendTo(c).dxDataGrid({ showBorders: true, columns: [
+                { dataField: "Title", caption: "الحالة" },
+                { dataField: "InsertionDate", caption: "التاريخ", dataType: "datetime", format: "yyyy-MM-dd HH:mm" }
+            ] }).dxDataGrid("instance");
+        }
+    }).dxPopup("instance");
+    return function (id) {
+        $.getJSON(url + id).done(function (r) {
+            popup.show();
+            grid.option("dataSource", r || []);
+        });
+    };
+}
+// A user's activity history by day (GetDoctorActivityHistory), each day opening its activities.
+function activityGrid(selector, userId) {
+    $(selector).dxDataGrid({
+        showBorders: true, paging: { pageSize: 20 },
+        dataSource: new DevExpress.data.CustomStore({ loadMode: "raw", load: function () {
+            return $.getJSON("/api/DoctorActivity/GetDoctorActivityHistory/" + encodeURIComponent(userId)).then(function (r) { return $.isArray(r) ? r : []; });
+        } }),
+        columns: [
+            { dataField: "ActivityDate", caption: "اليوم", dataType: "date", format: "yyyy-MM-dd" },
+            { dataField: "ActivityCount", caption: "عدد الأنشطة" },
+            { dataField: "ActivityPointCount", caption: "النقاط" }
+        ],
+        masterDetail: { enabled: true, template: function (c, o) {
+            $("<div>").appendTo(c).dxDataGrid({ dataSource: o.data.ActivityList || [], showBorders: true, columns: [
+                { dataField: "ActivityTypeName", caption: "النشاط" },
+                { dataField: "ActivityTitle1", caption: "البيان" },
+                { dataField: "ActivitySubTitle1", caption: "التفاصيل" },
+                { dataField: "ActivityDateTime", caption: "الوقت", dataType: "datetime", format: "yyyy-MM-dd HH:mm" },
+                { dataField: "PointCount", caption: "النقاط" }
+            ] });
+        } }
+    });
+}
