@@ -60,7 +60,8 @@ namespace Re3ayaApp.Tests
 
             Walk(b, "Hospital", "/api/Hospital/GetAll", "HospitalName",
                 (id, t) => new { ID = id, HospitalName = t, HospitalAddress = "Giza", Latitude = "30.1", Longitude = "31.2" }, byPost("/api/Hospital/Delete"));
-            Walk(b, "HospitalCareType", "/api/HospitalCareType/GetAll", "Title", (id, t) => new { ID = id, Title = t }, byPost("/api/HospitalCareType/Delete"));
+            Walk(b, "HospitalCareType", "/api/HospitalCareType/GetAll", "Title", (id, t) => new { ID = id, Title = t }, id =>
+                { byPost("/api/HospitalCareType/Delete")(id); Assert.DoesNotContain(Get(b, "/api/HospitalRoom/GetHospitalCareType"), x => (int)x["ID"] == id); });
             Walk(b, "HospitalRoom", "/api/HospitalRoom/GetAll", "RoomTitle",
                 (id, t) => new { ID = id, RoomNo = "7", RoomTitle = t, HospitalID = hospital, HospitalCareTypeID = 1 }, byPost("/api/HospitalRoom/Delete"));
             Walk(b, "OutingReason", "/api/OutingReason/GetAll", "ReasonTitle",
@@ -243,6 +244,8 @@ namespace Re3ayaApp.Tests
             // A deleted log row leaves the history.
             SetUpRoutes.Ok(b.PostJson("/api/HospitalVentilatorState/Delete", new { ID = (int)last["ID"] }));
             Assert.Equal(new[] { working, repair }, Get(b, "/api/HospitalVentilator/GetHospitalVentilatorStateHistoryByID/" + id).OrderBy(x => (DateTime)x["InsertionDate"]).Select(x => (string)x["Title"]));
+            Assert.Equal(repair, current());
+            Assert.Equal(repairId, (int)Get(b, "/api/HospitalVentilator/GetHospitalVentilatorByID/" + id)["HospitalVentilatorStatesID"]);
 
             SetUpRoutes.Ok(b.PostJson("/api/HospitalVentilator/Post", new { ID = id, HospitalID = hospital, VentilatorNo = "V2", VentilatorSerialNo = serial }));
             Assert.Equal("V2", (string)Get(b, "/api/HospitalVentilator/GetHospitalVentilatorByID/" + id)["VentilatorNo"]);

@@ -274,6 +274,7 @@ namespace Re3ayaApp.Tests
 
             Ward.Ok(icu.PostJson("/api/PatientVisitVentilatorNeedChange/Post", new { PatientVisitID = visit, IsVentilatorNeeded = false }));
             Assert.Null((int?)Ward.Info(icu, visit)["HospitalVentilatorID"]);
+            Assert.False((bool)Ward.Info(icu, visit)["IsVentilatorNeeded"]);
             Assert.True(Ward.Notified(icuManager, 16, visit));
 
             // Removing the booking takes the patient off the bed: no earlier copy of it stays behind.

@@ -216,7 +216,7 @@ namespace Re3ayaApp.Classes
                 EmployeeName = string.Format("<img src=\"{0}\" style=\"width:30px;height:30px;border-radius:100%;\" class=\"img-rounded\" alt=\"{1}\"> {1}",
                 System.Web.VirtualPathUtility.ToAbsolute((r.SenderImageUrl)),
                 r.SenderJobTitle + " - " + r.SenderFullName),
-                NotificationMessage = r.NotificationTypeMessage,
+                NotificationMessage = string.Format(r.NotificationTypeMessage, r.Parameter1),
                 InsertionDate = r.InsertionDate.Date < DateTime.Now.Date ? r.InsertionDate.ToString("dd MMM", new System.Globalization.CultureInfo("ar-EG")) + " ,الساعة " + r.InsertionDate.ToString("hh:mm tt", new System.Globalization.CultureInfo("ar-EG")) : "اليوم الساعة " + r.InsertionDate.ToString("hh:mm tt", new System.Globalization.CultureInfo("ar-EG"))
             }).OrderByDescending(r => r.Id).ToList();
             return items;

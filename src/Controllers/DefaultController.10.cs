@@ -381,6 +381,7 @@ namespace Re3ayaApp.Controllers
                     _db.PatientVisitResidences.Add(newRes);
                     // The copy replaces the old residence (as in PatientVisitChangeVentilator), so only one stays live.
                     lastResOldICU.IsDeleted = true; lastResOldICU.DeletionDate = DateTime.Now; lastResOldICU.DeletionUserId = _userId;
+                    patientVisit.IsVentilatorNeeded = data.IsVentilatorNeeded;
                     result = _db.SaveChanges();
 
                     if (result > 0)

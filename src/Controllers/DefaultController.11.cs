@@ -78,7 +78,6 @@ namespace Re3ayaApp.Controllers
         {
             int age = 0;
             age = DateTime.Now.Year - dateOfBirth.Year;
-            if (dateOfBirth.Date > DateTime.Now.Date.AddYears(-age)) age--;
             if (dateOfBirth.Date > DateTime.Now.Date.AddYears(-age)) age--; // not yet had this year's birthday
             return age;
         }

@@ -214,7 +214,7 @@ namespace Re3ayaApp.Controllers
             var doctor = _db.Doctors.AsEnumerable().LastOrDefault(r => r.DoctorUserId == _userId);
             if (doctor != null) { _doctorid = doctor.ID; }
             
-            var _shiftlist = _db.sp_GetDoctorShiftList(_doctorid).AsEnumerable().Where(r => r.AttendanceDate >= DateTime.Now)
+            var _shiftlist = _db.sp_GetDoctorShiftList(_doctorid).AsEnumerable().Where(r => r.HospitalShiftDateTimeFrom >= DateTime.Now)
                 .Select(r => new
                 {
                     _doctorshiftid = r.DoctorShiftID,

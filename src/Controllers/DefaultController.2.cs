@@ -169,7 +169,7 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var data = _db.HospitalCareTypes.AsQueryable();
+                var data = _db.HospitalCareTypes.Where(a => !a.IsDeleted);
                 if (!string.IsNullOrEmpty(term))
                 {
                     data = data.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower())).AsQueryable();

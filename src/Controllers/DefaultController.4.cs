@@ -100,7 +100,7 @@ namespace Re3ayaApp.Controllers
                     VentilatorNo = r.VentilatorNo,
                     VentilatorSerialNo = r.VentilatorSerialNo,
                     HospitalName = r.Hospital.HospitalName,
-                    Title = r.HospitalVentilatorStates.OrderByDescending(x=>x.ID).FirstOrDefault().HospitalEquipmentState.Title
+                    Title = r.HospitalVentilatorStates.Where(x => !x.IsDeleted).OrderByDescending(x=>x.ID).FirstOrDefault().HospitalEquipmentState.Title
                 });
 
             return Request.CreateResponse(DataSourceLoader.Load(apu, loadOptions));
@@ -118,7 +118,7 @@ namespace Re3ayaApp.Controllers
                     VentilatorNo = r.VentilatorNo,
                     VentilatorSerialNo = r.VentilatorSerialNo,
                     HospitalID = r.HospitalID,
-                    HospitalVentilatorStatesID = r.HospitalVentilatorStates.OrderByDescending(x=>x.ID).FirstOrDefault().HospitalEquipmentStateID
+                    HospitalVentilatorStatesID = r.HospitalVentilatorStates.Where(x => !x.IsDeleted).OrderByDescending(x=>x.ID).FirstOrDefault().HospitalEquipmentStateID
                 }).FirstOrDefault();
 
             return Ok(apu);

@@ -183,7 +183,7 @@ namespace Re3ayaApp.Controllers
         [HttpGet, Route("api/RelativeType/BindMedicalCare")]
         public IHttpActionResult BindMedicalCare()
         {
-            var Data = _db.HospitalCareTypes.Select(r => new
+            var Data = _db.HospitalCareTypes.Where(r => !r.IsDeleted).Select(r => new
             {
                 ID = r.ID,
                 r.Title,
