@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Builds Re3ayaApp, creates its database afresh and serves the site on http://127.0.0.1:8080/
-# (fastcgi-mono-server4 behind nginx, PostgreSQL in SQL Server's place).
+# (fastcgi-mono-server4 behind nginx, PostgreSQL in SQL Server's place), with the push and SMS
+# stand-in of stubs/PushSmsServer, which records what it receives in .build/push-sms.log.
 #   ./run.sh start   serve until stopped (Ctrl-C)
 #   ./run.sh test    run the tests under tests/ against the started site, stop it, and print
 #                    "N passed, N failed"
@@ -48,6 +49,7 @@ install_client_libraries() {
 
 build() {
   dotnet build "$ROOT/src/Re3ayaApp.csproj" -nologo -v q -clp:ErrorsOnly
+  dotnet build "$ROOT/stubs/PushSmsServer/PushSmsServer.csproj" -nologo -v q -clp:ErrorsOnly
 }
 
 start_database() {
@@ -95,6 +97,11 @@ http {
   }
 }
 EOF
+  # The stand-in for the push service and the SMS gateway (Web.config's FirebasePushUrl, SmsGatewayUrl)
+  # records what it receives in $B/push-sms.log.
+  mono "$ROOT/stubs/PushSmsServer/bin/Debug/net48/PushSmsServer.exe" http://127.0.0.1:8095/ "$B/push-sms.log" \
+    >"$B/push-sms.out" 2>&1 &
+  echo $! > "$B/push-sms.pid"
   rm -f "$B/fastcgi.sock"
   fastcgi-mono-server4 /applications=/:"$ROOT/src/" /socket=unix:"$B/fastcgi.sock" \
     /logfile="$B/fastcgi.log" /loglevels=Error >"$B/fastcgi.out" 2>&1 &
@@ -113,7 +120,10 @@ EOF
 
 stop_site() {
   [ -f "$B/nginx/nginx.pid" ] && nginx -c "$B/nginx.conf" -s stop 2>/dev/null || true
-  if [ -f "$B/fastcgi.pid" ]; then kill "$(cat "$B/fastcgi.pid")" 2>/dev/null || true; rm -f "$B/fastcgi.pid"; fi
+  local f
+  for f in fastcgi push-sms; do
+    if [ -f "$B/$f.pid" ]; then kill "$(cat "$B/$f.pid")" 2>/dev/null || true; rm -f "$B/$f.pid"; fi
+  done
   pkill -f 'fastcgi-mono-server4.exe /applications=/:'"$ROOT" 2>/dev/null || true
   for _ in $(seq 1 30); do
     pgrep -f 'fastcgi-mono-server4.exe /applications=/:'"$ROOT" >/dev/null || break

@@ -22,14 +22,13 @@ namespace Re3ayaApp
     }
 
     /// <summary>
-    /// This behaves like EmailService, so any SMS sent through Identity finishes successfully
-    /// without being delivered.
+    /// Sends each SMS of Identity (the phone-number codes) through the project's SMS sender.
     /// </summary>
     public class SmsService : IIdentityMessageService
     {
         public Task SendAsync(IdentityMessage message)
         {
-            // Plug in your SMS service here to send a text message.
+            Classes.PushNotification.SendActivationCode(message.Destination, message.Body);
             return Task.FromResult(0);
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -96,6 +97,11 @@ namespace Re3ayaApp.Tests
             b.SignIn(user, user + "@Pw1");
             return b;
         }
+
+        /// <summary>What the push and SMS stand-in (stubs/PushSmsServer) has received: one JSON object a message.</summary>
+        public static JObject[] Sent() =>
+            System.IO.File.ReadAllLines(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(Browser).Assembly.Location), "..", "..", ".build", "push-sms.log"))
+                .Select(JObject.Parse).ToArray();
 
         /// <summary>A name no earlier run has used, for rows a test makes.</summary>
         public static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);

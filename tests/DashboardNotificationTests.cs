@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using Newtonsoft.Json.Linq;
@@ -63,8 +64,12 @@ namespace Re3ayaApp.Tests
             var counts = manager.GetJson("/api/HospitalDashboard/GetHospitalDashboardData/" + h.ID);
             Assert.Equal(1, (int)counts["MissedPatientInformationRecordCount"]);
             Assert.Equal(0, (int)counts["MissedPatientDoctorTransactionCount"]);
-            var ministry = Browser.As(h.Admin.NewUser("Ministry Administrator"));
-            Assert.Equal(1, (int)Row(ministry.GetJson("/api/HospitalDashboard/HospitalMedicalDashboard/0"), h.ID)["MissedPatientInformationRecordCount"]);
+            // The ministry's figures count every hospital's patients (only this test makes patients with incomplete data).
+            var other = Ward.NewHospital();
+            Ward.Register(other.As("ER Doctor"), other.ID, Ward.NewLookups(other.Admin), Browser.Unique("Patient "), complete: false);
+            var all = Browser.As(h.Admin.NewUser("Ministry Administrator")).GetJson("/api/HospitalDashboard/GetHospitalDashboardData/0");
+            Assert.True((int)all["MissedPatientInformationRecordCount"] >= 2);
+            Assert.NotNull((int?)all["OldestWaitingPatientPeriod"]);
 
             var reception = h.As("Hospital Reception");
             var patient = (int)Ward.Info(reception, missing)["PatientID"];
@@ -112,6 +117,22 @@ namespace Re3ayaApp.Tests
             Assert.Equal(0, (int)bell["UnHideCount"]);
             // "Show all" of the bell lists every notification, hidden ones included, also from a sender without a picture.
             Assert.Equal(2, m.GetJson("/api/Notification/BindallNofification").Count());
+        }
+
+        [Fact]
+        public void NotifiedUserSignedInWithADeviceKeyGetsAPushToThatDevice()
+        {
+            var h = Ward.NewHospital();
+            var l = Ward.NewLookups(h.Admin);
+            var manager = h.Admin.NewUser("ICU Manager", h.ID);
+            var token = Browser.Unique("device-token-");
+            var device = new Browser();
+            device.Submit(device.Get("/Login"), "btnLogin", new Dictionary<string, string>
+            {
+                ["UserName"] = manager, ["Password"] = manager + "@Pw1", ["DeviceKey"] = token, ["DeviceId"] = "device-1"
+            });
+            Ward.Register(h.As("ER Doctor"), h.ID, l, Browser.Unique("Patient "));
+            Assert.Contains(Browser.Sent(), m => (string)m["Kind"] == "push" && m["Tokens"].Values<string>().Contains(token));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -47,6 +48,20 @@ namespace Re3ayaApp.Tests
 
             Assert.Equal("/Login", new Browser().SignIn(user, user + "@Pw1").Path);
             Assert.Equal("/Forms/Index", new Browser().SignIn(user, "New@" + user).Path);
+        }
+
+        [Fact]
+        public void PhoneNumberIsStoredWithTheCodeSentBySmsAndNotWithAnother()
+        {
+            var b = Browser.As(Browser.Admin().NewUser("ER Doctor"));
+            var number = "010" + new System.Random().Next(10000000, 99999999);
+            var verify = b.Submit(b.Get("/Account/AddPhoneNumber"), "btnPhoneNumber", new Dictionary<string, string> { ["PhoneNumber"] = number });
+            Assert.Equal("/Account/VerifyPhoneNumber?PhoneNumber=" + number, verify.Path);
+            var code = Regex.Match((string)Browser.Sent().Single(m => (string)m["Number"] == number)["Text"], "[0-9]{6}").Value;
+
+            var wrong = b.Submit(verify, "btnCode", new Dictionary<string, string> { ["Code"] = code == "000000" ? "111111" : "000000" });
+            Assert.Contains("الرمز غير صحيح", wrong.Html);
+            Assert.Contains("تم حفظ رقم الهاتف", b.Submit(verify, "btnCode", new Dictionary<string, string> { ["Code"] = code }).Html);
         }
 
         [Fact]

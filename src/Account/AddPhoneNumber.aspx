@@ -7,5 +7,5 @@
         <asp:TextBox ID="PhoneNumber" runat="server"></asp:TextBox>
         <asp:RequiredFieldValidator runat="server" ControlToValidate="PhoneNumber" Display="Dynamic" ForeColor="#cc0000" ErrorMessage="أدخل رقم الهاتف" />
     </div>
-    <asp:Button runat="server" OnClick="PhoneNumber_Click" Text="إرسال الرمز" />
+    <asp:Button ID="btnPhoneNumber" runat="server" OnClick="PhoneNumber_Click" Text="إرسال الرمز" />
 </asp:Content>

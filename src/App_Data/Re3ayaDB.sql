@@ -1630,10 +1630,11 @@ SELECT NULLIF($1, 0),
 $$;
 
 ------------------------------------------------------------------------------------------------------
--- sp_HospitalMedicalDashboard(hospitalID): one row per non-deleted hospital (only that one when not 0):
--- the counts of the two missed lists, and the newest (Min period) and oldest (Max period) ICU patient
--- (confirmed residence in the hospital, since the residence's InsertionDate) and waiting patient (open
--- visit of the hospital without a confirmed residence, since RegistrationDate). Periods are in minutes.
+-- sp_HospitalMedicalDashboard(hospitalID): one row for the non-deleted hospital, or one for all hospitals
+-- (HospitalID 0) when 0 or NULL: the counts of the two missed lists, and the newest (Min period) and
+-- oldest (Max period) ICU patient (confirmed residence in the hospital, since the residence's
+-- InsertionDate) and waiting patient (open visit of the hospital without a confirmed residence, since
+-- RegistrationDate). Periods are in minutes.
 ------------------------------------------------------------------------------------------------------
 CREATE OR REPLACE FUNCTION dbo."sp_HospitalMedicalDashboard"("hospitalID" integer)
 RETURNS TABLE (
@@ -1662,13 +1663,12 @@ SELECT h."ID",
        i2."PatientID", i2."PatientVisitID", i2.t, (extract(epoch FROM LOCALTIMESTAMP - i2.t) / 60)::int,
        w1."PatientID", w1."PatientVisitID", w1.t, (extract(epoch FROM LOCALTIMESTAMP - w1.t) / 60)::int,
        w2."PatientID", w2."PatientVisitID", w2.t, (extract(epoch FROM LOCALTIMESTAMP - w2.t) / 60)::int
-FROM dbo."Hospitals" h
-LEFT JOIN LATERAL (SELECT * FROM icu WHERE icu.h_id = h."ID" ORDER BY icu.t DESC, icu."PatientVisitID" DESC LIMIT 1) i1 ON true
-LEFT JOIN LATERAL (SELECT * FROM icu WHERE icu.h_id = h."ID" ORDER BY icu.t, icu."PatientVisitID" LIMIT 1) i2 ON true
-LEFT JOIN LATERAL (SELECT * FROM wait WHERE wait.h_id = h."ID" ORDER BY wait.t DESC, wait."PatientVisitID" DESC LIMIT 1) w1 ON true
-LEFT JOIN LATERAL (SELECT * FROM wait WHERE wait.h_id = h."ID" ORDER BY wait.t, wait."PatientVisitID" LIMIT 1) w2 ON true
-WHERE NOT h."IsDeleted" AND ($1 IS NULL OR $1 = 0 OR h."ID" = $1)
-ORDER BY h."ID";
+FROM (SELECT 0 AS "ID" WHERE $1 IS NULL OR $1 = 0
+      UNION ALL SELECT x."ID" FROM dbo."Hospitals" x WHERE NOT x."IsDeleted" AND x."ID" = $1) h
+LEFT JOIN LATERAL (SELECT * FROM icu WHERE h."ID" IN (0, icu.h_id) ORDER BY icu.t DESC, icu."PatientVisitID" DESC LIMIT 1) i1 ON true
+LEFT JOIN LATERAL (SELECT * FROM icu WHERE h."ID" IN (0, icu.h_id) ORDER BY icu.t, icu."PatientVisitID" LIMIT 1) i2 ON true
+LEFT JOIN LATERAL (SELECT * FROM wait WHERE h."ID" IN (0, wait.h_id) ORDER BY wait.t DESC, wait."PatientVisitID" DESC LIMIT 1) w1 ON true
+LEFT JOIN LATERAL (SELECT * FROM wait WHERE h."ID" IN (0, wait.h_id) ORDER BY wait.t, wait."PatientVisitID" LIMIT 1) w2 ON true;
 $$;
 
 ------------------------------------------------------------------------------------------------------

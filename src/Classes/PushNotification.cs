@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Re3ayaApp.Models;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -56,7 +57,7 @@ namespace Re3ayaApp.Classes
             if (deviceTokens.Length == 0)
                 return Result;
 
-            var webAddr = "https://fcm.googleapis.com/fcm/send";
+            var webAddr = ConfigurationManager.AppSettings["FirebasePushUrl"];
 
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
             httpWebRequest.ContentType = "application/json";
@@ -121,7 +122,7 @@ namespace Re3ayaApp.Classes
                     message
                 };
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                string urlparameter = $"https://smsmisr.com/api/webapi/?Username=YOUR_SMS_USERNAME&password=YOUR_SMS_PASSWORD&language=2&sender=SENDER&Mobile={Mobile}&message={message}";
+                string urlparameter = $"{ConfigurationManager.AppSettings["SmsGatewayUrl"]}?Username=YOUR_SMS_USERNAME&password=YOUR_SMS_PASSWORD&language=2&sender=SENDER&Mobile={Mobile}&message={message}";
 
                 ASCIIEncoding encoding = new ASCIIEncoding();
                 byte[] data = encoding.GetBytes(serializer.Serialize(ModelData));

@@ -37,6 +37,12 @@ namespace Microsoft.AspNet.Identity
         Task SetEmailConfirmedAsync(TUser user, bool confirmed);
     }
 
+    public interface IUserPhoneNumberStore<TUser, in TKey> : IUserStore<TUser, TKey> where TUser : class, IUser<TKey>
+    {
+        Task SetPhoneNumberAsync(TUser user, string phoneNumber);
+        Task SetPhoneNumberConfirmedAsync(TUser user, bool confirmed);
+    }
+
     /// <summary>Roles are given by name.</summary>
     public interface IUserRoleStore<TUser, in TKey> : IUserStore<TUser, TKey> where TUser : class, IUser<TKey>
     {

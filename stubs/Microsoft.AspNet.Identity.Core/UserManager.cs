@@ -1,7 +1,7 @@
 // Replaces the package Microsoft.AspNet.Identity.Core (namespace Microsoft.AspNet.Identity):
 // UserManager<TUser, TKey>, UserManager<TUser> and the synchronous UserManagerExtensions, as far as
 // the project calls them (create, find, password check and change, roles, claims identity,
-// e-mail confirmation and phone-number tokens).
+// e-mail confirmation, phone-number tokens and the change of phone number).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -220,6 +220,24 @@ namespace Microsoft.AspNet.Identity
             return await TokenProvider().GenerateAsync("PhoneNumber:" + phoneNumber, this, user).ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// Stores the number, marked confirmed, when the code is the one that
+        /// GenerateChangePhoneNumberTokenAsync made for this number; a new security stamp then ends the code.
+        /// </summary>
+        public virtual async Task<IdentityResult> ChangePhoneNumberAsync(TKey userId, string phoneNumber, string token)
+        {
+            TUser user = await FindOrThrowAsync(userId).ConfigureAwait(false);
+            if (!await TokenProvider().ValidateAsync("PhoneNumber:" + phoneNumber, token, this, user).ConfigureAwait(false))
+            {
+                return IdentityResult.Failed("Invalid token.");
+            }
+            var phoneStore = StoreAs<IUserPhoneNumberStore<TUser, TKey>>();
+            await phoneStore.SetPhoneNumberAsync(user, phoneNumber).ConfigureAwait(false);
+            await phoneStore.SetPhoneNumberConfirmedAsync(user, true).ConfigureAwait(false);
+            await StoreAs<IUserSecurityStampStore<TUser, TKey>>().SetSecurityStampAsync(user, NewSecurityStamp()).ConfigureAwait(false);
+            return await UpdateAsync(user).ConfigureAwait(false);
+        }
+
         public virtual async Task<IdentityResult> ConfirmEmailAsync(TKey userId, string token)
         {
             TUser user = await FindOrThrowAsync(userId).ConfigureAwait(false);
@@ -308,6 +326,10 @@ namespace Microsoft.AspNet.Identity
         public static string GenerateChangePhoneNumberToken<TUser, TKey>(this UserManager<TUser, TKey> manager, TKey userId, string phoneNumber)
             where TUser : class, IUser<TKey> where TKey : IEquatable<TKey>
             => Wait(manager.GenerateChangePhoneNumberTokenAsync(userId, phoneNumber));
+
+        public static IdentityResult ChangePhoneNumber<TUser, TKey>(this UserManager<TUser, TKey> manager, TKey userId, string phoneNumber, string token)
+            where TUser : class, IUser<TKey> where TKey : IEquatable<TKey>
+            => Wait(manager.ChangePhoneNumberAsync(userId, phoneNumber, token));
 
         public static IdentityResult ConfirmEmail<TUser, TKey>(this UserManager<TUser, TKey> manager, TKey userId, string token)
             where TUser : class, IUser<TKey> where TKey : IEquatable<TKey>

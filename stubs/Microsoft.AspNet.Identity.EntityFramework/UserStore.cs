@@ -16,6 +16,7 @@ namespace Microsoft.AspNet.Identity.EntityFramework
         IUserPasswordStore<TUser, string>,
         IUserSecurityStampStore<TUser, string>,
         IUserEmailStore<TUser, string>,
+        IUserPhoneNumberStore<TUser, string>,
         IUserRoleStore<TUser, string>
         where TUser : IdentityUser
     {
@@ -104,6 +105,18 @@ namespace Microsoft.AspNet.Identity.EntityFramework
         public Task SetEmailConfirmedAsync(TUser user, bool confirmed)
         {
             user.EmailConfirmed = confirmed;
+            return Done;
+        }
+
+        public Task SetPhoneNumberAsync(TUser user, string phoneNumber)
+        {
+            user.PhoneNumber = phoneNumber;
+            return Done;
+        }
+
+        public Task SetPhoneNumberConfirmedAsync(TUser user, bool confirmed)
+        {
+            user.PhoneNumberConfirmed = confirmed;
             return Done;
         }
 

@@ -30,7 +30,8 @@ $(function () {
         });
     }
     var H = "HospitalDashboard/";
-    var t1 = table("المرضى"), t2 = table("الأسرة"), t3 = table("أجهزة التنفس"), t4 = table("إحصاء المرضى"), t5 = table("متابعة المرضى");
+    var t1 = table("المرضى"), t2 = table("الأسرة"), t3 = table("أجهزة التنفس"), t4 = table("إحصاء المرضى"), t5 = table("متابعة المرضى"),
+        t6 = table("خزانات الأكسجين");
     r3.get("/api/HospitalDashboard/GetDashboardData/" + id, function (d) {
         rowsOf(t1, d, [["AllPatientVisitTotalCount", "كل الزيارات"], ["PatientVisitTotalCount", "المرضى الحاليون"],
             ["PatientVisitOnBedCount", "على سرير عناية", H + "MasterDashboardICUPatientTable"], ["PatientVisitOnBedWithVentilatorCount", "على سرير مع جهاز تنفس"],
@@ -43,6 +44,14 @@ $(function () {
         rowsOf(t3, d, [["VentilatorTotalCount", "كل الأجهزة"], ["VentilatorOccupiedCount", "مشغولة", H + "MasterDashboardHospitalVentilatorInUseTable"],
             ["VentilatorEmptyCount", "فارغة", H + "MasterDashboardHospitalVentilatorAvailableTable"], ["VentilatorReadyCount", "جاهزة"],
             ["VentilatorMaintenanceCount", "في الصيانة", H + "MasterDashboardHospitalVentilatorMaintenanceTable"], ["VentilatorMaintenanceCost", "تكلفة الصيانة"]]);
+        // Each oxygen tank's last reading (OxygenJsonRate: the rows of sp_GetHospitalOxygenTankLastRate).
+        var heads = [["OxygenTankTitle", "الخزان"], ["HospitalName", "المستشفى"], ["LastReadingValue", "آخر قراءة"],
+            ["LastReadingPercentage", "النسبة %"], ["LastReadingTime", "وقت القراءة"], ["OxygenMinCapacity", "الحد الأدنى"],
+            ["TimeOfEmptyTank", "الوصول إلى الحد الأدنى"], ["TimeRemainingPerHour", "الساعات المتبقية"]];
+        $("<tr>").append(heads.map(function (h) { return $("<th>").text(h[1]); })).appendTo(t6);
+        JSON.parse((d && d.OxygenJsonRate) || "[]").forEach(function (k) {
+            $("<tr>").append(heads.map(function (h) { return $("<td>").text(k[h[0]] == null ? "" : k[h[0]]); })).appendTo(t6);
+        });
     });
     r3.get("/api/Dashboard/GetHospitalPatientStatistic/" + id, function (s) {
         var u = (s && s.UgorPatients) || {};
@@ -53,7 +62,7 @@ $(function () {
     r3.get("/api/HospitalDashboard/GetHospitalDashboardData/" + id, function (d) {
         rowsOf(t5, d, [["MissedPatientInformationRecordCount", "مرضى بلا سجل حديث", H + "MissedPatientInformationRecordList"],
             ["MissedPatientDoctorTransactionCount", "مرضى بلا متابعة طبيب", H + "MissedPatientDoctorTransactionList"],
-            ["OldestICUPatientPeriod", "أقدم مريض عناية (ساعات)"], ["OldestWaitingPatientPeriod", "أقدم مريض انتظار (ساعات)"]]);
+            ["OldestICUPatientPeriod", "أقدم مريض عناية (دقائق)"], ["OldestWaitingPatientPeriod", "أقدم مريض انتظار (دقائق)"]]);
     });
     var links = $("<div>").appendTo(root);
     [["الأطباء", H + "HospitalDashboardDoctorTable"], ["لوحة المستشفيات", H + "HospitalMedicalDashboard"]].forEach(function (l) {
