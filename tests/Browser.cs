@@ -56,8 +56,12 @@ namespace Re3ayaApp.Tests
             return m.Success ? m.Value.Substring(6, m.Value.Length - 7) : id;
         }
 
-        public Page SignIn(string user, string password) =>
-            Submit(Get("/Login"), "btnLogin", new Dictionary<string, string> { ["UserName"] = user, ["Password"] = password });
+        /// <summary>Signs in on the login form; a device's client also fills the form's DeviceKey and DeviceId.</summary>
+        public Page SignIn(string user, string password, string deviceKey = null, string deviceId = null) =>
+            Submit(Get("/Login"), "btnLogin", new Dictionary<string, string>
+            {
+                ["UserName"] = user, ["Password"] = password, ["DeviceKey"] = deviceKey ?? "", ["DeviceId"] = deviceId ?? ""
+            });
 
         public static Browser Admin()
         {

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using Newtonsoft.Json.Linq;
@@ -126,11 +125,7 @@ namespace Re3ayaApp.Tests
             var l = Ward.NewLookups(h.Admin);
             var manager = h.Admin.NewUser("ICU Manager", h.ID);
             var token = Browser.Unique("device-token-");
-            var device = new Browser();
-            device.Submit(device.Get("/Login"), "btnLogin", new Dictionary<string, string>
-            {
-                ["UserName"] = manager, ["Password"] = manager + "@Pw1", ["DeviceKey"] = token, ["DeviceId"] = "device-1"
-            });
+            new Browser().SignIn(manager, manager + "@Pw1", token, "device-1");
             Ward.Register(h.As("ER Doctor"), h.ID, l, Browser.Unique("Patient "));
             Assert.Contains(Browser.Sent(), m => (string)m["Kind"] == "push" && m["Tokens"].Values<string>().Contains(token));
         }

@@ -214,10 +214,16 @@ namespace Microsoft.AspNet.Identity
             return UserTokenProvider ?? throw new NotSupportedException("No IUserTokenProvider is registered.");
         }
 
+        /// <summary>The token purpose of a phone-number code: the code is good for that number only.</summary>
+        private static string PhoneNumberPurpose(string phoneNumber)
+        {
+            return "PhoneNumber:" + phoneNumber;
+        }
+
         public virtual async Task<string> GenerateChangePhoneNumberTokenAsync(TKey userId, string phoneNumber)
         {
             TUser user = await FindOrThrowAsync(userId).ConfigureAwait(false);
-            return await TokenProvider().GenerateAsync("PhoneNumber:" + phoneNumber, this, user).ConfigureAwait(false);
+            return await TokenProvider().GenerateAsync(PhoneNumberPurpose(phoneNumber), this, user).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -227,7 +233,7 @@ namespace Microsoft.AspNet.Identity
         public virtual async Task<IdentityResult> ChangePhoneNumberAsync(TKey userId, string phoneNumber, string token)
         {
             TUser user = await FindOrThrowAsync(userId).ConfigureAwait(false);
-            if (!await TokenProvider().ValidateAsync("PhoneNumber:" + phoneNumber, token, this, user).ConfigureAwait(false))
+            if (!await TokenProvider().ValidateAsync(PhoneNumberPurpose(phoneNumber), token, this, user).ConfigureAwait(false))
             {
                 return IdentityResult.Failed("Invalid token.");
             }
