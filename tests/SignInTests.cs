@@ -61,7 +61,9 @@ namespace Re3ayaApp.Tests
 
             var wrong = b.Submit(verify, "btnCode", new Dictionary<string, string> { ["Code"] = code == "000000" ? "111111" : "000000" });
             Assert.Contains("الرمز غير صحيح", wrong.Html);
-            Assert.Contains("تم حفظ رقم الهاتف", b.Submit(verify, "btnCode", new Dictionary<string, string> { ["Code"] = code }).Html);
+            var right = b.Submit(wrong, "btnCode", new Dictionary<string, string> { ["Code"] = code });
+            Assert.Contains("تم حفظ رقم الهاتف", right.Html);
+            Assert.DoesNotContain("الرمز غير صحيح", right.Html);
         }
 
         [Fact]
