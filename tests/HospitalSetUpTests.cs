@@ -284,6 +284,52 @@ namespace Re3ayaApp.Tests
         }
 
         [Fact]
+        public void UserOfOneHospitalChangesNoRowOfAnother()
+        {
+            var b = Browser.Admin();
+            var ownName = Browser.Unique("Own hospital ");
+            var own = DataLayerTests.NewHospital(b, ownName);
+            var other = DataLayerTests.NewHospital(b, Browser.Unique("Other hospital "));
+            var state = SetUpRoutes.NewEquipmentState(b, Browser.Unique("In use "), true, true, true);
+            var room = Browser.Unique("Other room ");
+            SetUpRoutes.Ok(b.PostJson("/api/HospitalRoom/Post", new { ID = 0, RoomNo = "1", RoomTitle = room, HospitalID = other, HospitalCareTypeID = 1 }));
+            var roomId = SetUpRoutes.Id(b, "/api/HospitalRoom/GetAll", "RoomTitle", room);
+            var bedNo = Browser.Unique("B");
+            SetUpRoutes.Ok(b.PostJson("/api/HospitalBed/Post", new { ID = 0, BedNo = bedNo, HospitalRoomID = roomId, HospitalCareTypeList = "1", HospitalEquipmentStateID = state }));
+            var bed = SetUpRoutes.Id(b, "/api/HospitalBed/GetAll", "BedNo", bedNo);
+            var serial = Browser.Unique("SN");
+            SetUpRoutes.Ok(b.PostJson("/api/HospitalVentilator/Post", new { ID = 0, HospitalID = other, VentilatorNo = "V1", VentilatorSerialNo = serial, HospitalEquipmentStateID = state }));
+            var ventilator = SetUpRoutes.Id(b, "/api/HospitalVentilator/GetAll", "VentilatorSerialNo", serial);
+            var tankTitle = Browser.Unique("Tank ");
+            SetUpRoutes.Ok(b.PostJson("/api/OxygenTank/Post", new { ID = 0, HospitalID = other, OxygenTankTitle = tankTitle, OxygenTankTypeID = 1, OxygenMinCapacity = 10.0, OxygenMaxCapacity = 100.0 }));
+            var tank = SetUpRoutes.Id(b, "/api/OxygenTank/GetHospitalOxygenTankAll", "OxygenTankTitle", tankTitle);
+            var shiftName = Browser.Unique("Shift ");
+            var shift = SetUpRoutes.NewShift(b, other, shiftName, "08:00", "14:00");
+
+            var m = Browser.As(b.NewUser("Hospital Manager", own));
+            Action<string, object> refused = (route, body) => Assert.Contains("answered 404", Assert.Throws<Exception>(() => m.PostJson(route, body)).Message);
+            refused("/api/HospitalBed/Delete", new { ID = bed });
+            refused("/api/HospitalBed/Post", new { ID = bed, BedNo = "x", HospitalRoomID = roomId, HospitalCareTypeList = "2" });
+            refused("/api/HospitalBed/ChangeState", new { ID = bed, HospitalEquipmentStateID = state });
+            refused("/api/HospitalVentilator/Delete", new { ID = ventilator });
+            refused("/api/HospitalVentilator/Post", new { ID = ventilator, HospitalID = own, VentilatorNo = "x", VentilatorSerialNo = serial });
+            refused("/api/HospitalVentilator/ChangeState", new { ID = ventilator, HospitalEquipmentStateID = state });
+            refused("/api/OxygenTank/Delete", new { ID = tank });
+            refused("/api/OxygenTank/Post", new { ID = tank, HospitalID = other, OxygenTankTitle = "x", OxygenTankTypeID = 2, OxygenMinCapacity = 1.0, OxygenMaxCapacity = 2.0 });
+            refused("/api/HospitalShift/Delete", new { ID = shift });
+            refused("/api/HospitalShift/Post", new { ID = shift, HospitalID = other, Name = "x", Prefix = "x", TimeFrom = "01:00", TimeTo = "02:00" });
+            Assert.Equal(bedNo, (string)SetUpRoutes.Rows(b, "/api/HospitalBed/GetAll", "ID", bed).Single()["BedNo"]);
+            Assert.Equal("V1", (string)SetUpRoutes.Rows(b, "/api/HospitalVentilator/GetAll", "ID", ventilator).Single()["VentilatorNo"]);
+            Assert.Equal(tankTitle, (string)Get(b, "/api/OxygenTank/GetByID/" + tank)["OxygenTankTitle"]);
+            Assert.Equal(shiftName, (string)Get(b, "/api/HospitalShift/GetByID/" + shift)["Name"]);
+
+            // What the user adds belongs to the user's own hospital, whichever hospital the form named.
+            var mine = Browser.Unique("Own room ");
+            SetUpRoutes.Ok(m.PostJson("/api/HospitalRoom/Post", new { ID = 0, RoomNo = "2", RoomTitle = mine, HospitalID = other, HospitalCareTypeID = 1 }));
+            Assert.Equal(ownName, (string)SetUpRoutes.Rows(b, "/api/HospitalRoom/GetAll", "RoomTitle", mine).Single()["HospitalName"]);
+        }
+
+        [Fact]
         public void DiagnosisTreeKeepsChildrenUnderTheirParent()
         {
             var b = Browser.Admin();

@@ -105,9 +105,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(data.Select(a => new { ID = a.ID, Name = a.HospitalName }).ToList());
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
         [HttpGet]
@@ -124,9 +124,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(data.Select(a => new { ID = a.ID, Name = a.Title }).ToList());
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
@@ -163,7 +163,9 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var MyData = _db.HospitalOxygenTanks.Find(data.ID);
+                var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+                var MyData = _db.HospitalOxygenTanks.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true));
+                if (MyData == null) return NotFound();
 
                 MyData.IsDeleted = true;
                 MyData.DeletionUserId = _userId;
@@ -186,13 +188,16 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                if (_db.HospitalOxygenTanks.Any(r => r.OxygenTankTitle == data.OxygenTankTitle.Trim() && r.HospitalID == data.HospitalID && r.ID != data.ID))
+                var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+                data.HospitalID = HospitalId ?? data.HospitalID;
+                data.OxygenTankTitle = data.OxygenTankTitle.Trim();
+                if (_db.HospitalOxygenTanks.Any(r => r.IsDeleted == false && r.OxygenTankTitle == data.OxygenTankTitle && r.HospitalID == data.HospitalID && r.ID != data.ID))
                 {
                     return Ok("موجود من قبل");
                 }
                 if (data.ID > 0)
                 {
-                    var myOxygenTank = _db.HospitalOxygenTanks.FirstOrDefault(r => r.ID == data.ID);
+                    var myOxygenTank = _db.HospitalOxygenTanks.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true));
                     if (myOxygenTank != null)
                     {
                         myOxygenTank.OxygenTankTitle = data.OxygenTankTitle;
@@ -200,6 +205,7 @@ namespace Re3ayaApp.Controllers
                         myOxygenTank.OxygenMaxCapacity = data.OxygenMaxCapacity;
                         myOxygenTank.OxygenTankTypeID = data.OxygenTankTypeID;
                     }
+                    else return NotFound();
                 }
                 else
                 {

@@ -38,7 +38,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/OxygenTankRate/GetOxygenTankLastRateByTankID/{id}")]
         public IHttpActionResult GetOxygenTankLastRateByTankID(int id)
         {
-            var _obj = _db.HospitalOxygenTankRates.Where(r => r.IsDeleted == false && r.HospitalOxygenTankID == id).
+            var _obj = _db.HospitalOxygenTankRates.Where(r => r.IsDeleted == false && r.HospitalOxygenTankID == id).OrderBy(r => r.ID).
                                    AsEnumerable().
                                    Select(r => new
                                    {
@@ -81,7 +81,7 @@ namespace Re3ayaApp.Controllers
                 /*------OxygenRatio-–------*/
                 double _OxygenRatio = 1; /*(oxygen minute)*/
                 DateTime enddate = DateTime.Now;
-                var _obj = _db.HospitalOxygenTankRates.AsEnumerable().LastOrDefault(r => r.HospitalOxygenTankID == data.HospitalOxygenTankID
+                var _obj = _db.HospitalOxygenTankRates.OrderBy(r => r.ID).AsEnumerable().LastOrDefault(r => r.HospitalOxygenTankID == data.HospitalOxygenTankID
                                                                                          && r.IsDeleted == false);
                 if (_obj != null)
                 {
@@ -193,7 +193,10 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var _Item = _db.HospitalShifts.Find(data.ID);
+                var optLogedHospitalId = this._db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+                var _Item = _db.HospitalShifts.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false
+                                                             && (!optLogedHospitalId.HasValue ? true : r.HospitalID == optLogedHospitalId.Value));
+                if (_Item == null) return NotFound();
 
                 _Item.IsDeleted = true;
                 _Item.DeletionUserId = _userId;
@@ -213,10 +216,13 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
+                var optLogedHospitalId = this._db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+                data.HospitalID = optLogedHospitalId ?? data.HospitalID;
                 //UpdateMode
                 if (data.ID > 0)
                 {
-                    var _HospitalShift = _db.HospitalShifts.FirstOrDefault(r => r.ID == data.ID);
+                    var _HospitalShift = _db.HospitalShifts.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false
+                                                                          && (!optLogedHospitalId.HasValue ? true : r.HospitalID == optLogedHospitalId.Value));
 
                     if (_HospitalShift != null)
                     {
@@ -226,6 +232,7 @@ namespace Re3ayaApp.Controllers
                         _HospitalShift.TimeTo = Convert.ToDateTime(data.TimeTo).TimeOfDay;
                         _HospitalShift.HospitalID = data.HospitalID;
                     }
+                    else return NotFound();
                 }
                 //CreateMode
                 else

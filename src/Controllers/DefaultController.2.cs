@@ -38,7 +38,8 @@ namespace Re3ayaApp.Controllers
         [HttpGet, Route("api/HospitalCareType/GetByID/{id}")]
         public IHttpActionResult GetAllHospitalCareTypeByID(int id)
         {
-            var HospitalCareTypes = _db.HospitalCareTypes.FirstOrDefault(r => r.ID == id).Title;
+            var HospitalCareTypes = _db.HospitalCareTypes.FirstOrDefault(r => r.ID == id)?.Title;
+            if (HospitalCareTypes == null) return NotFound();
 
             return Ok(HospitalCareTypes);
         }
@@ -94,6 +95,7 @@ namespace Re3ayaApp.Controllers
             try
             {
                 var item = _db.HospitalCareTypes.Find(data.ID);
+                if (item == null) return NotFound();
                 if (!item.PatientVisitCares.Any(r=> !r.IsDeleted))
                 {
                     item.IsDeleted = true;
@@ -136,10 +138,10 @@ namespace Re3ayaApp.Controllers
                 return Ok(data.Select(a => new { ID = a.ID, Name = a.HospitalName }).ToList());
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
 
            
@@ -155,10 +157,10 @@ namespace Re3ayaApp.Controllers
                 return Ok(data);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
 
       
@@ -176,10 +178,10 @@ namespace Re3ayaApp.Controllers
                 }
                 return Ok(data.Select(a => new { ID = a.ID, Name = a.Title }).ToList());
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
 
 
@@ -228,6 +230,7 @@ namespace Re3ayaApp.Controllers
             {
                 var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
                 var item = _db.HospitalRooms.FirstOrDefault(r => r.ID == data.ID && (HospitalId != null ? r.HospitalID == HospitalId : true));
+                if (item == null) return NotFound();
 
                 item.IsDeleted = true;
                 item.DeletionDate = DateTime.Now;
@@ -275,7 +278,7 @@ namespace Re3ayaApp.Controllers
                         {
                             HospitalCareTypeID = data.HospitalCareTypeID,
                             IsDeleted = false,
-                            HospitalID = data.HospitalID,
+                            HospitalID = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId ?? data.HospitalID,
                             InsertionDate = DateTime.Now,
                             RoomNo = data.RoomNo,
                             RoomTitle = data.RoomTitle,

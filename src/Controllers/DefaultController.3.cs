@@ -31,9 +31,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(b);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + e.Message + " -- InnerException --" + e.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
@@ -54,9 +54,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(b);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + e.Message + " -- InnerException --" + e.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
@@ -101,7 +101,9 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                HospitalBed _HospitalBed = _db.HospitalBeds.Find(data.ID);
+                int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+                HospitalBed _HospitalBed = _db.HospitalBeds.FirstOrDefault(r => r.ID == data.ID && !r.IsDeleted && (HospitalId != null ? r.HospitalRoom.HospitalID == HospitalId : true));
+                if (_HospitalBed == null) return NotFound();
 
                 _HospitalBed.IsDeleted = true;
                 _HospitalBed.DeletionDate = DateTime.Now;
@@ -121,16 +123,19 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
+                int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+                if (!_db.HospitalRooms.Any(r => r.ID == data.HospitalRoomID && (HospitalId != null ? r.HospitalID == HospitalId : true))) return NotFound();
 
                 if (data.ID > 0)
 
                 {
-                    var _HospitalBed = _db.HospitalBeds.FirstOrDefault(a => a.ID == data.ID);
+                    var _HospitalBed = _db.HospitalBeds.FirstOrDefault(a => a.ID == data.ID && !a.IsDeleted && (HospitalId != null ? a.HospitalRoom.HospitalID == HospitalId : true));
+                    if (_HospitalBed == null) return NotFound();
                     _HospitalBed.BedNo = data.BedNo;
                     _HospitalBed.HospitalRoomID = data.HospitalRoomID;
                     _HospitalBed.HospitalCareTypeList = data.HospitalCareTypeList;
 
-                    string res = _db.SaveChanges() > 0 ? "ok" : "Error";
+                    string res = _db.SaveChanges() > 0 ? "ok" : "لايوجد تعديل";
                     return Ok(res);
                 }
                 else
@@ -178,7 +183,9 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                HospitalBed _HospitalBed = _db.HospitalBeds.Find(data.ID);
+                int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+                HospitalBed _HospitalBed = _db.HospitalBeds.FirstOrDefault(r => r.ID == data.ID && !r.IsDeleted && (HospitalId != null ? r.HospitalRoom.HospitalID == HospitalId : true));
+                if (_HospitalBed == null) return NotFound();
 
                 HospitalBedState _HospitalBedState = new HospitalBedState
                 {
@@ -213,6 +220,8 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
+                int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
+                if (!_db.HospitalBeds.Any(r => r.ID == data.HospitalBedID && !r.IsDeleted && (HospitalId != null ? r.HospitalRoom.HospitalID == HospitalId : true))) return NotFound();
                 var _hospitalBedState = new HospitalBedState
                 {
                     HospitalEquipmentStateID = data.HospitalEquipmentStateID,

@@ -146,7 +146,9 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                HospitalVentilator hospitalVentilator = _db.HospitalVentilators.Find(data.ID);
+                var HospitalId = _db.AspNetUsers.First(r=>r.Id==_userId).HospitalId;
+                HospitalVentilator hospitalVentilator = _db.HospitalVentilators.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false && (HospitalId!=null?r.HospitalID==HospitalId.Value:true));
+                if (hospitalVentilator == null) return NotFound();
                 hospitalVentilator.IsDeleted = true;
                 hospitalVentilator.DeletionDate = DateTime.Now;
                 hospitalVentilator.DeletionUserId = _userId;
@@ -166,7 +168,9 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                HospitalVentilator hospitalVentilator = _db.HospitalVentilators.Find(data.ID);
+                var HospitalId = _db.AspNetUsers.First(r=>r.Id==_userId).HospitalId;
+                HospitalVentilator hospitalVentilator = _db.HospitalVentilators.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false && (HospitalId!=null?r.HospitalID==HospitalId.Value:true));
+                if (hospitalVentilator == null) return NotFound();
                 hospitalVentilator.HospitalVentilatorStates.Add(new HospitalVentilatorState()
                 {
                     HospitalEquipmentStateID=data.HospitalEquipmentStateID,
@@ -190,11 +194,12 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
+                var HospitalId = _db.AspNetUsers.First(r=>r.Id==_userId).HospitalId;
                 if (data.ID == 0)
                 {
                     var HospitalVentilator = new HospitalVentilator()
                     {
-                        HospitalID=data.HospitalID,
+                        HospitalID=HospitalId ?? data.HospitalID,
                         VentilatorNo = data.VentilatorNo,
                         VentilatorSerialNo = data.VentilatorSerialNo,
                         IsDeleted = false,
@@ -214,10 +219,11 @@ namespace Re3ayaApp.Controllers
                 }
                 else
                 {
-                    var HospitalVentilator= _db.HospitalVentilators.FirstOrDefault(a=>a.ID == data.ID);
+                    var HospitalVentilator= _db.HospitalVentilators.FirstOrDefault(a=>a.ID == data.ID && a.IsDeleted == false && (HospitalId!=null?a.HospitalID==HospitalId.Value:true));
+                    if (HospitalVentilator == null) return NotFound();
                     HospitalVentilator.VentilatorNo = data.VentilatorNo;
                     HospitalVentilator.VentilatorSerialNo = data.VentilatorSerialNo;
-                    HospitalVentilator.HospitalID = data.HospitalID;
+                    HospitalVentilator.HospitalID = HospitalId ?? data.HospitalID;
                     return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
                 }
             }

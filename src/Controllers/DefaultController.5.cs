@@ -154,10 +154,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(buildings);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return Ok(
-                          $" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+                return InternalServerError();
             }
         }
 
@@ -189,10 +188,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(buildings);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return Ok(
-                          $" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+                return InternalServerError();
             }
         }
 
@@ -219,10 +217,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(buildings);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return Ok(
-                          $" -- Message --{e.Message} -- InnerException --{e.InnerException?.Message}");
+                return InternalServerError();
             }
         }
 

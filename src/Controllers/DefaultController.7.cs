@@ -347,6 +347,7 @@ namespace Re3ayaApp.Controllers
                 else
                 {
                     AspNetUser userx = _db.AspNetUsers.FirstOrDefault(r => r.Id == data.ID);
+                    if (userx == null) return NotFound();
                     userx.HospitalId = data.HospitalId;
                     userx.UserFullName = data.UserFullName;
                     userx.NationalID = data.NationalID;

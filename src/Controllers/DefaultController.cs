@@ -247,6 +247,7 @@ namespace Re3ayaApp.Controllers
                             hospital.HospitalLogoUrl = data.HospitalLogoUrl;
                         }
                     }
+                    else return NotFound();
                     var resEdit = _db.SaveChanges();
                     return Ok(resEdit > 0 ? "ok" : "لايوجد تعديل");
                 }
