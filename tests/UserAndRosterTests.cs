@@ -113,6 +113,18 @@ namespace Re3ayaApp.Tests
             Assert.Equal((day.AddDays(1), later), ((DateTime)read["AttendanceDate"], (int)read["HospitalShiftID"]));
 
             var d = Day(day.AddDays(1));
+            // The doctor's coming shifts come in date order (a Friday after its Thursday); a confirmation with its start alone keeps no end.
+            var thursday = DateTime.Today.AddDays(7 + (DayOfWeek.Thursday - DateTime.Today.DayOfWeek + 7) % 7);
+            SetUpRoutes.Ok(PlanShift(admin, doctorId, shift, thursday.AddDays(1)));
+            SetUpRoutes.Ok(PlanShift(admin, doctorId, shift, thursday));
+            SetUpRoutes.Ok(admin.PostJson("/api/DoctorShiftConfirmation/Post", new { ID = id, ConfirmationState = "true", ConfirmationTimeFrom = d + " 09:10" }));
+            var coming = Browser.As(doctor).GetJson("/api/DoctorShift/GetDoctorScheduledShiftList");
+            Assert.Null((DateTime?)coming.Single(x => (int)x["_doctorshiftid"] == id)["_leavetime"]);
+            var froms = coming.Select(x => (DateTime)x["_hospitalshiftfrom"]).ToArray();
+            Assert.Equal(froms.OrderBy(x => x), froms);
+            // Another hospital's manager does not see the shift in the month's list.
+            var elsewhere = Browser.As(admin.NewUser("Hospital Manager", DataLayerTests.NewHospital(admin, Browser.Unique("Other roster hospital "))));
+            Assert.DoesNotContain(elsewhere.GetJson("/api/DoctorShift/GetAllDoctorShift/" + d), x => (int)x["ID"] == id);
             SetUpRoutes.Ok(admin.PostJson("/api/DoctorShiftConfirmation/Post", new { ID = id, ConfirmationState = "true", ConfirmationTimeFrom = d + " 09:10", ConfirmationTimeTo = d + " 16:50" }));
             var row = admin.GetJson("/api/DoctorShift/GetAllHospitalDoctor/" + hospital + "/" + d).Single(x => (int?)x["DoctorShiftID"] == id);
             Assert.Equal("معتمدة", (string)row["ShiftConfirmationState"]);

@@ -51,7 +51,7 @@ namespace Re3ayaApp.Controllers
                 }
                 else { return Ok(new object[0]); }
             }
-            catch (Exception ex) { return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message); }
+            catch (Exception) { return InternalServerError(); }
         }
 
 

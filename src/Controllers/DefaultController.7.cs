@@ -167,10 +167,10 @@ namespace Re3ayaApp.Controllers
                     Name = a.Title
                 }).ToList());
             }
-            catch (Exception exception)
+            catch (Exception)
             {
 
-                return Ok(" -- Message --" + exception.Message + " -- InnerException --" + exception.InnerException?.Message);
+                return InternalServerError();
             }
 
         }
@@ -289,10 +289,10 @@ namespace Re3ayaApp.Controllers
                     Name = a.Name
                 }).ToList());
             }
-            catch (Exception exception)
+            catch (Exception)
             {
 
-                return Ok(" -- Message --" + exception.Message + " -- InnerException --" + exception.InnerException?.Message);
+                return InternalServerError();
             }
 
         }
