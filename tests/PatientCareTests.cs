@@ -119,6 +119,7 @@ namespace Re3ayaApp.Tests
             var row = Ward.Rows(er, "/api/Patient/GetHospitalPatient", "PatientVisitID", visit).Single();
             Assert.Equal(l.DiagnoseTitle, (string)row["Diagnose"]);
             Assert.Equal(l.StateTitle, (string)row["LastPatientVisitMedicalRecordStateTitle"]);
+            Assert.Contains(er.GetJson("/api/Patient/GetHospitalPatientNew/0/x"), v => (int)v["PatientVisitID"] == visit);
             var reception = Ward.Rows(h.As("Hospital Reception"), "/api/ReceptionPatientManagement/BindAllReceptionPatient", "PatientVisitID", visit).Single();
             Assert.Equal("قيد الانتظار", (string)reception["ResidanceData"]);
             var info = Ward.Info(er, visit);
@@ -199,6 +200,9 @@ namespace Re3ayaApp.Tests
             var newest = records.Max(r => (int)r["ID"]);
             Ward.Ok(er.GetJson("/api/PatientVisitMedicalRecord/Delete/" + newest));
             Assert.Equal(93, (int)er.GetJson("/api/PatientVisit/GetPatientVisitLastStateData/" + visit)["OxygenLevel"]);
+            // With no record left the file link is empty (the page says there is no file).
+            Ward.Ok(er.GetJson("/api/PatientVisitMedicalRecord/Delete/" + records.Min(r => (int)r["ID"])));
+            Assert.Equal(JTokenType.Null, er.GetJson("/api/ReceptionPatientManagement/GetMedicalFileUrl/" + visit).Type);
         }
 
         [Fact]

@@ -88,9 +88,9 @@ namespace Re3ayaApp.Controllers
             var _HospitalID = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
             IQueryable<vw_PatientVisit> result;
             if (_HospitalID != null)
-                result = _db.vw_PatientVisit.Where(r => r.DischargeDate == null && r.HospitalID == _HospitalID && r.IsConfirmed == false).OrderByDescending(r => r.PatientVisitID);
+                result = _db.vw_PatientVisit.Where(r => r.DischargeDate == null && r.HospitalID == _HospitalID && r.LastPatientVisitResidenceID == null).OrderByDescending(r => r.PatientVisitID);
             else
-                result = _db.vw_PatientVisit.Where(r => r.DischargeDate == null && r.IsConfirmed == false).OrderByDescending(r => r.PatientVisitID);
+                result = _db.vw_PatientVisit.Where(r => r.DischargeDate == null && r.LastPatientVisitResidenceID == null).OrderByDescending(r => r.PatientVisitID);
             return Ok(result);
         }
         #endregion
