@@ -622,7 +622,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/ReceptionPatientManagement/GetMedicalFileUrl/{id}")]
         public IHttpActionResult GetMedicalFileUrl(int id)
         {
-            var uri = _db.vw_PatientVisitMedicalRecord.FirstOrDefault(a => a.PatientVisitID == id).MedicalFileUrl;
+            var uri = _db.vw_PatientVisitMedicalRecord.FirstOrDefault(a => a.PatientVisitID == id)?.MedicalFileUrl;
 
             return (Ok(uri));
         }
