@@ -389,7 +389,7 @@ namespace Re3ayaApp.Controllers
                         NotificationManager notif = new NotificationManager();
                         if (data.IsVentilatorNeeded)
                         {
-                            notif.AddICUPatientVentilatorFireNotification(lastResOldICU.PatientVisitID, lastResOldICU.ID);
+                            notif.AddICUPatientVentilatorFireNotification(newRes.PatientVisitID, newRes.ID);
                             PostDoctorActivity(new AspNetUserLogCustom()
                             {
                                 PatientVisitID = data.PatientVisitID,
