@@ -204,6 +204,7 @@ namespace Re3ayaApp.Controllers
         public IHttpActionResult AcceptPatientVisitResidince(PatientVisitResidenceCustom patientVisitResidenceCustom)
         {
             PatientVisitResidence patientVisitResidence = _db.PatientVisitResidences.FirstOrDefault(a => a.PatientVisitID == patientVisitResidenceCustom.PatientVisitID && !a.IsDeleted);
+            if (patientVisitResidence == null) return NotFound();
             if (patientVisitResidence.IsCanceled || patientVisitResidence.IsConfirmed)
             {
                 return Ok("تم الالغاء");
@@ -236,6 +237,7 @@ namespace Re3ayaApp.Controllers
         public IHttpActionResult RejectPatientVisitResidince(PatientVisitResidenceCustom patientVisitResidenceCustom)
         {
             PatientVisitResidence patientVisitResidence = _db.PatientVisitResidences.FirstOrDefault(a => a.PatientVisitID == patientVisitResidenceCustom.PatientVisitID && !a.IsDeleted);
+            if (patientVisitResidence == null) return NotFound();
             if (patientVisitResidence.IsCanceled || patientVisitResidence.IsConfirmed)
             {
                 return Ok("تم الالغاء");
@@ -272,6 +274,11 @@ namespace Re3ayaApp.Controllers
         public IHttpActionResult CancelPatientVisitResidince(PatientVisitResidenceCustom patientVisitResidenceCustom)
         {
             PatientVisitResidence patientVisitResidence = _db.PatientVisitResidences.FirstOrDefault(a => a.PatientVisitID == patientVisitResidenceCustom.PatientVisitID && !a.IsDeleted);
+            if (patientVisitResidence == null) return NotFound();
+            if (patientVisitResidence.IsCanceled || patientVisitResidence.IsConfirmed)
+            {
+                return Ok("تم الالغاء");
+            }
             patientVisitResidence.IsCanceled = true;
             patientVisitResidence.CancelationDate = DateTime.Now;
             patientVisitResidence.CancelationUserId = _userId;
@@ -304,6 +311,11 @@ namespace Re3ayaApp.Controllers
         public IHttpActionResult ConfirmPatientVisitResidince(PatientVisitResidenceCustom patientVisitResidenceCustom)
         {
             PatientVisitResidence patientVisitResidence = _db.PatientVisitResidences.FirstOrDefault(a => a.PatientVisitID == patientVisitResidenceCustom.PatientVisitID && !a.IsDeleted);
+            if (patientVisitResidence == null) return NotFound();
+            if (patientVisitResidence.IsCanceled || patientVisitResidence.IsConfirmed)
+            {
+                return Ok("تم الالغاء");
+            }
             patientVisitResidence.IsConfirmed = true;
             patientVisitResidence.ConfirmationDate = DateTime.Now;
             patientVisitResidence.ConfirmationUserId = _userId;
@@ -364,6 +376,7 @@ namespace Re3ayaApp.Controllers
         public IHttpActionResult DischargePatientVisit(RTcPatientVisit rTcPatientVisit)
         {
             PatientVisit patientVisit = _db.PatientVisits.FirstOrDefault(a => a.ID == rTcPatientVisit.PatientVisitID);
+            if (patientVisit == null) return NotFound();
             patientVisit.DischargeDate = DateTime.Now;
             patientVisit.OutingReasonID = rTcPatientVisit.OutingReasonID;
             int SaveEffectedRows = _db.SaveChanges();
