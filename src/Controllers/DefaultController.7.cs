@@ -126,7 +126,9 @@ namespace Re3ayaApp.Controllers
         [HttpGet, Route("api/PatientVisitMedicalRecord/GetFileUrlPatientVisitMedicalRecords/{id}")]
         public IHttpActionResult GetFileUrlPatientVisitMedicalRecords(int id)
         {
-            var toReturn = _db.PatientVisitMedicalRecords.FirstOrDefault(r => !r.IsDeleted && r.ID == id).MedicalFileUrl;
+            var record = _db.PatientVisitMedicalRecords.FirstOrDefault(r => !r.IsDeleted && r.ID == id);
+            if (record == null) return NotFound();
+            var toReturn = record.MedicalFileUrl;
 
             return Ok(toReturn);
 
