@@ -193,7 +193,8 @@ namespace Re3ayaApp.Controllers
         {
             List<RTcPatientVisitContact> result = new List<RTcPatientVisitContact>();
 
-            var patient = _db.PatientVisits.FirstOrDefault(r => r.ID == id).Patient;
+            var patient = _db.PatientVisits.FirstOrDefault(r => r.ID == id)?.Patient;
+            if (patient == null) return NotFound();
             if (patient.Mobile1 != null || patient.Mobile2 != null)
             {
                 RTcPatientVisitContact R = new RTcPatientVisitContact
