@@ -170,9 +170,9 @@ namespace Re3ayaApp.Controllers
                 }).ToList());
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
