@@ -42,9 +42,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(data2);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
@@ -241,9 +241,9 @@ namespace Re3ayaApp.Controllers
                 }
                 return Ok(data.Select(a => new { ID = a.ID, Name = a.Title }).ToList());
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
@@ -338,9 +338,9 @@ namespace Re3ayaApp.Controllers
                 }
                 return Ok(data.Select(a => new { ID = a.ID, Name = a.DiagnoseTitle }).ToList());
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
     }

@@ -452,9 +452,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(list);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
@@ -482,9 +482,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(list);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
@@ -519,9 +519,9 @@ namespace Re3ayaApp.Controllers
 
                 return Ok(list);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
