@@ -389,7 +389,7 @@ namespace Re3ayaApp.Controllers
                         NotificationManager notif = new NotificationManager();
                         if (data.IsVentilatorNeeded)
                         {
-                            notif.AddICUPatientVentilatorFireNotification(lastResOldICU.PatientVisitID, lastResOldICU.ID);
+                            notif.AddICUPatientVentilatorFireNotification(newRes.PatientVisitID, newRes.ID);
                             PostDoctorActivity(new AspNetUserLogCustom()
                             {
                                 PatientVisitID = data.PatientVisitID,
@@ -622,7 +622,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/ReceptionPatientManagement/GetMedicalFileUrl/{id}")]
         public IHttpActionResult GetMedicalFileUrl(int id)
         {
-            var uri = _db.vw_PatientVisitMedicalRecord.FirstOrDefault(a => a.PatientVisitID == id).MedicalFileUrl;
+            var uri = _db.vw_PatientVisitMedicalRecord.FirstOrDefault(a => a.PatientVisitID == id)?.MedicalFileUrl;
 
             return (Ok(uri));
         }

@@ -88,9 +88,9 @@ namespace Re3ayaApp.Controllers
             var _HospitalID = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
             IQueryable<vw_PatientVisit> result;
             if (_HospitalID != null)
-                result = _db.vw_PatientVisit.Where(r => r.DischargeDate == null && r.HospitalID == _HospitalID && r.IsConfirmed == false).OrderByDescending(r => r.PatientVisitID);
+                result = _db.vw_PatientVisit.Where(r => r.DischargeDate == null && r.HospitalID == _HospitalID && r.LastPatientVisitResidenceID == null).OrderByDescending(r => r.PatientVisitID);
             else
-                result = _db.vw_PatientVisit.Where(r => r.DischargeDate == null && r.IsConfirmed == false).OrderByDescending(r => r.PatientVisitID);
+                result = _db.vw_PatientVisit.Where(r => r.DischargeDate == null && r.LastPatientVisitResidenceID == null).OrderByDescending(r => r.PatientVisitID);
             return Ok(result);
         }
         #endregion
@@ -170,9 +170,9 @@ namespace Re3ayaApp.Controllers
                 }).ToList());
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return Ok(" -- Message --" + ex.Message + " -- InnerException --" + ex.InnerException?.Message);
+                return InternalServerError();
             }
         }
 
@@ -193,7 +193,8 @@ namespace Re3ayaApp.Controllers
         {
             List<RTcPatientVisitContact> result = new List<RTcPatientVisitContact>();
 
-            var patient = _db.PatientVisits.FirstOrDefault(r => r.ID == id).Patient;
+            var patient = _db.PatientVisits.FirstOrDefault(r => r.ID == id)?.Patient;
+            if (patient == null) return NotFound();
             if (patient.Mobile1 != null || patient.Mobile2 != null)
             {
                 RTcPatientVisitContact R = new RTcPatientVisitContact
