@@ -116,6 +116,10 @@ namespace Re3ayaApp.Tests
             Assert.Equal(0, (int)bell["UnHideCount"]);
             // "Show all" of the bell lists every notification, hidden ones included, also from a sender without a picture.
             Assert.Equal(2, m.GetJson("/api/Notification/BindallNofification").Count());
+            // The sender's name is shown as text, also when the sender's picture is left blank.
+            var sender = (string)Ward.Rows(h.Admin, "/api/UserManagment/GetAll", "UserName", erName).Single()["ID"];
+            Ward.Ok(h.Admin.PostJson("/api/UserManagment/Post", new { ID = sender, UserFullName = "A<b>B", JobTitle = "ER Doctor", ImageProfileUrl = "", HospitalId = h.ID }));
+            Assert.All(m.GetJson("/api/Notification/BindallNofification"), n => Assert.EndsWith("> ER Doctor - A&lt;b&gt;B", (string)n["EmployeeName"]));
         }
 
         [Fact]

@@ -1108,7 +1108,7 @@ namespace Re3ayaApp.Classes
                 var _dataList = context.sp_GetEmployeeNotification(userid).Select((r, i) => new RtcNotificationItem
                 {
                     Id = r.NotificationTransactionID,
-                    EmployeeName = $"<img src=\"{VirtualPathUtility.ToAbsolute(r.SenderImageUrl)}\" style=\"width:30px;height:30px;border-radius:100%;\" class=\"img-rounded\" alt=\"{r.SenderJobTitle + " - " + r.SenderFullName}\"> {r.SenderJobTitle + " - " + r.SenderFullName}",
+                    EmployeeName = $"<img src=\"{VirtualPathUtility.ToAbsolute(string.IsNullOrEmpty(r.SenderImageUrl) ? "~/assets-custom/images/boy.png" : r.SenderImageUrl)}\" style=\"width:30px;height:30px;border-radius:100%;\" class=\"img-rounded\" alt=\"{HttpUtility.HtmlEncode(r.SenderJobTitle + " - " + r.SenderFullName)}\"> {HttpUtility.HtmlEncode(r.SenderJobTitle + " - " + r.SenderFullName)}",
                     NotificationMessage = r.NotificationTypeMessage,
                     InsertionDate = r.InsertionDate.Date < DateTime.Now.Date ? r.InsertionDate.ToString("dd MMM", new CultureInfo("ar-EG")) + " ,الساعة " + r.InsertionDate.ToString("hh:mm tt", new CultureInfo("ar-EG")) : "اليوم الساعة " + r.InsertionDate.ToString("hh:mm tt", new CultureInfo("ar-EG"))
                 }).OrderByDescending(r => r.Id).ToList();

@@ -214,8 +214,8 @@ namespace Re3ayaApp.Classes
             {
                 Id = r.NotificationTransactionID,
                 EmployeeName = string.Format("<img src=\"{0}\" style=\"width:30px;height:30px;border-radius:100%;\" class=\"img-rounded\" alt=\"{1}\"> {1}",
-                System.Web.VirtualPathUtility.ToAbsolute((r.SenderImageUrl)),
-                r.SenderJobTitle + " - " + r.SenderFullName),
+                System.Web.VirtualPathUtility.ToAbsolute((string.IsNullOrEmpty(r.SenderImageUrl) ? "~/assets-custom/images/boy.png" : r.SenderImageUrl)),
+                HttpUtility.HtmlEncode(r.SenderJobTitle + " - " + r.SenderFullName)),
                 NotificationMessage = string.Format(r.NotificationTypeMessage, r.Parameter1),
                 InsertionDate = r.InsertionDate.Date < DateTime.Now.Date ? r.InsertionDate.ToString("dd MMM", new System.Globalization.CultureInfo("ar-EG")) + " ,الساعة " + r.InsertionDate.ToString("hh:mm tt", new System.Globalization.CultureInfo("ar-EG")) : "اليوم الساعة " + r.InsertionDate.ToString("hh:mm tt", new System.Globalization.CultureInfo("ar-EG"))
             }).OrderByDescending(r => r.Id).ToList();
