@@ -151,6 +151,10 @@ namespace Re3ayaApp.Tests
             var bell = m.GetJson("/api/Notification/GetNotification?index=0");
             Assert.Equal(1, (int)bell["UnReadCount"]);
             Assert.Equal(1, (int)bell["UnHideCount"]);
+            // Reading all reads the hidden unread ones too.
+            Assert.Equal(1, (int)m.PostJson("/api/Notification/HideNotification?notificationid=" + id, new { }));
+            Assert.Equal(1, (int)m.PostJson("/api/Notification/ReadAllNotification", new { }));
+            Assert.Equal(0, (int)m.GetJson("/api/Notification/GetNotification?index=0")["UnReadCount"]);
             Assert.NotEqual(HttpStatusCode.OK, new Browser(followRedirects: false).Get("/api/Notification/GetNotification?index=0").Status);
         }
 

@@ -1151,7 +1151,7 @@ namespace Re3ayaApp.Classes
             using (var context = new Re3ayaDB())
             {
                 string _userId = HttpContext.Current.User.Identity.GetUserId();
-                var _records = context.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && r.HiddenTime == null).ToList();
+                var _records = context.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && r.ReadingTime == null).ToList();
                 foreach (var record in _records)
                 {
                     record.ReadingTime = DateTime.Now;

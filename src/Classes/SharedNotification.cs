@@ -257,7 +257,7 @@ namespace Re3ayaApp.Classes
         }
         public int ReadAllNotification(string userid)
         {
-            var hide = _db.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && !r.HiddenTime.HasValue).ToList();
+            var hide = _db.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && !r.ReadingTime.HasValue).ToList();
             foreach (var item in hide)
             {
                 item.ReadingTime = DateTime.Now;
