@@ -203,7 +203,7 @@ namespace Re3ayaApp.Classes
             if (index < 0)
                 index = 0;
 
-            return _data;
+            return _data.Skip(index).Take(10).ToList();
 
         }
 

@@ -17,11 +17,16 @@ $(function () {
             .fail(function (x) { r3.say(x.status + " " + (x.responseText || "").substring(0, 300)); });
     }
     function load() {
-        r3.get("/api/Notification/GetNotificationPage?index=0", function (days) {
-            var rows = [];
-            (days || []).forEach(function (d) { rows = rows.concat(d.AllDateNotificationList || []); });
-            grid.option("dataSource", rows);
-        });
+        // The route answers ten days a page (the last ten past the end): read pages until no new day comes.
+        var rows = [], seen = {};
+        (function page(index) {
+            r3.get("/api/Notification/GetNotificationPage?index=" + index, function (days) {
+                var added = 0;
+                (days || []).forEach(function (d) { if (!seen[d.NotificationDate]) { seen[d.NotificationDate] = true; added++; rows = rows.concat(d.AllDateNotificationList || []); } });
+                grid.option("dataSource", rows);
+                if (added == 10) page(index + 1);
+            });
+        })(0);
         r3.get("/api/UserNotification/GetUserNotificationDayList", function (days) {
             $("#notificationDays").empty();
             (days || []).forEach(function (d) { $("<span style='margin-left:12px'>").text(d.NotificationDateFormat + " (" + d.NotificationCount + ")").appendTo("#notificationDays"); });
