@@ -69,7 +69,7 @@ namespace Re3ayaApp.Classes
                 var pushNotification = new
                 {
                     registration_ids = deviceTokens,
-                    Notification = new
+                    notification = new
                     {
                         sound = "default",
                         body,

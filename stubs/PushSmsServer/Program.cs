@@ -57,9 +57,9 @@ namespace PushSmsServer
             object record, answer;
             if (request.Url.AbsolutePath.EndsWith("/fcm/send"))
             {
-                // { registration_ids: [tokens], Notification: { title, body, ... }, data }
+                // { registration_ids: [tokens], notification: { title, body, ... }, data }
                 var tokens = ((IEnumerable)data["registration_ids"]).Cast<object>().Select(Convert.ToString).ToArray();
-                var notification = (IDictionary<string, object>)data["Notification"];
+                var notification = (IDictionary<string, object>)data["notification"];
                 record = new { Kind = "push", Tokens = tokens, Title = notification["title"], Body = notification["body"] };
                 answer = new { success = tokens.Length, failure = 0 };
             }
