@@ -35,7 +35,7 @@ namespace Re3ayaApp.Classes
         {
             var item = this._db.NotificationTypes.Single(r => r.ID == NotificationTypeID);
             var DeviceKeys = this._db.AspNetUserDevices.Where(r => r.UserId == ToUserId && !r.LogoutTime.HasValue).Select(r => r.TokenKey).ToArray();
-            SendNotificationFromFirebaseCloud(DeviceKeys, FromUserId, item.NotificationMessage, new { Message = "Test" });
+            SendNotificationFromFirebaseCloud(DeviceKeys, item.NotificationTitleAr, item.NotificationMessage, new { Message = item.NotificationMessage, RedirectUrl = item.RedirectionPageUrl });
         }
 
         public void SendNotification(string _userId, string notificationKey)
