@@ -1083,7 +1083,7 @@ namespace Re3ayaApp.Classes
                     TypeId = r.NotificationTypeID,
                     PageUrl = r.RedirectionPageUrl,
                     NotificationMessage = string.Format(r.NotificationTypeMessage, r.Parameter1),
-                    NotificationIcon = string.IsNullOrEmpty(r.NotificationIcon) ? "fa-check" : "fa-dot-circle-o",
+                    NotificationIcon = string.IsNullOrEmpty(r.NotificationIcon) ? "fa-check" : r.NotificationIcon,
                     NotificationRecieverId = r.NotificationRecieverUserId,
                     ReadIcon = r.ReadingTime != null ? "fa-check" : "fa-dot-circle-o",
                     IsHidien = r.HiddenTime != null,
