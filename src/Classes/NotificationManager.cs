@@ -1083,7 +1083,7 @@ namespace Re3ayaApp.Classes
                     TypeId = r.NotificationTypeID,
                     PageUrl = r.RedirectionPageUrl,
                     NotificationMessage = string.Format(r.NotificationTypeMessage, r.Parameter1),
-                    NotificationIcon = string.IsNullOrEmpty(r.NotificationIcon) ? "fa-check" : "fa-dot-circle-o",
+                    NotificationIcon = string.IsNullOrEmpty(r.NotificationIcon) ? "fa-check" : r.NotificationIcon,
                     NotificationRecieverId = r.NotificationRecieverUserId,
                     ReadIcon = r.ReadingTime != null ? "fa-check" : "fa-dot-circle-o",
                     IsHidien = r.HiddenTime != null,
@@ -1108,7 +1108,7 @@ namespace Re3ayaApp.Classes
                 var _dataList = context.sp_GetEmployeeNotification(userid).Select((r, i) => new RtcNotificationItem
                 {
                     Id = r.NotificationTransactionID,
-                    EmployeeName = $"<img src=\"{VirtualPathUtility.ToAbsolute(r.SenderImageUrl)}\" style=\"width:30px;height:30px;border-radius:100%;\" class=\"img-rounded\" alt=\"{r.SenderJobTitle + " - " + r.SenderFullName}\"> {r.SenderJobTitle + " - " + r.SenderFullName}",
+                    EmployeeName = $"<img src=\"{VirtualPathUtility.ToAbsolute(string.IsNullOrEmpty(r.SenderImageUrl) ? "~/assets-custom/images/boy.png" : r.SenderImageUrl)}\" style=\"width:30px;height:30px;border-radius:100%;\" class=\"img-rounded\" alt=\"{HttpUtility.HtmlEncode(r.SenderJobTitle + " - " + r.SenderFullName)}\"> {HttpUtility.HtmlEncode(r.SenderJobTitle + " - " + r.SenderFullName)}",
                     NotificationMessage = r.NotificationTypeMessage,
                     InsertionDate = r.InsertionDate.Date < DateTime.Now.Date ? r.InsertionDate.ToString("dd MMM", new CultureInfo("ar-EG")) + " ,الساعة " + r.InsertionDate.ToString("hh:mm tt", new CultureInfo("ar-EG")) : "اليوم الساعة " + r.InsertionDate.ToString("hh:mm tt", new CultureInfo("ar-EG"))
                 }).OrderByDescending(r => r.Id).ToList();
@@ -1151,7 +1151,7 @@ namespace Re3ayaApp.Classes
             using (var context = new Re3ayaDB())
             {
                 string _userId = HttpContext.Current.User.Identity.GetUserId();
-                var _records = context.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && r.HiddenTime == null).ToList();
+                var _records = context.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && r.ReadingTime == null).ToList();
                 foreach (var record in _records)
                 {
                     record.ReadingTime = DateTime.Now;

@@ -118,7 +118,7 @@ namespace Re3ayaApp.Classes
                 PageUrl = r.RedirectionPageUrl,
                 NotificationMessage = string.Format(r.NotificationTypeMessage, r.Parameter1),
                 NotificationRecieverId = r.NotificationRecieverUserId,
-                NotificationIcon = (string.IsNullOrEmpty(r.NotificationIcon) ? "fa-check" : "fa-dot-circle-o"),
+                NotificationIcon = (string.IsNullOrEmpty(r.NotificationIcon) ? "fa-check" : r.NotificationIcon),
                 ReadIcon = (r.ReadingTime.HasValue ? "fa-check" : "fa-dot-circle-o"),
                 IsHidien = (r.HiddenTime.HasValue),
                 IsRead = (r.ReadingTime.HasValue),
@@ -157,7 +157,7 @@ namespace Re3ayaApp.Classes
                 PageUrl = r.RedirectionPageUrl,
                 NotificationMessage = string.Format(r.NotificationTypeMessage, r.Parameter1),
                 NotificationRecieverId = r.NotificationRecieverUserId,
-                NotificationIcon = (string.IsNullOrEmpty(r.NotificationIcon) ? "fa-check" : "fa-dot-circle-o"),
+                NotificationIcon = (string.IsNullOrEmpty(r.NotificationIcon) ? "fa-check" : r.NotificationIcon),
                 ReadIcon = (r.ReadingTime.HasValue ? "fa-check" : "fa-dot-circle-o"),
                 IsHidien = (r.HiddenTime.HasValue),
                 IsRead = (r.ReadingTime.HasValue),
@@ -203,7 +203,7 @@ namespace Re3ayaApp.Classes
             if (index < 0)
                 index = 0;
 
-            return _data;
+            return _data.Skip(index).Take(10).ToList();
 
         }
 
@@ -214,8 +214,8 @@ namespace Re3ayaApp.Classes
             {
                 Id = r.NotificationTransactionID,
                 EmployeeName = string.Format("<img src=\"{0}\" style=\"width:30px;height:30px;border-radius:100%;\" class=\"img-rounded\" alt=\"{1}\"> {1}",
-                System.Web.VirtualPathUtility.ToAbsolute((r.SenderImageUrl)),
-                r.SenderJobTitle + " - " + r.SenderFullName),
+                System.Web.VirtualPathUtility.ToAbsolute((string.IsNullOrEmpty(r.SenderImageUrl) ? "~/assets-custom/images/boy.png" : r.SenderImageUrl)),
+                HttpUtility.HtmlEncode(r.SenderJobTitle + " - " + r.SenderFullName)),
                 NotificationMessage = string.Format(r.NotificationTypeMessage, r.Parameter1),
                 InsertionDate = r.InsertionDate.Date < DateTime.Now.Date ? r.InsertionDate.ToString("dd MMM", new System.Globalization.CultureInfo("ar-EG")) + " ,الساعة " + r.InsertionDate.ToString("hh:mm tt", new System.Globalization.CultureInfo("ar-EG")) : "اليوم الساعة " + r.InsertionDate.ToString("hh:mm tt", new System.Globalization.CultureInfo("ar-EG"))
             }).OrderByDescending(r => r.Id).ToList();
@@ -257,7 +257,7 @@ namespace Re3ayaApp.Classes
         }
         public int ReadAllNotification(string userid)
         {
-            var hide = _db.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && !r.HiddenTime.HasValue).ToList();
+            var hide = _db.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && !r.ReadingTime.HasValue).ToList();
             foreach (var item in hide)
             {
                 item.ReadingTime = DateTime.Now;
