@@ -93,7 +93,7 @@ namespace Re3ayaApp
                 using (var entity = new Re3ayaDB())
                 {
 
-                    if (PagePath.DnsSafeHost.Equals("localhost"))
+                    if (Request.IsLocal && PagePath.DnsSafeHost.Equals("localhost"))
                     {
                         return true;
                     }

@@ -111,7 +111,7 @@ namespace Re3ayaApp.Forms
             {
                 using (Re3ayaDB db = new Re3ayaDB())
                 {
-                    if (PagePath.DnsSafeHost == "localhost")
+                    if (Request.IsLocal && PagePath.DnsSafeHost == "localhost")
                     {
                         return true;
                     }
