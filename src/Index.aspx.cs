@@ -107,7 +107,7 @@ namespace Re3ayaApp
                     PagesQuery = entity.sp_GetAllUserPages(UserId).ToList();
 
 
-                    _result = PagesQuery.Any(r => r.FilePath != null && r.FilePath.ToLower().Contains(sPageName.ToLower()));
+                    _result = PagesQuery.Any(r => r.FilePath != null && r.FilePath.ToLower() == sPageName.ToLower());
 
                     return _result;
                 }

@@ -32,6 +32,7 @@ namespace Re3ayaApp.Tests
             var refused = b.Get("/Forms/UserManagement");
             Assert.Equal(HttpStatusCode.Found, refused.Status);
             Assert.EndsWith("/Login", refused.Path);
+            Assert.EndsWith("/Login", b.Get("/Forms/PatientManagement").Path); // a part of ReceptionPatientManagement's name
         }
 
         [Fact]

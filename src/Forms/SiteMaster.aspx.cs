@@ -120,7 +120,7 @@ namespace Re3ayaApp.Forms
                     var iSD = new FileInfo(PagePath.AbsolutePath);
                     var sPageName = iSD.Name;
                     var iPages = db.sp_GetAllUserPages(UserId).ToList();
-                    isAllow = iPages.Any(r => r.FilePath != null && r.FilePath.ToLower().Contains(sPageName.ToLower()));
+                    isAllow = iPages.Any(r => r.FilePath != null && r.FilePath.ToLower() == sPageName.ToLower());
 
                     return isAllow;
                 }
