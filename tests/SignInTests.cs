@@ -71,8 +71,15 @@ namespace Re3ayaApp.Tests
         public void MenuAndHeaderShowTheUsersPagesAndName()
         {
             var b = Browser.Admin();
-            Assert.Contains("/Forms/HospitalManagement", (string)b.GetJson("/api/LoadMenu"));
+            var menu = (string)b.GetJson("/api/LoadMenu");
+            Assert.Contains("/Forms/HospitalManagement", menu);
+            Assert.Equal(Regex.Matches(menu, "<a ").Count, Regex.Matches(menu, "</a>").Count);
             Assert.Equal("مدير النظام", (string)b.GetJson("/api/MenuData/GetMenuHeaderData")["UserFullName"]);
+
+            var hospital = Browser.Unique("A<b>B ");
+            var html = Browser.As(b.NewUser("System Administrator", DataLayerTests.NewHospital(b, hospital))).Get("/Index").Html;
+            Assert.Contains(WebUtility.HtmlEncode(hospital), html);
+            Assert.DoesNotContain(hospital, html);
         }
 
         [Fact]

@@ -69,6 +69,7 @@ namespace Re3ayaApp.Controllers
                                 childPages[c].ApplicationUrl,childPages[c].ApplicationFolderName, childPages[c].FilePath));
                             template.Append(string.Format("<span class=\"title\">{0}</span>", childPages[c].NameAr));
                             template.Append(string.Format("{0}", childPages[c].FontIcon));
+                            template.Append("</a>");
                             template.Append("</li>");
                         }
                         template.Append("</ul>");
