@@ -32,17 +32,17 @@ namespace Re3ayaApp.Forms
                     {
                         case "OutPatientMedicalReport":
                             int visitId = Convert.ToInt32(Request.QueryString["transid"]);
-                            _stiRreport["@VisitID"] = visitId;
-                            _stiRreport["@UserID"] = User.Identity.GetUserId();
                             string path = Server.MapPath("~/Forms/mrtreports/" + _reportName + ".mrt");
                             _stiRreport.Load(path);
+                            _stiRreport["@VisitID"] = visitId;
+                            _stiRreport["@UserID"] = User.Identity.GetUserId();
                             StiWebViewer1.Report = _stiRreport;
                             break;
                         case "OutPatientBarCode":
                              visitId = Convert.ToInt32(Request.QueryString["transid"]);
-                            _stiRreport["@VisitID"] = visitId;
                             path = Server.MapPath("~/Forms/mrtreports/" + _reportName + ".mrt");
                             _stiRreport.Load(path);
+                            _stiRreport["@VisitID"] = visitId;
                             StiWebViewer1.Report = _stiRreport;
                             break;
                     }
