@@ -15,13 +15,14 @@ namespace Re3ayaApp
             BundleTable.EnableOptimizations = true;
 
             // The RTL Bootstrap build comes first so that plugin styles later in the bundle can
-            // override it. Only the font and icon sheets get CssRewriteUrlTransform, because they
-            // reference font files by relative URL. Once these sheets are served from
-            // ~/Content/css/public, those URLs would resolve against the wrong folder unless they
-            // are rewritten.
+            // override it. Only Bootstrap (its glyph icons) and the font and icon sheets get
+            // CssRewriteUrlTransform, because they reference font files by relative URL. Once these
+            // sheets are served from ~/Content/css/public, those URLs would resolve against the
+            // wrong folder unless they are rewritten.
             bundles.Add(new StyleBundle("~/Content/css/public")
                        .Include("~/assets/global/plugins/bootstrap/css/bootstrap-rtl.min.css",
-                     "~/assets/global/plugins/bootstrap-switch/css/bootstrap-switch.min.css",
+                        new CssRewriteUrlTransform())
+                       .Include("~/assets/global/plugins/bootstrap-switch/css/bootstrap-switch.min.css",
                      "~/assets/global/plugins/select2/css/select2.min.css", "~/assets/global/plugins/select2/css/select2-bootstrap.min.css",
                      "~/assets/global/plugins/jquery-multi-select/css/multi-select.css",
                      "~/assets/global/plugins/bootstrap-toastr/toastr.min.css", "~/assets/global/plugins/bootstrap-touchspin/bootstrap.touchspin.css")
@@ -37,7 +38,8 @@ namespace Re3ayaApp
             // virtual folder.
             bundles.Add(new StyleBundle("~/Content/css/global")
                      .Include("~/assets/global/plugins/jstree/dist/themes/default/style.min.css",
-                             "~/assets/global/plugins/clockface/css/clockface.css",
+                             new CssRewriteUrlTransform())
+                     .Include("~/assets/global/plugins/clockface/css/clockface.css",
 
                              "~/assets/global/plugins/bootstrap-datepicker/css/bootstrap-datepicker3.min.css",
                  "~/assets/global/plugins/bootstrap-timepicker/css/bootstrap-timepicker.min.css",
@@ -74,20 +76,20 @@ namespace Re3ayaApp
             bundles.Add(new StyleBundle("~/Content/css/custom")
                     .Include("~/assets-custom/js/plugins/sweetalert/dist/sweetalert.css",
                 "~/assets-custom/bootstrap-fileinput/css/fileinput.min.css",
-                "~/assets-custom/bootstrap-fileinput/css/fileinput-rtl.min.css",
-                "~/assets-custom/js/plugins/Fancybox/source/jquery.fancybox.css",
-                "~/assets-custom/js/plugins/DataTable/media/css/dataTables.bootstrap.css",
-                "~/assets-custom/js/plugins/DataTable/extensions/Buttons/css/buttons.dataTables.min.css",
-            "~/assets-custom/js/plugins/DataTable/extensions/ColVis/css/dataTables.colVis.min.css",
-                "~/assets-custom/js/plugins/DataTable/extensions/Responsive/css/responsive.dataTables.min.css",
-                "~/assets-custom/js/plugins/DataTable/extensions/Responsive/css/responsive.bootstrap.min.css",
-                "~/assets-custom/js/plugins/DataTable/extensions/Select/css/select.bootstrap.min.css",
-                  "~/assets-custom/css/custom.css",
-                  "~/assets-custom/css/purple-style.css",
-                  "~/assets-custom/owl-slider/owl.carousel.min.css",
-                  "~/assets-custom/owl-slider/owl.theme.default.min.css",
-                  "~/assets/global/plugins/icheck/skins/all.css",
-                  "~/assets-custom/plus/css/jquery.ez-plus.css"));
+                "~/assets-custom/bootstrap-fileinput/css/fileinput-rtl.min.css")
+                .Include("~/assets-custom/js/plugins/Fancybox/source/jquery.fancybox.css", new CssRewriteUrlTransform())
+                .Include("~/assets-custom/js/plugins/DataTable/media/css/dataTables.bootstrap.css", new CssRewriteUrlTransform())
+                .Include("~/assets-custom/js/plugins/DataTable/extensions/Buttons/css/buttons.dataTables.min.css", new CssRewriteUrlTransform())
+            .Include("~/assets-custom/js/plugins/DataTable/extensions/ColVis/css/dataTables.colVis.min.css", new CssRewriteUrlTransform())
+                .Include("~/assets-custom/js/plugins/DataTable/extensions/Responsive/css/responsive.dataTables.min.css", new CssRewriteUrlTransform())
+                .Include("~/assets-custom/js/plugins/DataTable/extensions/Responsive/css/responsive.bootstrap.min.css", new CssRewriteUrlTransform())
+                .Include("~/assets-custom/js/plugins/DataTable/extensions/Select/css/select.bootstrap.min.css", new CssRewriteUrlTransform())
+                  .Include("~/assets-custom/css/custom.css", new CssRewriteUrlTransform())
+                  .Include("~/assets-custom/css/purple-style.css", new CssRewriteUrlTransform())
+                  .Include("~/assets-custom/owl-slider/owl.carousel.min.css", new CssRewriteUrlTransform())
+                  .Include("~/assets-custom/owl-slider/owl.theme.default.min.css", new CssRewriteUrlTransform())
+                  .Include("~/assets/global/plugins/icheck/skins/all.css", new CssRewriteUrlTransform())
+                  .Include("~/assets-custom/plus/css/jquery.ez-plus.css"));
 
             // The Arabic sheet sits in its own bundle so a page can render it last, or only for
             // Arabic pages.
@@ -145,7 +147,7 @@ namespace Re3ayaApp
                     "~/assets-custom/js/plugins/jquery-validity/js/jquery.validity.lang.ar.js",
                     "~/assets-custom/js/plugins/DataTable/media/js/jquery.dataTables.min.js",
                 "~/assets-custom/js/plugins/DataTable/media/js/dataTables.bootstrap.js",
-                "~/assets-custom/js/plugins/DataTable/extensions/Buttons/js/dataTables.buttons.js ",
+                "~/assets-custom/js/plugins/DataTable/extensions/Buttons/js/dataTables.buttons.js",
                 "~/assets-custom/js/plugins/DataTable/extensions/Buttons/js/buttons.print.js",
                 "~/assets-custom/js/plugins/DataTable/extensions/Buttons/js/buttons.bootstrap.js",
                 "~/assets-custom/js/plugins/DataTable/extensions/Responsive/js/dataTables.responsive.min.js",
@@ -245,7 +247,7 @@ namespace Re3ayaApp
             // file with that prefix is picked up with no change here, and when no file matches the
             // bundle renders empty.
             bundles.Add(new ScriptBundle("~/bundles/js").Include("~/Forms/js/app-*"));
-            bundles.Add(new StyleBundle("~/bundles/notification")
+            bundles.Add(new ScriptBundle("~/bundles/notification")
                .Include("~/Scripts/jquery.signalR-2.4.2.min.js"));
 
         }
