@@ -250,7 +250,7 @@ namespace Re3ayaApp
                         {
                             Response.Redirect("~/Forms/PatientManagement");
                         }
-                        else if (User.IsInRole("Hospital Manager"))
+                        else if (userMananger.IsInRole(currentUser.Id, "Hospital Manager"))
                         {
                             using (var entity = new Re3ayaDB())
                             {
@@ -315,7 +315,7 @@ namespace Re3ayaApp
                 }
                 else
                 {
-                    return 0;
+                    return dbo.SaveChanges();
                 }
             }
         }
