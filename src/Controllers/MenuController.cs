@@ -20,6 +20,13 @@ namespace Re3ayaApp.Controllers
             _applicationPath = _db.UrlApplications.Single(r => r.ID == 1).Url;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                _db.Dispose();
+            base.Dispose(disposing);
+        }
+
         [HttpGet]
         [Route("api/LoadMenu")]
         public IHttpActionResult LoadMenu()
