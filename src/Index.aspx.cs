@@ -62,16 +62,16 @@ namespace Re3ayaApp
                     sb.Append(@"<div style=""padding-bottom: 13px;"" class=""visible-lg visible-md"">");
                     sb.Append(@"<div class=""row"">");
                     sb.Append(@"<div class=""col-lg-4  col-md-4 col-sm-4 col-xs-12 visible-lg visible-md pull-right"">");
-                    sb.Append(@"<img runat=""server"" style=""height:55px;"" class=""pull-right img-responsive"" alt=""mdc"" src=" + (string.IsNullOrEmpty(user.Hospital.HospitalLogoUrl) ? "" : user.Hospital.HospitalLogoUrl.Replace("~", "..")) + " />");
-                    sb.Append(@"<h4 style=""margin-left:5px;font-size: 13px;"" class=""pull-right bold"">" + user.Hospital.HospitalName + "</h4>");
+                    sb.Append(@"<img runat=""server"" style=""height:55px;"" class=""pull-right img-responsive"" alt=""mdc"" src=""" + HttpUtility.HtmlAttributeEncode(string.IsNullOrEmpty(user.Hospital.HospitalLogoUrl) ? "" : user.Hospital.HospitalLogoUrl.Replace("~", "..")) + "\" />");
+                    sb.Append(@"<h4 style=""margin-left:5px;font-size: 13px;"" class=""pull-right bold"">" + HttpUtility.HtmlEncode(user.Hospital.HospitalName) + "</h4>");
                     sb.Append(@"</div>");
                     sb.Append(@"<div class=""col-xs-12 visible-xs"">");
-                    sb.Append(@"<img  runat=""server"" style=""height:55px;"" class=""pull-right img-responsive"" alt=""mdc"" src=" + (string.IsNullOrEmpty(user.Hospital.HospitalLogoUrl) ? "" : user.Hospital.HospitalLogoUrl.Replace("~", "..")) + " />");
-                    sb.Append(@"<h4 style=""margin-left:5px;font-size: 13px;"" class=""pull-right bold"">" + user.Hospital.HospitalName + "</h4>");
+                    sb.Append(@"<img  runat=""server"" style=""height:55px;"" class=""pull-right img-responsive"" alt=""mdc"" src=""" + HttpUtility.HtmlAttributeEncode(string.IsNullOrEmpty(user.Hospital.HospitalLogoUrl) ? "" : user.Hospital.HospitalLogoUrl.Replace("~", "..")) + "\" />");
+                    sb.Append(@"<h4 style=""margin-left:5px;font-size: 13px;"" class=""pull-right bold"">" + HttpUtility.HtmlEncode(user.Hospital.HospitalName) + "</h4>");
                     sb.Append(@"</div>");
                     sb.Append(@"<div class=""col-sm-12 visible-sm"">");
-                    sb.Append(@"<img runat=""server"" style=""height:55px;"" class=""pull-right img-responsive"" style=""width: 60%; margin-left: 16%;"" alt=""mdc"" src=" + (string.IsNullOrEmpty(user.Hospital.HospitalLogoUrl) ? "" : user.Hospital.HospitalLogoUrl.Replace("~", "..")) + " />");
-                    sb.Append(@"<h4 style=""margin-left:5px;font-size: 13px;"" class=""pull-right bold"">" + user.Hospital.HospitalName + "</h4>");
+                    sb.Append(@"<img runat=""server"" style=""height:55px;"" class=""pull-right img-responsive"" style=""width: 60%; margin-left: 16%;"" alt=""mdc"" src=""" + HttpUtility.HtmlAttributeEncode(string.IsNullOrEmpty(user.Hospital.HospitalLogoUrl) ? "" : user.Hospital.HospitalLogoUrl.Replace("~", "..")) + "\" />");
+                    sb.Append(@"<h4 style=""margin-left:5px;font-size: 13px;"" class=""pull-right bold"">" + HttpUtility.HtmlEncode(user.Hospital.HospitalName) + "</h4>");
                     sb.Append(@"</div>");
                     sb.Append(@"</div>");
                     sb.Append(@"</div>");
@@ -93,7 +93,7 @@ namespace Re3ayaApp
                 using (var entity = new Re3ayaDB())
                 {
 
-                    if (PagePath.DnsSafeHost.Equals("localhost"))
+                    if (Request.IsLocal && PagePath.DnsSafeHost.Equals("localhost"))
                     {
                         return true;
                     }
@@ -107,7 +107,7 @@ namespace Re3ayaApp
                     PagesQuery = entity.sp_GetAllUserPages(UserId).ToList();
 
 
-                    _result = PagesQuery.Any(r => r.FilePath != null && r.FilePath.ToLower().Contains(sPageName.ToLower()));
+                    _result = PagesQuery.Any(r => r.FilePath != null && r.FilePath.ToLower() == sPageName.ToLower());
 
                     return _result;
                 }
@@ -250,7 +250,7 @@ namespace Re3ayaApp
                         {
                             Response.Redirect("~/Forms/PatientManagement");
                         }
-                        else if (User.IsInRole("Hospital Manager"))
+                        else if (userMananger.IsInRole(currentUser.Id, "Hospital Manager"))
                         {
                             using (var entity = new Re3ayaDB())
                             {
@@ -315,7 +315,7 @@ namespace Re3ayaApp
                 }
                 else
                 {
-                    return 0;
+                    return dbo.SaveChanges();
                 }
             }
         }

@@ -20,6 +20,13 @@ namespace Re3ayaApp.Controllers
             _applicationPath = _db.UrlApplications.Single(r => r.ID == 1).Url;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                _db.Dispose();
+            base.Dispose(disposing);
+        }
+
         [HttpGet]
         [Route("api/LoadMenu")]
         public IHttpActionResult LoadMenu()
@@ -69,6 +76,7 @@ namespace Re3ayaApp.Controllers
                                 childPages[c].ApplicationUrl,childPages[c].ApplicationFolderName, childPages[c].FilePath));
                             template.Append(string.Format("<span class=\"title\">{0}</span>", childPages[c].NameAr));
                             template.Append(string.Format("{0}", childPages[c].FontIcon));
+                            template.Append("</a>");
                             template.Append("</li>");
                         }
                         template.Append("</ul>");
