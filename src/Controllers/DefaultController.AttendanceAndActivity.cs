@@ -75,9 +75,9 @@ namespace Re3ayaApp.Controllers
 
                     _db.AttendanceLogs.Add(logObj);
 
-                    int _isSaved = _db.SaveChanges();
+                    int _savedCount = _db.SaveChanges();
 
-                    if (_isSaved > 0)
+                    if (_savedCount > 0)
                     {
                         Classes.NotificationManager _notificationManager = new Classes.NotificationManager();
 
@@ -187,9 +187,9 @@ namespace Re3ayaApp.Controllers
 
                     _db.AspNetUserLogs.Add(_aspNetUserLog);
 
-                    int _isSaved = _db.SaveChanges();
+                    int _savedCount = _db.SaveChanges();
 
-                    if (_isSaved > 0)
+                    if (_savedCount > 0)
                     {
                         return Ok("ok");
                     }

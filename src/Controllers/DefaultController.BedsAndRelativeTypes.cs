@@ -20,16 +20,14 @@ namespace Re3ayaApp.Controllers
             try
             {
                 int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-                var q = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == HospitalId : true)).AsQueryable();
+                var query = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == HospitalId : true)).AsQueryable();
 
                 if (!string.IsNullOrEmpty(term))
                 {
-                    q = q.Where(a => a.RoomTitle.ToLower().Trim().Contains(term.ToLower()));
+                    query = query.Where(a => a.RoomTitle.ToLower().Trim().Contains(term.ToLower()));
                 }
 
-                var b = q.Select(a => new { ID = a.ID, Name = a.Hospital.HospitalName + " - " + a.RoomNo + " - " + a.RoomTitle }).ToList();
-
-                return Ok(b);
+                return Ok(query.Select(a => new { ID = a.ID, Name = a.Hospital.HospitalName + " - " + a.RoomNo + " - " + a.RoomTitle }).ToList());
             }
             catch (Exception)
             {
@@ -43,16 +41,14 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var q = _db.HospitalEquipmentStates.Where(r => r.HospitalBedAllowed == true && !r.IsDeleted).AsQueryable();
+                var query = _db.HospitalEquipmentStates.Where(r => r.HospitalBedAllowed == true && !r.IsDeleted).AsQueryable();
                
                 if (!string.IsNullOrEmpty(term))
                 {
-                    q = q.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower()));
+                    query = query.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower()));
                 }
 
-                var b = q.Select(a => new { ID = a.ID, Name = a.Title }).ToList();
-
-                return Ok(b);
+                return Ok(query.Select(a => new { ID = a.ID, Name = a.Title }).ToList());
             }
             catch (Exception)
             {
@@ -66,7 +62,7 @@ namespace Re3ayaApp.Controllers
         public HttpResponseMessage GetAllHospitalBed(DataSourceLoadOptions loadOptions)
         {
             int? HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-            var Q = _db.HospitalBeds.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalRoom.HospitalID == HospitalId : true)).Select(r => new
+            var beds = _db.HospitalBeds.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalRoom.HospitalID == HospitalId : true)).Select(r => new
             {
                 ID = r.ID,
                 BedNo = r.BedNo,
@@ -76,14 +72,14 @@ namespace Re3ayaApp.Controllers
                 Title = r.HospitalBedStates.OrderByDescending(x => x.ID).FirstOrDefault().HospitalEquipmentState.Title,
             }).AsQueryable();
 
-            return Request.CreateResponse(DataSourceLoader.Load(Q, loadOptions));
+            return Request.CreateResponse(DataSourceLoader.Load(beds, loadOptions));
         }
 
         [HttpGet]
         [Route("api/HospitalBed/GetAllHospitalBedByID/{id}")]
         public IHttpActionResult GetAllHospitalBedByID(int id)
         {
-            var Q = _db.HospitalBeds.Where(r => r.ID == id && !r.IsDeleted).Select(r => new
+            var bed = _db.HospitalBeds.Where(r => r.ID == id && !r.IsDeleted).Select(r => new
             {
                 ID = r.ID,
                 BedNo = r.BedNo,
@@ -91,7 +87,7 @@ namespace Re3ayaApp.Controllers
                 HospitalCareTypeList = r.HospitalCareTypeList,
             }).FirstOrDefault();
 
-            return Ok(Q);
+            return Ok(bed);
 
         }
 
@@ -108,8 +104,7 @@ namespace Re3ayaApp.Controllers
                 _HospitalBed.IsDeleted = true;
                 _HospitalBed.DeletionDate = DateTime.Now;
                 _HospitalBed.DeletionUserId = _userId;
-                string str = _db.SaveChanges() > 0 ? "ok" : "Error";
-                return Ok(str);
+                return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
             catch (Exception e)
             {
@@ -135,8 +130,7 @@ namespace Re3ayaApp.Controllers
                     _HospitalBed.HospitalRoomID = data.HospitalRoomID;
                     _HospitalBed.HospitalCareTypeList = data.HospitalCareTypeList;
 
-                    string res = _db.SaveChanges() > 0 ? "ok" : "لايوجد تعديل";
-                    return Ok(res);
+                    return Ok(_db.SaveChanges() > 0 ? "ok" : "لايوجد تعديل");
                 }
                 else
 
@@ -162,8 +156,7 @@ namespace Re3ayaApp.Controllers
 
                     _db.HospitalBeds.Add(HospitalBed);
 
-                    string str = _db.SaveChanges() > 0 ? "ok" : "Error";
-                    return Ok(str);
+                    return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
                 }
 
 
@@ -196,7 +189,7 @@ namespace Re3ayaApp.Controllers
                 };
                 _HospitalBed.HospitalBedStates.Add(_HospitalBedState);
 
-                int i = _db.SaveChanges();
+                int savedRows = _db.SaveChanges();
 
                 if (!_db.HospitalEquipmentStates.Find(_HospitalBedState.HospitalEquipmentStateID).HospitalUsingAllowed)
                 {
@@ -205,8 +198,7 @@ namespace Re3ayaApp.Controllers
                 }
 
 
-                string str = i > 0 ? "ok" : "Error";
-                return Ok(str);
+                return Ok(savedRows > 0 ? "ok" : "Error");
             }
             catch (Exception e)
             {
@@ -237,7 +229,7 @@ namespace Re3ayaApp.Controllers
 
                 _db.HospitalBedStates.Add(_hospitalBedState);
 
-                int i = _db.SaveChanges();
+                int savedRows = _db.SaveChanges();
 
                 if (!_HospitalEquipmentState.HospitalUsingAllowed)
                 {
@@ -245,8 +237,7 @@ namespace Re3ayaApp.Controllers
                     _NotificationManager.BedMaintenanceRequestFireNotification(_hospitalBedState.ID);
                 }
 
-                string str = i > 0 ? "ok" : "Error";
-                return Ok(str);
+                return Ok(savedRows > 0 ? "ok" : "Error");
             }
             catch (Exception e)
             {
@@ -261,7 +252,7 @@ namespace Re3ayaApp.Controllers
         {
 
 
-            var Q = _db.HospitalBedStates.Where(a => a.HospitalBedID == id).Select(a => new
+            var stateHistory = _db.HospitalBedStates.Where(a => a.HospitalBedID == id).Select(a => new
             {
                 ID = a.HospitalBedID,
                 Title = a.HospitalEquipmentState.Title,
@@ -269,7 +260,7 @@ namespace Re3ayaApp.Controllers
 
             }).ToList();
 
-            return Ok(Q);
+            return Ok(stateHistory);
         }
         #endregion
 
@@ -279,13 +270,13 @@ namespace Re3ayaApp.Controllers
         [Route("api/RelativeType/GetAll")]
         public HttpResponseMessage GetAllRelativeType(DataSourceLoadOptions loadOptions)
         {
-            var Q = _db.RelativeTypes.Where(r => !r.IsDeleted).Select(r => new
+            var relativeTypes = _db.RelativeTypes.Where(r => !r.IsDeleted).Select(r => new
             {
                 ID = r.ID,
                 Title = r.Title
             });
 
-            return Request.CreateResponse(DataSourceLoader.Load(Q, loadOptions));
+            return Request.CreateResponse(DataSourceLoader.Load(relativeTypes, loadOptions));
         }
 
 
@@ -299,13 +290,12 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var Q = _db.RelativeTypes.Find(data.ID);
+                var relativeType = _db.RelativeTypes.Find(data.ID);
 
-                Q.IsDeleted = true;
-                Q.DeletionDate = DateTime.Now;
-                Q.DeletionUserId = _userId;
-                string str = _db.SaveChanges() > 0 ? "ok" : "Error";
-                return Ok(str);
+                relativeType.IsDeleted = true;
+                relativeType.DeletionDate = DateTime.Now;
+                relativeType.DeletionUserId = _userId;
+                return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
             catch (Exception e)
             {
@@ -319,16 +309,15 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var Q = data.ID > 0 ? _db.RelativeTypes.Find(data.ID) : _db.RelativeTypes.Add(new RelativeType
+                var relativeType = data.ID > 0 ? _db.RelativeTypes.Find(data.ID) : _db.RelativeTypes.Add(new RelativeType
                 {
                     IsDeleted = false,
                     InsertionDate = DateTime.Now,
                     UserId = _userId
                 });
-                Q.Title = data.Title;
+                relativeType.Title = data.Title;
 
-                string str = _db.SaveChanges() > 0 ? "ok" : "Error";
-                return Ok(str);
+                return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
             catch (Exception e)
             {

@@ -31,17 +31,16 @@ namespace Re3ayaApp.Controllers
                             name = o.Title,
                             isDeleted = true
                         }).ToList();
-            var newData = data.OrderByDescending(x => x.id);
-            return Ok(newData);
+            return Ok(data.OrderByDescending(x => x.id));
         }
 
         [HttpGet, Route("api/HospitalCareType/GetByID/{id}")]
         public IHttpActionResult GetAllHospitalCareTypeByID(int id)
         {
-            var HospitalCareTypes = _db.HospitalCareTypes.FirstOrDefault(r => r.ID == id)?.Title;
-            if (HospitalCareTypes == null) return NotFound();
+            var title = _db.HospitalCareTypes.FirstOrDefault(r => r.ID == id)?.Title;
+            if (title == null) return NotFound();
 
-            return Ok(HospitalCareTypes);
+            return Ok(title);
         }
 
 
@@ -90,7 +89,7 @@ namespace Re3ayaApp.Controllers
 
 
         [HttpPost, Route("api/HospitalCareType/Delete")]
-        public IHttpActionResult HospitalCareType(HospitalRoomCustom data)
+        public IHttpActionResult DeleteHospitalCareType(HospitalRoomCustom data)
         {
             try
             {
@@ -209,7 +208,7 @@ namespace Re3ayaApp.Controllers
         {
             var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
 
-            var HospitalRooms = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == HospitalId : true))
+            var hospitalRoom = _db.HospitalRooms.Where(r => !r.IsDeleted && (HospitalId != null ? r.HospitalID == HospitalId : true))
                 .Select(r => new
                 {
                     r.ID,
@@ -219,7 +218,7 @@ namespace Re3ayaApp.Controllers
                     r.HospitalCareTypeID
                 }).FirstOrDefault(r => r.ID == id);
 
-            return Ok(HospitalRooms);
+            return Ok(hospitalRoom);
         }
 
 

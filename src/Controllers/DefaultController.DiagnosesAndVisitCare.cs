@@ -38,9 +38,7 @@ namespace Re3ayaApp.Controllers
                             Parent = r.ParentID != null ? r.ParentID.ToString() : "#",
                             Text = r.DiagnoseTitle
                         }).ToList();
-                var data2 = data.OrderBy(a => a.ID);
-
-                return Ok(data2);
+                return Ok(data.OrderBy(a => a.ID));
             }
             catch (Exception)
             {
@@ -66,7 +64,7 @@ namespace Re3ayaApp.Controllers
                 {
                     var item = new Diagnose
                     {
-                        ParentID = data.ParentID == null ? null : data.ParentID,
+                        ParentID = data.ParentID,
                         DiagnoseTitle = data.DiagnoseTitle,
                         InsertionDate = DateTime.Now,
                         IsDeleted = false,
@@ -150,9 +148,9 @@ namespace Re3ayaApp.Controllers
         public HttpResponseMessage GetAllPatientVisitCare(DataSourceLoadOptions loadOptions, int patientVisitID)
         {
 
-            var temp = _db.PatientVisitCares.Where(r => !r.IsDeleted && r.PatientVisitID == patientVisitID);
+            var visitCares = _db.PatientVisitCares.Where(r => !r.IsDeleted && r.PatientVisitID == patientVisitID);
 
-            var data = temp.Select(r => new
+            var data = visitCares.Select(r => new
             {
                 ID = r.ID,
                 Title = r.HospitalCareType.Title,
@@ -252,9 +250,9 @@ namespace Re3ayaApp.Controllers
         public HttpResponseMessage GetAllPatientVisitDiagnose(DataSourceLoadOptions loadOptions, int patientVisitID)
         {
 
-            var temp = _db.PatientVisitDiagnoses.Where(r => !r.IsDeleted && r.PatientVisitID == patientVisitID);
+            var visitDiagnoses = _db.PatientVisitDiagnoses.Where(r => !r.IsDeleted && r.PatientVisitID == patientVisitID);
 
-            var data = temp.Select(r => new
+            var data = visitDiagnoses.Select(r => new
             {
                 ID = r.ID,
                 Title = r.Diagnose.DiagnoseTitle

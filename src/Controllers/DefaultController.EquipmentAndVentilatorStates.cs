@@ -14,11 +14,9 @@ namespace Re3ayaApp.Controllers
 {
     public partial class DefaultController : ApiController
     {
-        // GetbyID
-        //
         [Route("api/HospitalEquipmentState/GetbyID/{id}")]
         [HttpGet]
-        public IHttpActionResult GetbyID(int id)
+        public IHttpActionResult GetHospitalEquipmentStateByID(int id)
         {
             var item = _db.HospitalEquipmentStates.Select(r => new { r.ID, r.Title, r.HospitalBedAllowed, r.HospitalVentilatorAllowed, r.HospitalUsingAllowed, r.HospitalCostAllowed })
                                                   .FirstOrDefault(r => r.ID == id);
@@ -26,8 +24,6 @@ namespace Re3ayaApp.Controllers
             return Ok(item);
         }
 
-        // DeleteHospitalEquipmentState
-        //
         [Route("api/HospitalEquipmentState/Delete/{id}")]
         [HttpGet]
         public IHttpActionResult DeleteHospitalEquipmentState(int id)
@@ -44,8 +40,6 @@ namespace Re3ayaApp.Controllers
             return Ok(_db.SaveChanges() > 0 ? "ok" : "لم يتم الحفظ");
         }
 
-        // Post
-        //
         [Route("api/HospitalEquipmentState/Post")]
         [HttpPost]
         public IHttpActionResult PostHospitalEquipmentState(HospitalEquipmentStateCustom data)
@@ -54,15 +48,15 @@ namespace Re3ayaApp.Controllers
             {
                 if (data.ID > 0)
                 {
-                    var bedNo = _db.HospitalEquipmentStates.FirstOrDefault(r => r.ID == data.ID);
+                    var equipmentState = _db.HospitalEquipmentStates.FirstOrDefault(r => r.ID == data.ID);
 
-                    if (bedNo != null)
+                    if (equipmentState != null)
                     {
-                        bedNo.Title = data.Title;
-                        bedNo.HospitalBedAllowed = data.HospitalBedAllowed;
-                        bedNo.HospitalVentilatorAllowed = data.HospitalVentilatorAllowed;
-                        bedNo.HospitalUsingAllowed = data.HospitalUsingAllowed;
-                        bedNo.HospitalCostAllowed = data.HospitalCostAllowed;
+                        equipmentState.Title = data.Title;
+                        equipmentState.HospitalBedAllowed = data.HospitalBedAllowed;
+                        equipmentState.HospitalVentilatorAllowed = data.HospitalVentilatorAllowed;
+                        equipmentState.HospitalUsingAllowed = data.HospitalUsingAllowed;
+                        equipmentState.HospitalCostAllowed = data.HospitalCostAllowed;
                     }
 
                     return Ok(_db.SaveChanges() > 0 ? "ok" : "لايوجد تعديل");
@@ -73,13 +67,13 @@ namespace Re3ayaApp.Controllers
 
                     if (isExist == false)
                     {
-                        var bedNo = _db.HospitalEquipmentStates.FirstOrDefault(r => r.ID == data.ID);
+                        var equipmentState = _db.HospitalEquipmentStates.FirstOrDefault(r => r.ID == data.ID);
 
-                        if (bedNo != null)
+                        if (equipmentState != null)
                         {
-                            bedNo.Title = data.Title;
-                            bedNo.HospitalBedAllowed = data.HospitalBedAllowed;
-                            bedNo.HospitalVentilatorAllowed = data.HospitalVentilatorAllowed;
+                            equipmentState.Title = data.Title;
+                            equipmentState.HospitalBedAllowed = data.HospitalBedAllowed;
+                            equipmentState.HospitalVentilatorAllowed = data.HospitalVentilatorAllowed;
                         }
                         else
                         {
@@ -109,19 +103,17 @@ namespace Re3ayaApp.Controllers
             }
         }
 
-        // DeleteHospitalEquipmentState
-        //
         [Route("api/HospitalEquipmentState/DeleteHospitalEquipmentState")]
         [HttpPost]
         public IHttpActionResult DeleteHospitalEquipmentState(HospitalRoomCustom data)
         {
             try
             {
-                var hospitalEquipmentorState = _db.HospitalEquipmentStates.FirstOrDefault(a => a.ID == data.ID);
+                var hospitalEquipmentState = _db.HospitalEquipmentStates.FirstOrDefault(a => a.ID == data.ID);
 
-                hospitalEquipmentorState.IsDeleted       = true;
-                hospitalEquipmentorState.DeletionDate    = DateTime.Now;
-                hospitalEquipmentorState.DeletionUserId = _userId;
+                hospitalEquipmentState.IsDeleted       = true;
+                hospitalEquipmentState.DeletionDate    = DateTime.Now;
+                hospitalEquipmentState.DeletionUserId = _userId;
 
                 return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
@@ -131,8 +123,6 @@ namespace Re3ayaApp.Controllers
             }
         }
 
-        // GetOutingReasons
-        //
         [Route("api/HospitalVentilatorState/OutingReasons")]
         [HttpGet]
         public IHttpActionResult GetOutingReasons(string term = "")
@@ -146,13 +136,13 @@ namespace Re3ayaApp.Controllers
                     result = result.Where(a => a.ReasonTitle.ToLower().Trim().Contains(term.ToLower())).AsQueryable();
                 }
 
-                var buildings = result.Select(a => new
+                var outingReasons = result.Select(a => new
                                                    {
                                                        a.ID, Name = a.ReasonTitle
                                                    })
                                       .ToList();
 
-                return Ok(buildings);
+                return Ok(outingReasons);
             }
             catch (Exception)
             {
@@ -160,8 +150,6 @@ namespace Re3ayaApp.Controllers
             }
         }
 
-        // GetHospitalVentilators
-        //
         [Route("api/HospitalVentilatorState/HospitalVentilators")]
         [HttpGet]
         public IHttpActionResult GetHospitalVentilators(string term = "")
@@ -179,14 +167,14 @@ namespace Re3ayaApp.Controllers
                                    .AsQueryable();
                 }
 
-                var buildings = result.Select(a => new
+                var ventilators = result.Select(a => new
                                                    {
                                                        a.ID,
                                                        Name = a.VentilatorNo + "-" + a.VentilatorSerialNo
                                                    })
                                       .ToList();
 
-                return Ok(buildings);
+                return Ok(ventilators);
             }
             catch (Exception)
             {
@@ -194,8 +182,6 @@ namespace Re3ayaApp.Controllers
             }
         }
 
-        // GetHospitalEquipmentStates
-        //
         [Route("api/HospitalVentilatorState/HospitalEquipmentStates")]
         [HttpGet]
         public IHttpActionResult GetHospitalEquipmentStates(string term = "")
@@ -209,13 +195,13 @@ namespace Re3ayaApp.Controllers
                     result = result.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower())).AsQueryable();
                 }
 
-                var buildings = result.Select(a => new
+                var equipmentStates = result.Select(a => new
                                                    {
                                                        a.ID, Name = a.Title
                                                    })
                                       .ToList();
 
-                return Ok(buildings);
+                return Ok(equipmentStates);
             }
             catch (Exception)
             {
@@ -223,8 +209,6 @@ namespace Re3ayaApp.Controllers
             }
         }
 
-        // grid part
-        //
         [HttpGet]
         [Route("api/HospitalVentilatorState/GetAll")]
         public HttpResponseMessage GetAllHospitalVentilatorState(DataSourceLoadOptions loadOptions)
@@ -246,8 +230,6 @@ namespace Re3ayaApp.Controllers
             return Request.CreateResponse(DataSourceLoader.Load(data, loadOptions));
         }
 
-        // Delete
-        //
         [Route("api/HospitalVentilatorState/Delete")]
         [HttpPost]
         public IHttpActionResult DeleteHospitalVentilatorState(HospitalVentilatorCustom data)
@@ -271,8 +253,6 @@ namespace Re3ayaApp.Controllers
             }
         }
 
-        // Post
-        //
         [Route("api/HospitalVentilatorState/Post")]
         [HttpPost]
         public IHttpActionResult PostHospitalVentilatorState(HospitalVentilatorStateCustom data)

@@ -113,7 +113,7 @@ namespace Re3ayaApp.Controllers
             , int patientVisitID)
         {
 
-            var toReturn = _db.PatientVisitMedicalRecords.Where(r => !r.IsDeleted && r.PatientVisitID == patientVisitID)
+            var records = _db.PatientVisitMedicalRecords.Where(r => !r.IsDeleted && r.PatientVisitID == patientVisitID)
                 .Select(r => new
                 {
                     ID = r.ID,
@@ -121,29 +121,28 @@ namespace Re3ayaApp.Controllers
                     MedicalDescription = r.MedicalDescription,
                     r.MedicalFileUrl
                 }).ToList();
-            return Request.CreateResponse(DataSourceLoader.Load(toReturn, loadOptions));
+            return Request.CreateResponse(DataSourceLoader.Load(records, loadOptions));
         }
         [HttpGet, Route("api/PatientVisitMedicalRecord/GetFileUrlPatientVisitMedicalRecords/{id}")]
         public IHttpActionResult GetFileUrlPatientVisitMedicalRecords(int id)
         {
             var record = _db.PatientVisitMedicalRecords.FirstOrDefault(r => !r.IsDeleted && r.ID == id);
             if (record == null) return NotFound();
-            var toReturn = record.MedicalFileUrl;
 
-            return Ok(toReturn);
+            return Ok(record.MedicalFileUrl);
 
         }
 
         [HttpGet, Route("api/PatientVisitMedicalRecord/Delete/{id}")]
         public IHttpActionResult DeletePatientVisitMedicalRecord(int id)
         {
-            var toReturn = _db.PatientVisitMedicalRecords.FirstOrDefault(r => !r.IsDeleted && r.ID == id);
+            var record = _db.PatientVisitMedicalRecords.FirstOrDefault(r => !r.IsDeleted && r.ID == id);
 
-            if (toReturn != null)
+            if (record != null)
             {
-                toReturn.DeletionDate = DateTime.Now;
-                toReturn.DeletionUserId = _userId;
-                toReturn.IsDeleted = true;
+                record.DeletionDate = DateTime.Now;
+                record.DeletionUserId = _userId;
+                record.IsDeleted = true;
             }
             var result = _db.SaveChanges();
             return Ok(result > 0 ? "ok" : "Error");
@@ -159,7 +158,7 @@ namespace Re3ayaApp.Controllers
                 IQueryable<PatientState> query = _db.PatientStates.Where(r => !r.IsEntryOnly).AsQueryable();
                 if (!string.IsNullOrEmpty(term))
                 {
-                    query = ((query.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower())))).AsQueryable();
+                    query = query.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower())).AsQueryable();
 
                 }
 
@@ -281,7 +280,7 @@ namespace Re3ayaApp.Controllers
                 IQueryable<AspNetRole> query = _db.AspNetRoles.AsQueryable();
                 if (!string.IsNullOrEmpty(term))
                 {
-                    query = ((query.Where(a => a.Name.ToLower().Trim().Contains(term.ToLower())))).AsQueryable();
+                    query = query.Where(a => a.Name.ToLower().Trim().Contains(term.ToLower())).AsQueryable();
 
                 }
 
@@ -309,29 +308,29 @@ namespace Re3ayaApp.Controllers
                     ApplicationUserManager userManager = HttpContext.Current.GetOwinContext().GetUserManager<ApplicationUserManager>();
                     ApplicationSignInManager signInManager = HttpContext.Current.GetOwinContext().Get<ApplicationSignInManager>();
                     var user = new ApplicationUser { UserName = data.UserName, Email = data.Email, IsApproved = true };
-                    var result2 = userManager.Create(user, data.Password);
-                    if (result2.Succeeded)
+                    var createResult = userManager.Create(user, data.Password);
+                    if (createResult.Succeeded)
                     {
-                        var userx = _db.AspNetUsers.Find(user.Id);
-                        userx.UserFullName = data.UserFullName;
-                        userx.NationalID = data.NationalID;
-                        userx.Mobile2 = data.Mobile2;
-                        userx.Mobile1 = data.Mobile1;
-                        userx.JobTitle = data.JobTitle;
-                        userx.ImageProfileUrl = data.ImageProfileUrl;
-                        userx.HospitalId = data.HospitalId;
+                        var aspNetUser = _db.AspNetUsers.Find(user.Id);
+                        aspNetUser.UserFullName = data.UserFullName;
+                        aspNetUser.NationalID = data.NationalID;
+                        aspNetUser.Mobile2 = data.Mobile2;
+                        aspNetUser.Mobile1 = data.Mobile1;
+                        aspNetUser.JobTitle = data.JobTitle;
+                        aspNetUser.ImageProfileUrl = data.ImageProfileUrl;
+                        aspNetUser.HospitalId = data.HospitalId;
                         userManager.AddToRole(user.Id, data.RoleID);
 
                         if (data.RoleID == "ICU Doctor" || data.RoleID == "ER Doctor")
                         {
-                            var NewData = new Doctor
+                            var newDoctor = new Doctor
                             {
                                 InsertionDate = DateTime.Now,
                                 IsDeleted = false,
                                 DoctorUserId = user.Id,
                                 UserId = _userId
                             };
-                            _db.Doctors.Add(NewData);
+                            _db.Doctors.Add(newDoctor);
 
                         }
 
@@ -341,24 +340,24 @@ namespace Re3ayaApp.Controllers
                     }
                     else
                     {
-                        return Ok(result2.Errors.FirstOrDefault());
+                        return Ok(createResult.Errors.FirstOrDefault());
                     }
                     return Ok(result > 0 ? "ok" : "Error");
 
                 }
                 else
                 {
-                    AspNetUser userx = _db.AspNetUsers.FirstOrDefault(r => r.Id == data.ID);
-                    if (userx == null) return NotFound();
-                    userx.HospitalId = data.HospitalId;
-                    userx.UserFullName = data.UserFullName;
-                    userx.NationalID = data.NationalID;
-                    userx.Mobile1 = data.Mobile1;
-                    userx.Mobile2 = data.Mobile2;
-                    userx.JobTitle = data.JobTitle;
+                    AspNetUser aspNetUser = _db.AspNetUsers.FirstOrDefault(r => r.Id == data.ID);
+                    if (aspNetUser == null) return NotFound();
+                    aspNetUser.HospitalId = data.HospitalId;
+                    aspNetUser.UserFullName = data.UserFullName;
+                    aspNetUser.NationalID = data.NationalID;
+                    aspNetUser.Mobile1 = data.Mobile1;
+                    aspNetUser.Mobile2 = data.Mobile2;
+                    aspNetUser.JobTitle = data.JobTitle;
                     if (data.ImageProfileUrl != null)
                     {
-                        userx.ImageProfileUrl = data.ImageProfileUrl;
+                        aspNetUser.ImageProfileUrl = data.ImageProfileUrl;
                     }
 
 

@@ -16,7 +16,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/OutingReason/GetAll")]
         public HttpResponseMessage GetAllOutingReason(DataSourceLoadOptions loadOptions)
         {
-            var apu = _db.OutingReasons.Where(r => r.IsDeleted == false)
+            var outingReasons = _db.OutingReasons.Where(r => r.IsDeleted == false)
                 .Select(r => new
                 {
                     ID = r.ID,
@@ -25,7 +25,7 @@ namespace Re3ayaApp.Controllers
                     ReceptionAllowed = r.ReceptionAllowed
                 });
 
-            return Request.CreateResponse(DataSourceLoader.Load(apu, loadOptions));
+            return Request.CreateResponse(DataSourceLoader.Load(outingReasons, loadOptions));
         }
 
         [HttpPost]
@@ -40,11 +40,11 @@ namespace Re3ayaApp.Controllers
                 outingReason.DeletionUserId = _userId;
                 return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
-            catch (Exception __Exception)
+            catch (Exception ex)
             {
                 return Ok(" -- Message --" +
-                    __Exception.Message +
-                    " -- InnerException --" + __Exception.InnerException?.Message);
+                    ex.Message +
+                    " -- InnerException --" + ex.InnerException?.Message);
             }
         }
 
@@ -77,11 +77,11 @@ namespace Re3ayaApp.Controllers
                 }
                 return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
-            catch (Exception __Exception)
+            catch (Exception ex)
             {
                 return Ok(" -- Message --" +
-                    __Exception.Message +
-                    " -- InnerException --" + __Exception.InnerException?.Message);
+                    ex.Message +
+                    " -- InnerException --" + ex.InnerException?.Message);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Re3ayaApp.Controllers
         {
             var HospitalId = _db.AspNetUsers.First(r=>r.Id==_userId).HospitalId;
 
-            var apu = _db.HospitalVentilators.Where(r => r.IsDeleted == false && (HospitalId!=null?r.HospitalID==HospitalId.Value:true))
+            var ventilators = _db.HospitalVentilators.Where(r => r.IsDeleted == false && (HospitalId!=null?r.HospitalID==HospitalId.Value:true))
                 .Select(r => new
                 {
                     ID = r.ID,
@@ -103,7 +103,7 @@ namespace Re3ayaApp.Controllers
                     Title = r.HospitalVentilatorStates.Where(x => !x.IsDeleted).OrderByDescending(x=>x.ID).FirstOrDefault().HospitalEquipmentState.Title
                 });
 
-            return Request.CreateResponse(DataSourceLoader.Load(apu, loadOptions));
+            return Request.CreateResponse(DataSourceLoader.Load(ventilators, loadOptions));
         }
 
 
@@ -111,7 +111,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/HospitalVentilator/GetHospitalVentilatorByID/{id}")]
         public IHttpActionResult GetHospitalVentilatorByID(int id)
         {
-            var apu = _db.HospitalVentilators.Where(r => r.ID == id)
+            var ventilator = _db.HospitalVentilators.Where(r => r.ID == id)
                 .Select(r => new
                 {
                     ID = r.ID,
@@ -121,14 +121,14 @@ namespace Re3ayaApp.Controllers
                     HospitalVentilatorStatesID = r.HospitalVentilatorStates.Where(x => !x.IsDeleted).OrderByDescending(x=>x.ID).FirstOrDefault().HospitalEquipmentStateID
                 }).FirstOrDefault();
 
-            return Ok(apu);
+            return Ok(ventilator);
         }
 
         [HttpGet]
         [Route("api/HospitalVentilator/GetHospitalVentilatorStateHistoryByID/{id}")]
         public IHttpActionResult GetHospitalVentilatorStateHistoryByID(int id)
         {
-            var apu = _db.HospitalVentilatorStates.Where(a => a.HospitalVentilatorID == id && a.IsDeleted == false)
+            var stateHistory = _db.HospitalVentilatorStates.Where(a => a.HospitalVentilatorID == id && a.IsDeleted == false)
                 .Select(a => new
                 {
                     ID = a.HospitalVentilatorID,
@@ -137,7 +137,7 @@ namespace Re3ayaApp.Controllers
                     InsertionDate = a.InsertionDate
                 }).ToList();
 
-            return Ok(apu);
+            return Ok(stateHistory);
         }
 
         [HttpPost]
@@ -154,11 +154,11 @@ namespace Re3ayaApp.Controllers
                 hospitalVentilator.DeletionUserId = _userId;
                 return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
-            catch (Exception __Exception)
+            catch (Exception ex)
             {
                 return Ok(" -- Message --" +
-                    __Exception.Message +
-                    " -- InnerException --" + __Exception.InnerException?.Message);
+                    ex.Message +
+                    " -- InnerException --" + ex.InnerException?.Message);
             }
         }
 
@@ -180,11 +180,11 @@ namespace Re3ayaApp.Controllers
                 });
                 return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
-            catch (Exception __Exception)
+            catch (Exception ex)
             {
                 return Ok(" -- Message --" +
-                    __Exception.Message +
-                    " -- InnerException --" + __Exception.InnerException?.Message);
+                    ex.Message +
+                    " -- InnerException --" + ex.InnerException?.Message);
             }
         }
 
@@ -227,11 +227,11 @@ namespace Re3ayaApp.Controllers
                     return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
                 }
             }
-            catch (Exception __Exception)
+            catch (Exception ex)
             {
                 return Ok(" -- Message --" +
-                    __Exception.Message +
-                    " -- InnerException --" + __Exception.InnerException?.Message);
+                    ex.Message +
+                    " -- InnerException --" + ex.InnerException?.Message);
             }
         }
 
@@ -240,7 +240,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/HospitalEquipmentState/GetAll")]
         public HttpResponseMessage GetAllHospitalEquipmentState(DataSourceLoadOptions loadOptions)
         {
-            var apu = _db.HospitalEquipmentStates.Where(r=>r.IsDeleted==false)
+            var equipmentStates = _db.HospitalEquipmentStates.Where(r=>r.IsDeleted==false)
                 .Select(r => new
                 {
                     ID = r.ID,
@@ -251,16 +251,16 @@ namespace Re3ayaApp.Controllers
                     HospitalCostAllowed = r.HospitalCostAllowed
                 });
 
-            return Request.CreateResponse(DataSourceLoader.Load(apu, loadOptions));
+            return Request.CreateResponse(DataSourceLoader.Load(equipmentStates, loadOptions));
         }
 
         [HttpGet]
         [Route("api/OutingReason/GetbyID/{id}")]
         public IHttpActionResult OutingReasonGetbyID(int id)
         {
-            var apu = _db.OutingReasons.FirstOrDefault(r => r.ID == id);
+            var outingReason = _db.OutingReasons.FirstOrDefault(r => r.ID == id);
 
-            return Ok(apu);
+            return Ok(outingReason);
         }
 
 

@@ -38,7 +38,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/OxygenTankRate/GetOxygenTankLastRateByTankID/{id}")]
         public IHttpActionResult GetOxygenTankLastRateByTankID(int id)
         {
-            var _obj = _db.HospitalOxygenTankRates.Where(r => r.IsDeleted == false && r.HospitalOxygenTankID == id).OrderBy(r => r.ID).
+            var _lastRate = _db.HospitalOxygenTankRates.Where(r => r.IsDeleted == false && r.HospitalOxygenTankID == id).OrderBy(r => r.ID).
                                    AsEnumerable().
                                    Select(r => new
                                    {
@@ -49,7 +49,7 @@ namespace Re3ayaApp.Controllers
                                        OxygenRatio = r.OxygenRatio,
                                    }).LastOrDefault();
 
-            return Ok(_obj);
+            return Ok(_lastRate);
         }
         //----------------------------------------------------------------------
         [HttpPost]
@@ -58,11 +58,11 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var _item = _db.HospitalOxygenTankRates.Find(data.ID);
+                var _rate = _db.HospitalOxygenTankRates.Find(data.ID);
 
-                _item.IsDeleted = true;
-                _item.DeletionUserId = _userId;
-                _item.DeletionDate = DateTime.Now;
+                _rate.IsDeleted = true;
+                _rate.DeletionUserId = _userId;
+                _rate.DeletionDate = DateTime.Now;
 
                 return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
@@ -81,17 +81,17 @@ namespace Re3ayaApp.Controllers
                 /*------OxygenRatio-–------*/
                 double _OxygenRatio = 1; /*(oxygen minute)*/
                 DateTime enddate = DateTime.Now;
-                var _obj = _db.HospitalOxygenTankRates.OrderBy(r => r.ID).AsEnumerable().LastOrDefault(r => r.HospitalOxygenTankID == data.HospitalOxygenTankID
+                var _lastRate = _db.HospitalOxygenTankRates.OrderBy(r => r.ID).AsEnumerable().LastOrDefault(r => r.HospitalOxygenTankID == data.HospitalOxygenTankID
                                                                                          && r.IsDeleted == false);
-                if (_obj != null)
+                if (_lastRate != null)
                 {
-                    if (data.OxygenReadingValue >= _obj.OxygenReadingValue)
+                    if (data.OxygenReadingValue >= _lastRate.OxygenReadingValue)
                     {//tank refilled --OxygenRatio = Saved Ratio from the last Entry 
-                        _OxygenRatio = _obj.OxygenRatio;
+                        _OxygenRatio = _lastRate.OxygenRatio;
                     }
                     else
                     {//--OxygenRatio=(مقدار الاوكسجين السابق – مقدار الأوكسجين الجديد)/(دقائق)
-                        _OxygenRatio = (_obj.OxygenReadingValue - data.OxygenReadingValue) / (enddate - _obj.InsertionDate).TotalMinutes;
+                        _OxygenRatio = (_lastRate.OxygenReadingValue - data.OxygenReadingValue) / (enddate - _lastRate.InsertionDate).TotalMinutes;
                     }
                     //OxygenRatio(oxygen per minute) must not be less than 1
                     if (_OxygenRatio < 1)
@@ -122,9 +122,9 @@ namespace Re3ayaApp.Controllers
                     // User activity reporting
                     PostDoctorActivity(new AspNetUserLogCustom { ParameterID = _HospitalOxygenTankRate.ID, ActivityTypeEnum = ActivityTypeEnum.AssignOxygenTankRate });
                     /*---------------TankCritical Volume------------*/
-                    var objm = _db.HospitalOxygenTanks.SingleOrDefault(x => x.ID == _HospitalOxygenTankRate.HospitalOxygenTankID);
+                    var _oxygenTank = _db.HospitalOxygenTanks.SingleOrDefault(x => x.ID == _HospitalOxygenTankRate.HospitalOxygenTankID);
                     /* OxygenReadingValue <= OxygenMinCapacity */
-                    if (objm != null && (_HospitalOxygenTankRate.OxygenReadingValue <= objm.OxygenMinCapacity))
+                    if (_oxygenTank != null && (_HospitalOxygenTankRate.OxygenReadingValue <= _oxygenTank.OxygenMinCapacity))
                     {
                         _NotificationManager.OxygenTankCriticalVolumeFireNotification(_HospitalOxygenTankRate.HospitalOxygenTankID, _HospitalOxygenTankRate.ID);
                     }
@@ -194,13 +194,13 @@ namespace Re3ayaApp.Controllers
             try
             {
                 var optLogedHospitalId = this._db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-                var _Item = _db.HospitalShifts.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false
+                var _HospitalShift = _db.HospitalShifts.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false
                                                              && (!optLogedHospitalId.HasValue ? true : r.HospitalID == optLogedHospitalId.Value));
-                if (_Item == null) return NotFound();
+                if (_HospitalShift == null) return NotFound();
 
-                _Item.IsDeleted = true;
-                _Item.DeletionUserId = _userId;
-                _Item.DeletionDate = DateTime.Now;
+                _HospitalShift.IsDeleted = true;
+                _HospitalShift.DeletionUserId = _userId;
+                _HospitalShift.DeletionDate = DateTime.Now;
 
                 return Ok(_db.SaveChanges() > 0 ? "ok" : "Error");
             }
@@ -312,7 +312,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/DoctorShift/GetDoctorData/{id}")]
         public IHttpActionResult GetDoctorData(int id)
         {
-            var _Obj = _db.Doctors.Where(r => r.ID == id).AsEnumerable().
+            var _doctor = _db.Doctors.Where(r => r.ID == id).AsEnumerable().
                                    Select(r => new
                                    {
                                        ID = r.ID,
@@ -321,7 +321,7 @@ namespace Re3ayaApp.Controllers
                                        ImageProfileUrl = string.IsNullOrEmpty(r.AspNetUser.ImageProfileUrl) == true ? "/assets-custom/images/img/Avatar-512.png" : r.AspNetUser.ImageProfileUrl.Replace("~", ""),
                                    }).LastOrDefault();
 
-            return Ok(_Obj);
+            return Ok(_doctor);
         }
         //----------------------------------------------------------------------------------------------------------------------
         /*For Confirm Page*/
@@ -329,7 +329,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/DoctorShift/GetDoctorShiftData/{id}")]//Id is DoctorShistId
         public IHttpActionResult GetDoctorShiftData(int id)
         {
-            var _Obj = _db.DoctorShifts.Where(r => r.ID == id).AsEnumerable().
+            var _doctorShift = _db.DoctorShifts.Where(r => r.ID == id).AsEnumerable().
                                         Select(r => new
                                         {
                                             DoctorShiftID = r.ID,
@@ -349,7 +349,7 @@ namespace Re3ayaApp.Controllers
                                             IsDoctorAttend = r.AttendanceTime.HasValue == true ? "True" : "False",
                                         }).LastOrDefault();
 
-            return Ok(_Obj);
+            return Ok(_doctorShift);
         }
 
         #endregion

@@ -32,7 +32,7 @@ namespace Re3ayaApp.Controllers
 
         [HttpGet]
         [Route("api/PatientVisitCare/GetPatientVisitCare/{patientvisitId}")]
-        public IHttpActionResult PatientVisitCare(int patientvisitId)
+        public IHttpActionResult GetPatientVisitCare(int patientvisitId)
         {
             var result = _db.fn_GetHospitalCareTypeWithPatientVisit(patientvisitId).ToList();
             return Ok(result);
@@ -197,13 +197,13 @@ namespace Re3ayaApp.Controllers
             if (patient == null) return NotFound();
             if (patient.Mobile1 != null || patient.Mobile2 != null)
             {
-                RTcPatientVisitContact R = new RTcPatientVisitContact
+                RTcPatientVisitContact patientContact = new RTcPatientVisitContact
                 {
                     FullName = "( المريض ) " + patient.FullName,
                     Mobile = (patient.Mobile1 == null ? "" : patient.Mobile1) + (patient.Mobile2 == null ? "" : " / " + patient.Mobile2),
 
                 };
-                result.Add(R);
+                result.Add(patientContact);
             }
             var relatives = patient.PatientRelatives.Where(a => !a.IsDeleted).Select(a => new RTcPatientVisitContact
             {

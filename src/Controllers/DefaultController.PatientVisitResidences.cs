@@ -25,7 +25,7 @@ namespace Re3ayaApp.Controllers
             }
             if (data.HospitalBedID == 0)
             {
-                return Ok("برجاء إختيار السرير"); ;
+                return Ok("برجاء إختيار السرير");
             }
             int doctorId = _db.Doctors.First(r => r.DoctorUserId == _userId && !r.IsDeleted).ID;
             int? hospitalIdForUser = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
@@ -43,7 +43,7 @@ namespace Re3ayaApp.Controllers
                 }
             }
 
-            PatientVisitResidence patientVisit = new PatientVisitResidence
+            PatientVisitResidence patientVisitResidence = new PatientVisitResidence
             {
                 UserId = _userId,
                 IsCanceled = false,
@@ -60,42 +60,42 @@ namespace Re3ayaApp.Controllers
                 visit.IsVentilatorNeeded = true;
             }
 
-            if (((PatientVisit.HospitalID == hospitalIdForUser)))
+            if (PatientVisit.HospitalID == hospitalIdForUser)
             {
-                patientVisit.IsConfirmed = true;
-                patientVisit.ConfirmationDate = DateTime.Now;
-                patientVisit.ConfirmationUserId = _userId;
+                patientVisitResidence.IsConfirmed = true;
+                patientVisitResidence.ConfirmationDate = DateTime.Now;
+                patientVisitResidence.ConfirmationUserId = _userId;
             }
             else
             {
-                patientVisit.IsConfirmed = false;
+                patientVisitResidence.IsConfirmed = false;
             }
 
-            _db.PatientVisitResidences.Add(patientVisit);
+            _db.PatientVisitResidences.Add(patientVisitResidence);
             int result = _db.SaveChanges();
             if (result > 0)
             {
                 //Send Notification
                 NotificationManager notifManager = new NotificationManager();
-                if (((PatientVisit.HospitalID == hospitalIdForUser)))
+                if (PatientVisit.HospitalID == hospitalIdForUser)
                 {
-                    notifManager.AssignERPatientVisitToICUFireNotification(patientVisit.PatientVisitID, patientVisit.ID);
+                    notifManager.AssignERPatientVisitToICUFireNotification(patientVisitResidence.PatientVisitID, patientVisitResidence.ID);
 
                     PostDoctorActivity(new AspNetUserLogCustom()
                     {
-                        PatientVisitID = patientVisit.PatientVisitID,
-                        PatientVisitResidenceID = patientVisit.ID,
+                        PatientVisitID = patientVisitResidence.PatientVisitID,
+                        PatientVisitResidenceID = patientVisitResidence.ID,
                         ActivityTypeEnum = ActivityTypeEnum.AssignERPatientVisitToICU
                     });
                 }
                 else
                 {
-                    notifManager.RequestERPatientVisitToICUFireNotification(patientVisit.PatientVisitID, patientVisit.ID);
+                    notifManager.RequestERPatientVisitToICUFireNotification(patientVisitResidence.PatientVisitID, patientVisitResidence.ID);
 
                     PostDoctorActivity(new AspNetUserLogCustom()
                     {
-                        PatientVisitID = patientVisit.PatientVisitID,
-                        PatientVisitResidenceID = patientVisit.ID,
+                        PatientVisitID = patientVisitResidence.PatientVisitID,
+                        PatientVisitResidenceID = patientVisitResidence.ID,
                         ActivityTypeEnum = ActivityTypeEnum.RequestERPatientVisitToICU
                     });
                 }
@@ -119,20 +119,20 @@ namespace Re3ayaApp.Controllers
         public IHttpActionResult PatientVisitChangeVentilator(PatientVisitResidence data)
         {
 
-            PatientVisitResidence patientVisit = _db.PatientVisitResidences.FirstOrDefault(r => !r.IsDeleted && r.PatientVisitID == data.PatientVisitID);
-            patientVisit.IsDeleted = true;
-            patientVisit.DeletionDate = DateTime.Now;
-            patientVisit.DeletionUserId = _userId;
+            PatientVisitResidence oldResidence = _db.PatientVisitResidences.FirstOrDefault(r => !r.IsDeleted && r.PatientVisitID == data.PatientVisitID);
+            oldResidence.IsDeleted = true;
+            oldResidence.DeletionDate = DateTime.Now;
+            oldResidence.DeletionUserId = _userId;
 
             PatientVisitResidence newRes = new PatientVisitResidence
             {
-                HospitalBedID = patientVisit.HospitalBedID,
+                HospitalBedID = oldResidence.HospitalBedID,
                 HospitalVentilatorID = data.HospitalVentilatorID,
-                PatientVisitID = patientVisit.PatientVisitID,
-                ConfirmationDate = patientVisit.ConfirmationDate,
-                ConfirmationUserId = patientVisit.ConfirmationUserId,
-                IsConfirmed = patientVisit.IsConfirmed,
-                IsCanceled = patientVisit.IsCanceled,
+                PatientVisitID = oldResidence.PatientVisitID,
+                ConfirmationDate = oldResidence.ConfirmationDate,
+                ConfirmationUserId = oldResidence.ConfirmationUserId,
+                IsConfirmed = oldResidence.IsConfirmed,
+                IsCanceled = oldResidence.IsCanceled,
                 IsDeleted = false,
                 InsertionDate = DateTime.Now,
                 UserId = _userId,
@@ -472,18 +472,18 @@ namespace Re3ayaApp.Controllers
             }
             int doctorId = _db.Doctors.First(r => r.DoctorUserId == _userId && !r.IsDeleted).ID;
 
-            PatientVisitResidence p = _db.PatientVisitResidences.Find(data.ID);
-            p.IsConfirmed = true;
-            p.ConfirmationDate = DateTime.Now;
-            p.ConfirmationUserId = _userId;
+            PatientVisitResidence residence = _db.PatientVisitResidences.Find(data.ID);
+            residence.IsConfirmed = true;
+            residence.ConfirmationDate = DateTime.Now;
+            residence.ConfirmationUserId = _userId;
 
             int result = _db.SaveChanges();
             if (result > 0)
             {
                 PostDoctorActivity(new AspNetUserLogCustom()
                 {
-                    PatientVisitID = p.PatientVisitID,
-                    PatientVisitResidenceID = p.ID,
+                    PatientVisitID = residence.PatientVisitID,
+                    PatientVisitResidenceID = residence.ID,
                     ActivityTypeEnum = ActivityTypeEnum.AcceptTransferringPatient
                 });
 
@@ -511,18 +511,18 @@ namespace Re3ayaApp.Controllers
             }
             int doctorId = _db.Doctors.First(r => r.DoctorUserId == _userId && !r.IsDeleted).ID;
 
-            PatientVisitResidence p = _db.PatientVisitResidences.Find(data.ID);
-            p.IsCanceled = true;
-            p.CancelationDate = DateTime.Now;
-            p.CancelationUserId = _userId;
+            PatientVisitResidence residence = _db.PatientVisitResidences.Find(data.ID);
+            residence.IsCanceled = true;
+            residence.CancelationDate = DateTime.Now;
+            residence.CancelationUserId = _userId;
 
             int result = _db.SaveChanges();
             if (result > 0)
             {
                 PostDoctorActivity(new AspNetUserLogCustom()
                 {
-                    PatientVisitID = p.PatientVisitID,
-                    PatientVisitResidenceID = p.ID,
+                    PatientVisitID = residence.PatientVisitID,
+                    PatientVisitResidenceID = residence.ID,
                     ActivityTypeEnum = ActivityTypeEnum.CancelTransferringPatient
                 });
 
@@ -550,18 +550,18 @@ namespace Re3ayaApp.Controllers
             }
             int doctorId = _db.Doctors.First(r => r.DoctorUserId == _userId && !r.IsDeleted).ID;
 
-            PatientVisitResidence p = _db.PatientVisitResidences.Find(data.ID);
-            p.IsDeleted = true;
-            p.DeletionDate = DateTime.Now;
-            p.DeletionUserId = _userId;
+            PatientVisitResidence residence = _db.PatientVisitResidences.Find(data.ID);
+            residence.IsDeleted = true;
+            residence.DeletionDate = DateTime.Now;
+            residence.DeletionUserId = _userId;
 
             int result = _db.SaveChanges();
             if (result > 0)
             {
                 PostDoctorActivity(new AspNetUserLogCustom()
                 {
-                    PatientVisitID = p.PatientVisitID,
-                    PatientVisitResidenceID = p.ID,
+                    PatientVisitID = residence.PatientVisitID,
+                    PatientVisitResidenceID = residence.ID,
                     ActivityTypeEnum = ActivityTypeEnum.RejectTransferringPatient
                 });
 
@@ -624,7 +624,7 @@ namespace Re3ayaApp.Controllers
         {
             var uri = _db.vw_PatientVisitMedicalRecord.FirstOrDefault(a => a.PatientVisitID == id)?.MedicalFileUrl;
 
-            return (Ok(uri));
+            return Ok(uri);
         }
         #endregion
 

@@ -38,10 +38,10 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var patientrelativedetele = _db.PatientRelatives.Find(id);
-                patientrelativedetele.IsDeleted = true;
-                patientrelativedetele.DeletionDate = DateTime.Now;
-                patientrelativedetele.DeletionUserId = _userId;
+                var patientRelative = _db.PatientRelatives.Find(id);
+                patientRelative.IsDeleted = true;
+                patientRelative.DeletionDate = DateTime.Now;
+                patientRelative.DeletionUserId = _userId;
                
 
                 if (_db.SaveChanges() > 0)
@@ -72,21 +72,21 @@ namespace Re3ayaApp.Controllers
         [Route("api/Dashboard/GetHospitalPatientStatistic/{hospitalId?}")]
         public IHttpActionResult GetHospitalPatientStatistic(int? hospitalId)
         {
-            var _data = _db.vw_HospitalPatientStatistic.Where(r => hospitalId > 0 ? r.ID == hospitalId : true).ToList(); // 0 = all hospitals, as in the other dashboard routes
-            var _mydata = new
+            var _statistics = _db.vw_HospitalPatientStatistic.Where(r => hospitalId > 0 ? r.ID == hospitalId : true).ToList(); // 0 = all hospitals, as in the other dashboard routes
+            var _totals = new
             {
-                TotalRegisterPatientVentilatorNeeded = _data.Sum(r => r.TotalRegisterPatientVentilatorNeeded),
-                TotalRegisterPatientVentilatorNotNeeded = _data.Sum(r => r.TotalRegisterPatientVentilatorNotNeeded),
-                TotalWaitingVentilatorNeeded = _data.Sum(r => r.TotalWaitingVentilatorNeeded),
-                TotalWaitingVentilatorNotNeeded = _data.Sum(r => r.TotalWaitingVentilatorNotNeeded)
+                TotalRegisterPatientVentilatorNeeded = _statistics.Sum(r => r.TotalRegisterPatientVentilatorNeeded),
+                TotalRegisterPatientVentilatorNotNeeded = _statistics.Sum(r => r.TotalRegisterPatientVentilatorNotNeeded),
+                TotalWaitingVentilatorNeeded = _statistics.Sum(r => r.TotalWaitingVentilatorNeeded),
+                TotalWaitingVentilatorNotNeeded = _statistics.Sum(r => r.TotalWaitingVentilatorNotNeeded)
             };
-            var _return = new
+            var _result = new
             {
-                TotalMdico = _mydata.TotalWaitingVentilatorNeeded + _mydata.TotalWaitingVentilatorNotNeeded,
-                TotalPatients = _mydata.TotalRegisterPatientVentilatorNeeded + _mydata.TotalRegisterPatientVentilatorNotNeeded,
-                UgorPatients = _mydata
+                TotalMdico = _totals.TotalWaitingVentilatorNeeded + _totals.TotalWaitingVentilatorNotNeeded,
+                TotalPatients = _totals.TotalRegisterPatientVentilatorNeeded + _totals.TotalRegisterPatientVentilatorNotNeeded,
+                UgorPatients = _totals
             };
-            return Ok(_return);
+            return Ok(_result);
         }
 
         #region "OxygenTank_Read_Create_ReadAll"
@@ -137,8 +137,8 @@ namespace Re3ayaApp.Controllers
         {
             var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
             var data = _db.HospitalOxygenTanks.Where(r => r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true));
-            var data1 = data.Select(r => new { r.ID, r.OxygenTankTitle, r.OxygenMinCapacity, r.OxygenMaxCapacity, r.OxygenTankType.Title, r.Hospital.HospitalName });
-            return Request.CreateResponse(DataSourceLoader.Load(data1, loadOptions));
+            var tanks = data.Select(r => new { r.ID, r.OxygenTankTitle, r.OxygenMinCapacity, r.OxygenMaxCapacity, r.OxygenTankType.Title, r.Hospital.HospitalName });
+            return Request.CreateResponse(DataSourceLoader.Load(tanks, loadOptions));
         }
 
 
@@ -164,12 +164,12 @@ namespace Re3ayaApp.Controllers
             try
             {
                 var HospitalId = _db.AspNetUsers.First(r => r.Id == _userId).HospitalId;
-                var MyData = _db.HospitalOxygenTanks.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true));
-                if (MyData == null) return NotFound();
+                var oxygenTank = _db.HospitalOxygenTanks.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true));
+                if (oxygenTank == null) return NotFound();
 
-                MyData.IsDeleted = true;
-                MyData.DeletionUserId = _userId;
-                MyData.DeletionDate = DateTime.Now;
+                oxygenTank.IsDeleted = true;
+                oxygenTank.DeletionUserId = _userId;
+                oxygenTank.DeletionDate = DateTime.Now;
                 if (_db.SaveChanges() > 0)
                 {
                     return Ok("ok");
@@ -197,19 +197,19 @@ namespace Re3ayaApp.Controllers
                 }
                 if (data.ID > 0)
                 {
-                    var myOxygenTank = _db.HospitalOxygenTanks.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true));
-                    if (myOxygenTank != null)
+                    var oxygenTank = _db.HospitalOxygenTanks.FirstOrDefault(r => r.ID == data.ID && r.IsDeleted == false && (HospitalId.HasValue ? r.HospitalID == HospitalId.Value : true));
+                    if (oxygenTank != null)
                     {
-                        myOxygenTank.OxygenTankTitle = data.OxygenTankTitle;
-                        myOxygenTank.OxygenMinCapacity = data.OxygenMinCapacity;
-                        myOxygenTank.OxygenMaxCapacity = data.OxygenMaxCapacity;
-                        myOxygenTank.OxygenTankTypeID = data.OxygenTankTypeID;
+                        oxygenTank.OxygenTankTitle = data.OxygenTankTitle;
+                        oxygenTank.OxygenMinCapacity = data.OxygenMinCapacity;
+                        oxygenTank.OxygenMaxCapacity = data.OxygenMaxCapacity;
+                        oxygenTank.OxygenTankTypeID = data.OxygenTankTypeID;
                     }
                     else return NotFound();
                 }
                 else
                 {
-                    var myOxygenTank = new HospitalOxygenTank
+                    var oxygenTank = new HospitalOxygenTank
                     {
                         HospitalID = data.HospitalID,
                         OxygenTankTypeID = data.OxygenTankTypeID,
@@ -220,7 +220,7 @@ namespace Re3ayaApp.Controllers
                         InsertionDate = DateTime.Now,
                         UserId = _userId
                     };
-                    _db.HospitalOxygenTanks.Add(myOxygenTank);
+                    _db.HospitalOxygenTanks.Add(oxygenTank);
                 }
 
                 if (_db.SaveChanges() > 0)

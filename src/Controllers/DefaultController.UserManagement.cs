@@ -93,8 +93,8 @@ namespace Re3ayaApp.Controllers
             var result = "";
             try
             {
-                var SubscriptionRequest = _db.AspNetUsers.Find(data.ID);
-                SubscriptionRequest.IsApproved = !SubscriptionRequest.IsApproved;
+                var user = _db.AspNetUsers.Find(data.ID);
+                user.IsApproved = !user.IsApproved;
                 result = _db.SaveChanges() > 0 ? "ok" : "Error";
             }
             catch (Exception ex)
@@ -157,7 +157,7 @@ namespace Re3ayaApp.Controllers
         {
             try
             {
-                var sp_p = _db.sp_ResetPassword(data.ID);
+                _db.sp_ResetPassword(data.ID);
                 return Ok("ok");
             }
             catch (Exception ex)

@@ -94,7 +94,7 @@ namespace Re3ayaApp.Controllers
         [Route("api/MenuData/GetMenuHeaderData")]
         public IHttpActionResult GetMenuHeaderData()
         {
-            var obj = _db.AspNetUsers.Where(r => r.Id == _userId)
+            var headerData = _db.AspNetUsers.Where(r => r.Id == _userId)
                 .AsEnumerable()
                 .Select(r => new
                 {
@@ -105,7 +105,7 @@ namespace Re3ayaApp.Controllers
                     ImageProfileUrl = string.IsNullOrEmpty(r.ImageProfileUrl) ? "/assets-custom/images/img/Avatar-512.png" : r.ImageProfileUrl.Replace("~", ""),
                 })
                 .LastOrDefault();
-            return Ok(obj);
+            return Ok(headerData);
         }
         [HttpGet]
         [Route("api/GetEmployeeLoginData")]
@@ -113,7 +113,7 @@ namespace Re3ayaApp.Controllers
         {
             AspNetUser _User = _db.AspNetUsers.First(r => r.Id == _userId);
 
-            RTCEmployee obj = new RTCEmployee()
+            RTCEmployee employee = new RTCEmployee()
             {
                 ID = _User.Id,
                 Name = _User.UserFullName,
@@ -124,7 +124,7 @@ namespace Re3ayaApp.Controllers
                 HospitalName = _User.HospitalId.HasValue ? _User.Hospital.HospitalName : "",
                 HospitalLogo = _User.HospitalId.HasValue ? (string.IsNullOrEmpty(_User.Hospital.HospitalLogoUrl) ? "" : _applicationPath + _User.Hospital.HospitalLogoUrl.Replace("~/", ""))  : ""
             };
-            return Ok(obj);
+            return Ok(employee);
         }
 
         public class RTCEmployee
