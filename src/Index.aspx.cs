@@ -127,7 +127,7 @@ namespace Re3ayaApp
                     var userMananger = HttpContext.Current.GetOwinContext().GetUserManager<ApplicationUserManager>();
                     var user = entity.AspNetUsers.Single(r => r.Id == userId);
 
-                    HideUserID.Value = user.Id.ToString();
+                    HideUserID.Value = user.Id;
                     HideUserName.Value = user.UserFullName;
 
 
@@ -288,11 +288,11 @@ namespace Re3ayaApp
                     break;
             }
         }
-        public int PostAspNetUserDevice(Classes.RtcAspNetUserDevice array)
+        public int PostAspNetUserDevice(Classes.RtcAspNetUserDevice device)
         {
             using (Re3ayaDB dbo = new Re3ayaDB())
             {
-                var UserLoginForLogOut = dbo.AspNetUserDevices.Where(x => x.TokenKey == array.TokenKey && x.UserId != array.UserId).ToList();
+                var UserLoginForLogOut = dbo.AspNetUserDevices.Where(x => x.TokenKey == device.TokenKey && x.UserId != device.UserId).ToList();
                 for (int i = 0; i < UserLoginForLogOut.Count; i++)
                 {
                     if (UserLoginForLogOut[i].LogoutTime == null)
@@ -301,15 +301,15 @@ namespace Re3ayaApp
                     }
                 }
 
-                var count = dbo.AspNetUserDevices.Count(r => r.TokenKey == array.TokenKey && r.UserId == array.UserId && r.LogoutTime == null);
+                var count = dbo.AspNetUserDevices.Count(r => r.TokenKey == device.TokenKey && r.UserId == device.UserId && r.LogoutTime == null);
                 if (count == 0)
                 {
                     AspNetUserDevice item = new AspNetUserDevice();
-                    item.DeviceId = array.DeviceId;
-                    item.DeviceType = array.DeviceType;
-                    item.TokenKey = array.TokenKey;
+                    item.DeviceId = device.DeviceId;
+                    item.DeviceType = device.DeviceType;
+                    item.TokenKey = device.TokenKey;
                     item.LoginTime = DateTime.Now;
-                    item.UserId = array.UserId;
+                    item.UserId = device.UserId;
                     dbo.AspNetUserDevices.Add(item);
                     return dbo.SaveChanges();
                 }

@@ -24,30 +24,30 @@ namespace Re3ayaApp
                     using (var entity = new Re3ayaDB())
                     {
 
-                        var UserRoles = entity.sp_GetUserRoleName(_currentUserId).LastOrDefault();
-                        if (!string.IsNullOrEmpty(UserRoles))
+                        var UserRole = entity.sp_GetUserRoleName(_currentUserId).LastOrDefault();
+                        if (!string.IsNullOrEmpty(UserRole))
                         {
-                            if (UserRoles == "ICU Doctor")
+                            if (UserRole == "ICU Doctor")
                             {
                                 Response.Redirect("~/Forms/ICUPatientManagement");
                             }
-                            else if (UserRoles == "ICU Manager")
+                            else if (UserRole == "ICU Manager")
                             {
                                 Response.Redirect("~/Forms/ICUPatientManagement");
                             }
-                            else if (UserRoles == "ER Doctor")
+                            else if (UserRole == "ER Doctor")
                             {
                                 Response.Redirect("~/Forms/PatientManagement");
                             }
-                            else if (UserRoles == "ER Manager")
+                            else if (UserRole == "ER Manager")
                             {
                                 Response.Redirect("~/Forms/PatientManagement");
                             }
-                            else if (UserRoles == "Hospital Reception")
+                            else if (UserRole == "Hospital Reception")
                             {
                                 Response.Redirect("~/Forms/ReceptionPatientManagement");
                             }
-                            else if (UserRoles == "Hospital Manager")
+                            else if (UserRole == "Hospital Manager")
                             {
                                 var manager = entity.AspNetUsers.AsEnumerable().LastOrDefault(r => r.Id == _currentUserId);
                                 if (manager != null && manager.HospitalId != null)
@@ -55,11 +55,11 @@ namespace Re3ayaApp
                                     Response.Redirect(string.Format("~/Forms/HospitalDashboard?HospitalID={0}", manager.HospitalId.Value));
                                 }
                             }
-                            else if (UserRoles == "Ministry Administrator")
+                            else if (UserRole == "Ministry Administrator")
                             {
                                 Response.Redirect("~/Forms/Index");
                             }
-                            else if (UserRoles == "System Administrator")
+                            else if (UserRole == "System Administrator")
                             {
                                 Response.Redirect("~/Forms/Index");
                             }
@@ -108,30 +108,30 @@ namespace Re3ayaApp
                                 using (var entity = new Re3ayaDB())
                                 {
 
-                                    var UserRoles = entity.sp_GetUserRoleName(_currentUserId).LastOrDefault();
-                                    if (!string.IsNullOrEmpty(UserRoles))
+                                    var UserRole = entity.sp_GetUserRoleName(_currentUserId).LastOrDefault();
+                                    if (!string.IsNullOrEmpty(UserRole))
                                     {
-                                        if (UserRoles == "ICU Doctor")
+                                        if (UserRole == "ICU Doctor")
                                         {
                                             Response.Redirect("~/Forms/ICUPatientManagement");
                                         }
-                                        else if (UserRoles == "ICU Manager")
+                                        else if (UserRole == "ICU Manager")
                                         {
                                             Response.Redirect("~/Forms/ICUPatientManagement");
                                         }
-                                        else if (UserRoles == "ER Doctor")
+                                        else if (UserRole == "ER Doctor")
                                         {
                                             Response.Redirect("~/Forms/PatientManagement");
                                         }
-                                        else if (UserRoles == "ER Manager")
+                                        else if (UserRole == "ER Manager")
                                         {
                                             Response.Redirect("~/Forms/PatientManagement");
                                         }
-                                        else if (UserRoles == "Hospital Reception")
+                                        else if (UserRole == "Hospital Reception")
                                         {
                                             Response.Redirect("~/Forms/ReceptionPatientManagement");
                                         }
-                                        else if (UserRoles == "Hospital Manager")
+                                        else if (UserRole == "Hospital Manager")
                                         {
                                             var manager = entity.AspNetUsers.AsEnumerable().LastOrDefault(r => r.Id == _currentUserId);
                                             if (manager != null && manager.HospitalId != null)
@@ -139,11 +139,11 @@ namespace Re3ayaApp
                                                 Response.Redirect(string.Format("~/Forms/HospitalDashboard?HospitalID={0}", manager.HospitalId.Value));
                                             }
                                         }
-                                        else if (UserRoles == "Ministry Administrator")
+                                        else if (UserRole == "Ministry Administrator")
                                         {
                                             Response.Redirect("~/Forms/Index");
                                         }
-                                        else if (UserRoles == "System Administrator")
+                                        else if (UserRole == "System Administrator")
                                         {
                                             Response.Redirect("~/Forms/Index");
                                         }
@@ -179,11 +179,11 @@ namespace Re3ayaApp
             }
         }
 
-        public int PostAspNetUserDevice(Classes.RtcAspNetUserDevice array)
+        public int PostAspNetUserDevice(Classes.RtcAspNetUserDevice device)
         {
             using (Re3ayaDB dbo = new Re3ayaDB())
             {
-                var UserLoginForLogOut = dbo.AspNetUserDevices.Where(x => x.UserId == array.UserId).ToList();
+                var UserLoginForLogOut = dbo.AspNetUserDevices.Where(x => x.UserId == device.UserId).ToList();
                 for (int i = 0; i < UserLoginForLogOut.Count; i++)
                 {
                     if (UserLoginForLogOut[i].LogoutTime == null)
@@ -191,15 +191,15 @@ namespace Re3ayaApp
                         UserLoginForLogOut[i].LogoutTime = DateTime.Now;
                     }
                 }
-                var count = dbo.AspNetUserDevices.Count(r => r.TokenKey == array.TokenKey && r.UserId == array.UserId && r.LogoutTime == null);
+                var count = dbo.AspNetUserDevices.Count(r => r.TokenKey == device.TokenKey && r.UserId == device.UserId && r.LogoutTime == null);
                 if (count == 0)
                 {
                     AspNetUserDevice item = new AspNetUserDevice();
-                    item.DeviceId = array.DeviceId;
-                    item.DeviceType = array.DeviceType;
-                    item.TokenKey = array.TokenKey;
+                    item.DeviceId = device.DeviceId;
+                    item.DeviceType = device.DeviceType;
+                    item.TokenKey = device.TokenKey;
                     item.LoginTime = DateTime.Now;
-                    item.UserId = array.UserId;
+                    item.UserId = device.UserId;
                     dbo.AspNetUserDevices.Add(item);
                     return dbo.SaveChanges();
                 }

@@ -906,7 +906,7 @@ JOIN dbo."UrlAuthorizations" c ON c."ID" = d."UrlAuthorizationID"
 WHERE c."ParentID" IS NOT NULL
 ORDER BY 2, 1;
 
--- Notification types: ids = NotificationTypeEnum values = the literals NotificationManager stores.
+-- Notification types: ids = NotificationTypeEnum values, as NotificationManager stores them.
 -- NotificationMessage is formatted with Parameter1 as {0}.
 INSERT INTO dbo."NotificationTypes" ("ID", "NotificationTitleEn", "NotificationTitleAr", "NotificationMessage",
     "RedirectionPageUrl", "NotificationIcon", "NotificationImageType") VALUES

@@ -48,9 +48,9 @@ namespace Re3ayaApp.Classes
                 var PatientVisit = context.PatientVisits.Where(x => x.ID == _PatientVisitID).SingleOrDefault();
                 var _HospitalID = PatientVisit.HospitalID; 
                 //1- ICU سكرتارية
-                var ERDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _HospitalID).Select(a => new { UserId = a.Id }).ToList();
-                ERDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id }).ToList());
-                _userids.AddRange(ERDoctorUserIds.Select(x => x.UserId));
+                var ICUDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _HospitalID).Select(a => new { UserId = a.Id }).ToList();
+                ICUDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id }).ToList());
+                _userids.AddRange(ICUDoctorUserIds.Select(x => x.UserId));
                 //2-  IT مدير الإدارة الطبية
                 var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _HospitalID).Select(a => new { UserId = a.Id });
                 _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
@@ -88,9 +88,9 @@ namespace Re3ayaApp.Classes
                 var PatientVisit = context.PatientVisits.Where(x => x.ID == _PatientVisitID).SingleOrDefault();
                 var _HospitalID = PatientVisit.HospitalID;
                 //1- ICU سكرتارية
-                var ERDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _HospitalID).Select(a => new { UserId = a.Id }).ToList();
-                ERDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id }).ToList());
-                _userids.AddRange(ERDoctorUserIds.Select(x => x.UserId));
+                var ICUDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _HospitalID).Select(a => new { UserId = a.Id }).ToList();
+                ICUDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id }).ToList());
+                _userids.AddRange(ICUDoctorUserIds.Select(x => x.UserId));
                 //2-  IT مدير الإدارة الطبية
                 var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _HospitalID).Select(a => new { UserId = a.Id });
                 _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
@@ -151,10 +151,10 @@ namespace Re3ayaApp.Classes
                 var _icuHospitalID = PatientVisitResidence.HospitalBed.HospitalRoom.HospitalID;
                 var _erHospitalID = PatientVisitResidence.PatientVisit.HospitalID;
                 //1-ICU قسم 
-                var ERDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList();
-                ERDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
-                ERDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ERManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
-                _userids.AddRange(ERDoctorUserIds.Select(x => x.UserId));
+                var ICUDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList();
+                ICUDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
+                ICUDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ERManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
+                _userids.AddRange(ICUDoctorUserIds.Select(x => x.UserId));
                 //2-  IT مدير الإدارة الطبية
                 var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _erHospitalID).Select(a => new { UserId = a.Id });
                 _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
@@ -173,10 +173,10 @@ namespace Re3ayaApp.Classes
                 var _icuHospitalID = PatientVisitResidence.HospitalBed.HospitalRoom.HospitalID;
                 var _erHospitalID = PatientVisitResidence.PatientVisit.HospitalID;
                 //1-ICU قسم 
-                var ERDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList();
-                ERDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
-                ERDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ERManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
-                _userids.AddRange(ERDoctorUserIds.Select(x => x.UserId));
+                var ICUDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList();
+                ICUDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
+                ICUDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ERManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
+                _userids.AddRange(ICUDoctorUserIds.Select(x => x.UserId));
                 //2-  IT مدير الإدارة الطبية
                 var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _erHospitalID).Select(a => new { UserId = a.Id });
                 _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
@@ -213,9 +213,9 @@ namespace Re3ayaApp.Classes
                 else
                 {
                     //1-ICU قسم 
-                    var ERDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList();
-                    ERDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
-                    _userids.AddRange(ERDoctorUserIds.Select(x => x.UserId));
+                    var ICUDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList();
+                    ICUDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList());
+                    _userids.AddRange(ICUDoctorUserIds.Select(x => x.UserId));
                     //2-  IT مدير الإدارة الطبية
                     var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _icuHospitalID).Select(a => new { UserId = a.Id });
                     _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
@@ -235,8 +235,8 @@ namespace Re3ayaApp.Classes
                 var _icuHospitalID = PatientVisitResidence.HospitalBed.HospitalRoom.HospitalID;
                 var _erHospitalID = PatientVisitResidence.PatientVisit.HospitalID;
                 //1- ICU سكرتارية
-                var ERDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList();
-                _userids.AddRange(ERDoctorUserIds.Select(x => x.UserId));
+                var ICUManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _icuHospitalID).Select(a => new { UserId = a.Id }).ToList();
+                _userids.AddRange(ICUManagerUserIds.Select(x => x.UserId));
                 //2-  IT مدير الإدارة الطبية
                 var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _icuHospitalID).Select(a => new { UserId = a.Id });
                 _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
@@ -251,7 +251,7 @@ namespace Re3ayaApp.Classes
             List<string> _userids = new List<string>();
             return _userids;
         }
-        public List<string> AddICUPatientAttachmentGetNotification(int _PatientVisit)
+        public List<string> AddICUPatientAttachmentGetNotification(int _PatientVisitID)
         {
             List<string> _userids = new List<string>();
             return _userids;
@@ -264,11 +264,11 @@ namespace Re3ayaApp.Classes
                 var PatientVisitResidence = context.PatientVisitResidences.Where(x => x.ID == _PatientVisitResidenceID).SingleOrDefault();
                 var _HospitalID = PatientVisitResidence.HospitalBed.HospitalRoom.HospitalID;
                 //1- ICU سكرتارية
-                var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id });
-                _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
+                var ICUManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id });
+                _userids.AddRange(ICUManagerUserIds.Select(x => x.UserId));
                 //2-  IT مدير الإدارة الطبية
-                var HospitalManagerUserIds2 = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _HospitalID).Select(a => new { UserId = a.Id });
-                _userids.AddRange(HospitalManagerUserIds2.Select(x => x.UserId));
+                var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _HospitalID).Select(a => new { UserId = a.Id });
+                _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
                 //3- الادارة المركزية
                 var MinistryAdministratorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.MinistryAdministrator, _HospitalID).Select(a => new { UserId = a.Id });
                 _userids.AddRange(MinistryAdministratorUserIds.Select(x => x.UserId));
@@ -283,11 +283,11 @@ namespace Re3ayaApp.Classes
                 var PatientVisitResidence = context.PatientVisitResidences.Where(x => x.ID == _PatientVisitResidenceID).SingleOrDefault();
                 var _HospitalID = PatientVisitResidence.HospitalBed.HospitalRoom.HospitalID;
                 //1- ICU سكرتارية
-                var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id });
-                _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
+                var ICUManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id });
+                _userids.AddRange(ICUManagerUserIds.Select(x => x.UserId));
                 //2-  IT مدير الإدارة الطبية
-                var HospitalManagerUserIds2 = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _HospitalID).Select(a => new { UserId = a.Id });
-                _userids.AddRange(HospitalManagerUserIds2.Select(x => x.UserId));
+                var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _HospitalID).Select(a => new { UserId = a.Id });
+                _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
                 //3- الادارة المركزية
                 var MinistryAdministratorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.MinistryAdministrator, _HospitalID).Select(a => new { UserId = a.Id });
                 _userids.AddRange(MinistryAdministratorUserIds.Select(x => x.UserId));
@@ -302,11 +302,11 @@ namespace Re3ayaApp.Classes
                 var PatientVisitResidence = context.PatientVisitResidences.Where(x => x.ID == _PatientVisitResidenceID).SingleOrDefault();
                 var _HospitalID = PatientVisitResidence.HospitalBed.HospitalRoom.HospitalID;
                 //1- ICU سكرتارية
-                var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id });
-                _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
+                var ICUManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _HospitalID).Select(a => new { UserId = a.Id });
+                _userids.AddRange(ICUManagerUserIds.Select(x => x.UserId));
                 //2-  IT مدير الإدارة الطبية
-                var HospitalManagerUserIds2 = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _HospitalID).Select(a => new { UserId = a.Id });
-                _userids.AddRange(HospitalManagerUserIds2.Select(x => x.UserId));
+                var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _HospitalID).Select(a => new { UserId = a.Id });
+                _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
                 //3- الادارة المركزية
                 var MinistryAdministratorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.MinistryAdministrator, _HospitalID).Select(a => new { UserId = a.Id });
                 _userids.AddRange(MinistryAdministratorUserIds.Select(x => x.UserId));
@@ -360,13 +360,13 @@ namespace Re3ayaApp.Classes
                     var _user = context.AspNetUsers.AsEnumerable().LastOrDefault(x => x.Id == _record.UserId);
                     var _hospitalid = _user.HospitalId.Value;
                     //1- قسم اصابات
-                    var _NotAdmitted = _record.PatientVisit.PatientVisitResidences.Any(x => x.IsConfirmed == true && x.IsCanceled == false && x.IsDeleted == false);
-                    if (_NotAdmitted)
+                    var _Admitted = _record.PatientVisit.PatientVisitResidences.Any(x => x.IsConfirmed == true && x.IsCanceled == false && x.IsDeleted == false);
+                    if (_Admitted)
                     {
                         //ICU -
-                        var ERDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _hospitalid).Select(a => new { UserId = a.Id }).ToList();
-                        ERDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _hospitalid).Select(a => new { UserId = a.Id }).ToList());
-                        _userids.AddRange(ERDoctorUserIds.Select(x => x.UserId));
+                        var ICUDoctorUserIds = GetRoleTypeUserListByRoleName(UserRoleName.ICUDoctor, _hospitalid).Select(a => new { UserId = a.Id }).ToList();
+                        ICUDoctorUserIds.AddRange(GetRoleTypeUserListByRoleName(UserRoleName.ICUManager, _hospitalid).Select(a => new { UserId = a.Id }).ToList());
+                        _userids.AddRange(ICUDoctorUserIds.Select(x => x.UserId));
                         //2- IT- مدير الإدارة الطبية.                        
                         var HospitalManagerUserIds = GetRoleTypeUserListByRoleName(UserRoleName.HospitalManager, _hospitalid).Select(a => new { UserId = a.Id });
                         _userids.AddRange(HospitalManagerUserIds.Select(x => x.UserId));
@@ -547,51 +547,51 @@ namespace Re3ayaApp.Classes
             return IsOnline;
         }
 
-        public int PostNotificationUser(RtcNotificationTransactionUser array)
+        public int PostNotificationUser(RtcNotificationTransactionUser transaction)
         {
             using (var context = new Re3ayaDB())
             {
-                NotificationTransaction notlist = new NotificationTransaction();
-                notlist.NotificationKey = Guid.NewGuid();
-                notlist.NotificationTypeID = array.NotificationTypeID;
-                notlist.NotifierUserId = array.NotifierUserId;
-                notlist.NotificationRecieverUserId = array.NotificationRecieverUserId;
-                notlist.NotificationTime = array.NotificationTime.Year >= DateTime.Now.Year - 1 ? array.NotificationTime : DateTime.Now;
-                notlist.InsertionDate = DateTime.Now;
-                notlist.PatientVisitID = array.PatientVisitID;
-                notlist.PatientVisitResidenceID = array.PatientVisitResidenceID;
-                notlist.PatientVisitMedicalRecordID = array.PatientVisitMedicalRecordID;
-                notlist.Parameter1 = array.Parameter1;
-                notlist.Parameter2 = array.Parameter2;
-                context.NotificationTransactions.Add(notlist);
+                NotificationTransaction row = new NotificationTransaction();
+                row.NotificationKey = Guid.NewGuid();
+                row.NotificationTypeID = transaction.NotificationTypeID;
+                row.NotifierUserId = transaction.NotifierUserId;
+                row.NotificationRecieverUserId = transaction.NotificationRecieverUserId;
+                row.NotificationTime = transaction.NotificationTime.Year >= DateTime.Now.Year - 1 ? transaction.NotificationTime : DateTime.Now;
+                row.InsertionDate = DateTime.Now;
+                row.PatientVisitID = transaction.PatientVisitID;
+                row.PatientVisitResidenceID = transaction.PatientVisitResidenceID;
+                row.PatientVisitMedicalRecordID = transaction.PatientVisitMedicalRecordID;
+                row.Parameter1 = transaction.Parameter1;
+                row.Parameter2 = transaction.Parameter2;
+                context.NotificationTransactions.Add(row);
                 return context.SaveChanges();
             }
         }
-        public int PostNotificationList(RtcNotificationTransaction array)
+        public int PostNotificationList(RtcNotificationTransaction transaction)
         {
             using (var context = new Re3ayaDB())
             {
-                NotificationTransaction notlist;
-                var notification = array.NotificationRecieverUserIds;
+                NotificationTransaction row;
+                var receiverUserIds = transaction.NotificationRecieverUserIds;
                 var notificationKey = Guid.NewGuid();
-                if (notification.Count > 0)
+                if (receiverUserIds.Count > 0)
                 {
                     List<NotificationTransaction> ListToAdd = new List<NotificationTransaction>();
-                    for (int i = 0; i < notification.Count; i++)
+                    for (int i = 0; i < receiverUserIds.Count; i++)
                     {
-                        notlist = new NotificationTransaction();
-                        notlist.NotificationKey = notificationKey;
-                        notlist.NotificationTypeID = array.NotificationTypeID;
-                        notlist.NotifierUserId = array.NotifierUserId;
-                        notlist.NotificationRecieverUserId = notification[i];
-                        notlist.NotificationTime = array.NotificationTime.Year >= DateTime.Now.Year - 1 ? array.NotificationTime : DateTime.Now;
-                        notlist.InsertionDate = DateTime.Now;
-                        notlist.PatientVisitID = array.PatientVisitID;
-                        notlist.PatientVisitResidenceID = array.PatientVisitResidenceID;
-                        notlist.PatientVisitMedicalRecordID = array.PatientVisitMedicalRecordID;
-                        notlist.Parameter1 = array.Parameter1;
-                        notlist.Parameter2 = array.Parameter2;
-                        ListToAdd.Add(notlist);
+                        row = new NotificationTransaction();
+                        row.NotificationKey = notificationKey;
+                        row.NotificationTypeID = transaction.NotificationTypeID;
+                        row.NotifierUserId = transaction.NotifierUserId;
+                        row.NotificationRecieverUserId = receiverUserIds[i];
+                        row.NotificationTime = transaction.NotificationTime.Year >= DateTime.Now.Year - 1 ? transaction.NotificationTime : DateTime.Now;
+                        row.InsertionDate = DateTime.Now;
+                        row.PatientVisitID = transaction.PatientVisitID;
+                        row.PatientVisitResidenceID = transaction.PatientVisitResidenceID;
+                        row.PatientVisitMedicalRecordID = transaction.PatientVisitMedicalRecordID;
+                        row.Parameter1 = transaction.Parameter1;
+                        row.Parameter2 = transaction.Parameter2;
+                        ListToAdd.Add(row);
                     }
                     context.NotificationTransactions.AddRange(ListToAdd);
                     return context.SaveChanges();
@@ -622,7 +622,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AddERPatientVisit, _PatientVisitID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 1;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AddERPatientVisit;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -638,7 +638,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AddERPatientRecord, _PatientVisitMedicalRecordID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 2;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AddERPatientRecord;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -655,7 +655,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AddERPatientAttachment, _PatientVisitID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 3;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AddERPatientAttachment;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -671,7 +671,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.ERPatientVentilatorNeeded, _PatientVisitID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 4;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.ERPatientVentilatorNeeded;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -687,7 +687,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.ERPatientVentilatorNotNeeded, _PatientVisitID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 5;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.ERPatientVentilatorNotNeeded;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -703,7 +703,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AssignERPatientOuting, _PatientVisitID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 6;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AssignERPatientOuting;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -720,7 +720,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AssignERPatientVisitToICU, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 7;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AssignERPatientVisitToICU;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -737,7 +737,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.RequestERPatientVisitToICU, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 8;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.RequestERPatientVisitToICU;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -754,7 +754,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AcceptTransferringPatient, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 9;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AcceptTransferringPatient;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -771,7 +771,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.RejectTransferringPatient, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 10;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.RejectTransferringPatient;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -788,7 +788,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.CancelTransferringPatient, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 11;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.CancelTransferringPatient;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -805,7 +805,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.ConfirmTransferringPatient, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 12;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.ConfirmTransferringPatient;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -822,7 +822,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AddICUPatientRecord, _PatientVisitMedicalRecordID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 13;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AddICUPatientRecord;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -839,7 +839,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AddICUPatientAttachment, _PatientVisitID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 14;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AddICUPatientAttachment;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -855,7 +855,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AddICUPatientVentilator, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 15;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AddICUPatientVentilator;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -872,7 +872,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.RemoveICUPatientVentilator, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 16;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.RemoveICUPatientVentilator;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -889,7 +889,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AssignICUPatientOuting, _PatientVisitResidenceID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 17;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AssignICUPatientOuting;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -907,7 +907,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AssignDoctorAttendance, _DoctorShiftID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 18;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AssignDoctorAttendance;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.NotificationTime = DateTime.Now;
@@ -925,7 +925,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AssignDoctorLeaving, _DoctorShiftID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 19;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AssignDoctorLeaving;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.NotificationTime = DateTime.Now;
@@ -943,7 +943,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.MedicalFileLateness, _PatientVisitMedicalRecordID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 20;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.MedicalFileLateness;
             notification.NotificationRecieverUserIds = _users;
             notification.NotificationTime = _notificationtime;
             notification.PatientVisitID = _PatientVisitID;
@@ -960,7 +960,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.PatientFileLateness, _PatientVisitID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 21;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.PatientFileLateness;
             notification.NotificationRecieverUserIds = _users;
             notification.NotificationTime = _notificationtime;
             notification.PatientVisitID = _PatientVisitID;
@@ -976,7 +976,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.OxygenRecordLateness, _HospitalTankID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 22;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.OxygenRecordLateness;
             notification.NotificationRecieverUserIds = _users;
             notification.NotificationTime = _notificationtime;
             notification.Parameter1 = _HospitalTankID;
@@ -992,7 +992,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.CriticalCases, _PatientVisitMedicalRecordID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 23;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.CriticalCases;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.PatientVisitID = _PatientVisitID;
@@ -1009,7 +1009,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.BedMaintenanceRequest, _HospitalBedStateID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 24;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.BedMaintenanceRequest;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.Parameter1 = _HospitalBedStateID;
@@ -1025,7 +1025,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.VentilatorMaintenanceRequest, _HospitalVentilatorID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 25;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.VentilatorMaintenanceRequest;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.Parameter1 = _HospitalVentilatorID;
@@ -1041,7 +1041,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.AssignOxygenTankRate, _HospitalOxygenTankRateID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 26;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.AssignOxygenTankRate;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.Parameter1 = _HospitalOxygenTankID;
@@ -1058,7 +1058,7 @@ namespace Re3ayaApp.Classes
             List<string> _users = new List<string>();
             _users.AddRange(GetNotificationUserList(NotificationTypeEnum.OxygenTankCriticalVolume, _HospitalOxygenTankRateID));
             RtcNotificationTransaction notification = new RtcNotificationTransaction();
-            notification.NotificationTypeID = 27;
+            notification.NotificationTypeID = (int)NotificationTypeEnum.OxygenTankCriticalVolume;
             notification.NotifierUserId = HttpContext.Current.User.Identity.GetUserId();
             notification.NotificationRecieverUserIds = _users;
             notification.Parameter1 = _HospitalOxygenTankID;

@@ -1,8 +1,8 @@
 namespace Re3ayaApp.Classes
 {
     /// <summary>
-    /// Notification kinds; each value is the ID of its NotificationTypes row and the literal that
-    /// NotificationManager stores.
+    /// Notification kinds; each value is the ID of its NotificationTypes row, which NotificationManager
+    /// stores.
     /// </summary>
     public enum NotificationTypeEnum
     {

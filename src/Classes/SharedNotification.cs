@@ -171,12 +171,12 @@ namespace Re3ayaApp.Classes
 
             for (int i = 0; i < _dates.Count; i++)
             {
-                var _obj = new RtcReturnNotificationPage();
-                _obj.AllNotificationCount = items.Count;
-                _obj.NotificationDate = _dates[i];
-                _obj.NotificationDateFormat = _dates[i].ToShortDateString();
-                _obj.AllDayNotificationListCount = items.Where(x => x.InsertionDate.Date == _dates[i]).Count();
-                _obj.AllDateNotificationList = items.Where(x => x.InsertionDate.Date == _dates[i]).Select(x => new RtcNotificationPageItem()
+                var _day = new RtcReturnNotificationPage();
+                _day.AllNotificationCount = items.Count;
+                _day.NotificationDate = _dates[i];
+                _day.NotificationDateFormat = _dates[i].ToShortDateString();
+                _day.AllDayNotificationListCount = items.Where(x => x.InsertionDate.Date == _dates[i]).Count();
+                _day.AllDateNotificationList = items.Where(x => x.InsertionDate.Date == _dates[i]).Select(x => new RtcNotificationPageItem()
                 {
                     Id = x.Id,
                     Index = x.Index,
@@ -194,7 +194,7 @@ namespace Re3ayaApp.Classes
                     InsertionDateFormat = x.InsertionDateFormat
                 }).ToList();
 
-                _data.Add(_obj);
+                _data.Add(_day);
             }
 
             if (_data.Count < index + 10)
@@ -257,8 +257,8 @@ namespace Re3ayaApp.Classes
         }
         public int ReadAllNotification(string userid)
         {
-            var hide = _db.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && !r.ReadingTime.HasValue).ToList();
-            foreach (var item in hide)
+            var unread = _db.NotificationTransactions.Where(r => r.NotificationRecieverUserId == _userId && !r.ReadingTime.HasValue).ToList();
+            foreach (var item in unread)
             {
                 item.ReadingTime = DateTime.Now;
             }
