@@ -31,7 +31,7 @@ namespace Re3ayaApp.Forms
                         string _currentUserId = User.Identity.GetUserId();
                         // Single throws if the user row is missing, which stops the re-sign-in
                         // below.
-                        var _userWithASPUser = _db.AspNetUsers.Single(r => r.Id == _currentUserId);
+                        _db.AspNetUsers.Single(r => r.Id == _currentUserId);
                         _db.SaveChanges();
                     }
                     // The user is read again after the change so that the new sign-in uses current
@@ -48,7 +48,7 @@ namespace Re3ayaApp.Forms
             }
         }
         /// <summary>
-        /// Copies each Identity error into model state, so the page's validation summary shows it.
+        /// Adds each Identity error as a failed validator, so the page's validation summary shows it.
         /// </summary>
         private void AddErrors(IdentityResult result)
         {

@@ -51,12 +51,12 @@ namespace Re3ayaApp.Forms
                         {
                             // A Hospital Manager without a hospital stays here, since the
                             // dashboard needs HospitalID in the query string.
-                            var _currentAspUserUser = _db.AspNetUsers.AsEnumerable().Where(r => r.Id == _currentUserId).LastOrDefault();
-                            if (_currentAspUserUser != null)
+                            var _currentUser = _db.AspNetUsers.AsEnumerable().Where(r => r.Id == _currentUserId).LastOrDefault();
+                            if (_currentUser != null)
                             {
-                                if (_currentAspUserUser.HospitalId.HasValue)
+                                if (_currentUser.HospitalId.HasValue)
                                 {
-                                    Response.Redirect(string.Format("~/Forms/HospitalDashboard?HospitalID={0}", _currentAspUserUser.HospitalId.Value));
+                                    Response.Redirect(string.Format("~/Forms/HospitalDashboard?HospitalID={0}", _currentUser.HospitalId.Value));
                                 }
                             }
                         }

@@ -26,31 +26,30 @@ namespace Re3ayaApp.Forms
             try
             {
                 string _reportName = Request.QueryString["name"].ToString();
-                StiReport _stiRreport = new StiReport();
+                StiReport _stiReport = new StiReport();
                 if (_reportName != null)
                     switch (_reportName)
                     {
                         case "OutPatientMedicalReport":
                             int visitId = Convert.ToInt32(Request.QueryString["transid"]);
                             string path = Server.MapPath("~/Forms/mrtreports/" + _reportName + ".mrt");
-                            _stiRreport.Load(path);
-                            _stiRreport["@VisitID"] = visitId;
-                            _stiRreport["@UserID"] = User.Identity.GetUserId();
-                            StiWebViewer1.Report = _stiRreport;
+                            _stiReport.Load(path);
+                            _stiReport["@VisitID"] = visitId;
+                            _stiReport["@UserID"] = User.Identity.GetUserId();
+                            StiWebViewer1.Report = _stiReport;
                             break;
                         case "OutPatientBarCode":
                              visitId = Convert.ToInt32(Request.QueryString["transid"]);
                             path = Server.MapPath("~/Forms/mrtreports/" + _reportName + ".mrt");
-                            _stiRreport.Load(path);
-                            _stiRreport["@VisitID"] = visitId;
-                            StiWebViewer1.Report = _stiRreport;
+                            _stiReport.Load(path);
+                            _stiReport["@VisitID"] = visitId;
+                            StiWebViewer1.Report = _stiReport;
                             break;
                     }
             }
             catch (Exception ex)
             {
                 Logtext(ex.Message);
-                String message = ex.Message;
             }
         }
      

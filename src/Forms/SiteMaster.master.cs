@@ -117,8 +117,8 @@ namespace Re3ayaApp.Forms
                     }
                     
                     var isAllow = false;
-                    var iSD = new FileInfo(PagePath.AbsolutePath);
-                    var sPageName = iSD.Name;
+                    var pageFile = new FileInfo(PagePath.AbsolutePath);
+                    var sPageName = pageFile.Name;
                     var iPages = db.sp_GetAllUserPages(UserId).ToList();
                     isAllow = iPages.Any(r => r.FilePath != null && r.FilePath.ToLower() == sPageName.ToLower());
 
@@ -140,16 +140,16 @@ namespace Re3ayaApp.Forms
                 using (var db = new Re3ayaDB())
                 {
                     ApplicationUserManager userManager = HttpContext.Current.GetOwinContext().GetUserManager<ApplicationUserManager>();
-                    var newUser = db.AspNetUsers.Single(r => r.Id == userId);
+                    var user = db.AspNetUsers.Single(r => r.Id == userId);
 
-                    HideUserID.Value = newUser.Id.ToString();
-                    HideUserName.Value = newUser.UserFullName;
+                    HideUserID.Value = user.Id;
+                    HideUserName.Value = user.UserFullName;
 
-                    var DoctorID = newUser.Doctors.LastOrDefault();
-                    if (DoctorID != null)
-                        HideDoctorID.Value = DoctorID.ID.ToString();
-                    if (newUser.HospitalId != null)
-                        HideHospitalID.Value = newUser.HospitalId.Value.ToString();
+                    var doctor = user.Doctors.LastOrDefault();
+                    if (doctor != null)
+                        HideDoctorID.Value = doctor.ID.ToString();
+                    if (user.HospitalId != null)
+                        HideHospitalID.Value = user.HospitalId.Value.ToString();
 
                 }
             }
@@ -180,8 +180,8 @@ namespace Re3ayaApp.Forms
                 throw new Exception("Unable to remove impersonation because there is no impersonation");
             }
             var userManager = HttpContext.Current.GetOwinContext().GetUserManager<ApplicationUserManager>();
-            var originalEmail = ImpersonateClass.GetOriginalUsername(HttpContext.Current.User);
-            var user = userManager.FindByName(originalEmail);
+            var originalUsername = ImpersonateClass.GetOriginalUsername(HttpContext.Current.User);
+            var user = userManager.FindByName(originalUsername);
             var newIdentity = userManager.CreateIdentity(user, DefaultAuthenticationTypes.ApplicationCookie);
             using (Re3ayaDB entity = new Re3ayaDB())
             {

@@ -13,13 +13,13 @@ namespace Re3ayaApp.Forms
         protected void Page_Load(object sender, EventArgs e)
         {
             Re3ayaDB db = new Re3ayaDB();
-            var userInfo1 =
+            var deviceTokens =
       db.AspNetUserDevices.Where(
   r => r.ID > 3 && r.LogoutTime == null
   ).Select(r => r.TokenKey).ToArray();
 
            
-            PushNotification.SendNotificationFromFirebaseCloud(userInfo1, "Test Notification 3", "Test Notification Body Google", new
+            PushNotification.SendNotificationFromFirebaseCloud(deviceTokens, "Test Notification 3", "Test Notification Body Google", new
             {
                 message = "Test Notification Body Google",
                 url = "https://www.google.com.eg/",

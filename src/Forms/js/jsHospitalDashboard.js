@@ -29,43 +29,43 @@ $(function () {
             $("<tr>").append($("<th>").text(it[1]), td).appendTo(t);
         });
     }
-    var H = "HospitalDashboard/";
-    var t1 = table("المرضى"), t2 = table("الأسرة"), t3 = table("أجهزة التنفس"), t4 = table("إحصاء المرضى"), t5 = table("متابعة المرضى"),
-        t6 = table("خزانات الأكسجين");
+    var dashboardRoute = "HospitalDashboard/";
+    var patientTable = table("المرضى"), bedTable = table("الأسرة"), ventilatorTable = table("أجهزة التنفس"), statisticTable = table("إحصاء المرضى"), followUpTable = table("متابعة المرضى"),
+        oxygenTable = table("خزانات الأكسجين");
     r3.get("/api/HospitalDashboard/GetDashboardData/" + id, function (d) {
-        rowsOf(t1, d, [["AllPatientVisitTotalCount", "كل الزيارات"], ["PatientVisitTotalCount", "المرضى الحاليون"],
-            ["PatientVisitOnBedCount", "على سرير عناية", H + "MasterDashboardICUPatientTable"], ["PatientVisitOnBedWithVentilatorCount", "على سرير مع جهاز تنفس"],
-            ["PatientVisitOnBedWithoutVentilatorCount", "على سرير بدون جهاز تنفس"], ["PatientVisitWaitingCount", "في الانتظار", H + "MasterDashboardWaitingPatientTable"],
+        rowsOf(patientTable, d, [["AllPatientVisitTotalCount", "كل الزيارات"], ["PatientVisitTotalCount", "المرضى الحاليون"],
+            ["PatientVisitOnBedCount", "على سرير عناية", dashboardRoute + "MasterDashboardICUPatientTable"], ["PatientVisitOnBedWithVentilatorCount", "على سرير مع جهاز تنفس"],
+            ["PatientVisitOnBedWithoutVentilatorCount", "على سرير بدون جهاز تنفس"], ["PatientVisitWaitingCount", "في الانتظار", dashboardRoute + "MasterDashboardWaitingPatientTable"],
             ["PatientVisitWaitingWithVentilatorCount", "في الانتظار ويحتاج جهاز تنفس"], ["PatientVisitWaitingWithoutVentilatorCount", "في الانتظار ولا يحتاج جهاز تنفس"],
             ["PatientVisitOutBedCount", "خرجوا"]]);
-        rowsOf(t2, d, [["BedTotalCount", "كل الأسرة"], ["BedOccupiedCount", "مشغولة", H + "MasterDashboardHospitalBedInUseTable"],
-            ["BedEmptyCount", "فارغة", H + "MasterDashboardHospitalBedAvailableTable"], ["BedReadyCount", "جاهزة"],
-            ["BedMaintenanceCount", "في الصيانة", H + "MasterDashboardHospitalBedMaintenanceTable"], ["BedMaintenanceCost", "تكلفة الصيانة"]]);
-        rowsOf(t3, d, [["VentilatorTotalCount", "كل الأجهزة"], ["VentilatorOccupiedCount", "مشغولة", H + "MasterDashboardHospitalVentilatorInUseTable"],
-            ["VentilatorEmptyCount", "فارغة", H + "MasterDashboardHospitalVentilatorAvailableTable"], ["VentilatorReadyCount", "جاهزة"],
-            ["VentilatorMaintenanceCount", "في الصيانة", H + "MasterDashboardHospitalVentilatorMaintenanceTable"], ["VentilatorMaintenanceCost", "تكلفة الصيانة"]]);
+        rowsOf(bedTable, d, [["BedTotalCount", "كل الأسرة"], ["BedOccupiedCount", "مشغولة", dashboardRoute + "MasterDashboardHospitalBedInUseTable"],
+            ["BedEmptyCount", "فارغة", dashboardRoute + "MasterDashboardHospitalBedAvailableTable"], ["BedReadyCount", "جاهزة"],
+            ["BedMaintenanceCount", "في الصيانة", dashboardRoute + "MasterDashboardHospitalBedMaintenanceTable"], ["BedMaintenanceCost", "تكلفة الصيانة"]]);
+        rowsOf(ventilatorTable, d, [["VentilatorTotalCount", "كل الأجهزة"], ["VentilatorOccupiedCount", "مشغولة", dashboardRoute + "MasterDashboardHospitalVentilatorInUseTable"],
+            ["VentilatorEmptyCount", "فارغة", dashboardRoute + "MasterDashboardHospitalVentilatorAvailableTable"], ["VentilatorReadyCount", "جاهزة"],
+            ["VentilatorMaintenanceCount", "في الصيانة", dashboardRoute + "MasterDashboardHospitalVentilatorMaintenanceTable"], ["VentilatorMaintenanceCost", "تكلفة الصيانة"]]);
         // Each oxygen tank's last reading (OxygenJsonRate: the rows of sp_GetHospitalOxygenTankLastRate).
         var heads = [["OxygenTankTitle", "الخزان"], ["HospitalName", "المستشفى"], ["LastReadingValue", "آخر قراءة"],
             ["LastReadingPercentage", "النسبة %"], ["LastReadingTime", "وقت القراءة"], ["OxygenMinCapacity", "الحد الأدنى"],
             ["TimeOfEmptyTank", "الوصول إلى الحد الأدنى"], ["TimeRemainingPerHour", "الساعات المتبقية"]];
-        $("<tr>").append(heads.map(function (h) { return $("<th>").text(h[1]); })).appendTo(t6);
+        $("<tr>").append(heads.map(function (h) { return $("<th>").text(h[1]); })).appendTo(oxygenTable);
         JSON.parse((d && d.OxygenJsonRate) || "[]").forEach(function (k) {
-            $("<tr>").append(heads.map(function (h) { return $("<td>").text(k[h[0]] == null ? "" : k[h[0]]); })).appendTo(t6);
+            $("<tr>").append(heads.map(function (h) { return $("<td>").text(k[h[0]] == null ? "" : k[h[0]]); })).appendTo(oxygenTable);
         });
     });
     r3.get("/api/Dashboard/GetHospitalPatientStatistic/" + id, function (s) {
         var u = (s && s.UgorPatients) || {};
-        rowsOf(t4, $.extend({}, s, u), [["TotalPatients", "المسجلون"], ["TotalRegisterPatientVentilatorNeeded", "المسجلون ويحتاجون جهاز تنفس"],
+        rowsOf(statisticTable, $.extend({}, s, u), [["TotalPatients", "المسجلون"], ["TotalRegisterPatientVentilatorNeeded", "المسجلون ويحتاجون جهاز تنفس"],
             ["TotalRegisterPatientVentilatorNotNeeded", "المسجلون ولا يحتاجون جهاز تنفس"], ["TotalMdico", "في الانتظار"],
             ["TotalWaitingVentilatorNeeded", "في الانتظار ويحتاجون جهاز تنفس"], ["TotalWaitingVentilatorNotNeeded", "في الانتظار ولا يحتاجون جهاز تنفس"]]);
     });
     r3.get("/api/HospitalDashboard/GetHospitalDashboardData/" + id, function (d) {
-        rowsOf(t5, d, [["MissedPatientInformationRecordCount", "مرضى بلا سجل حديث", H + "MissedPatientInformationRecordList"],
-            ["MissedPatientDoctorTransactionCount", "مرضى بلا متابعة طبيب", H + "MissedPatientDoctorTransactionList"],
+        rowsOf(followUpTable, d, [["MissedPatientInformationRecordCount", "مرضى بلا سجل حديث", dashboardRoute + "MissedPatientInformationRecordList"],
+            ["MissedPatientDoctorTransactionCount", "مرضى بلا متابعة طبيب", dashboardRoute + "MissedPatientDoctorTransactionList"],
             ["OldestICUPatientPeriod", "أقدم مريض عناية (دقائق)"], ["OldestWaitingPatientPeriod", "أقدم مريض انتظار (دقائق)"]]);
     });
     var links = $("<div>").appendTo(root);
-    [["الأطباء", H + "HospitalDashboardDoctorTable"], ["لوحة المستشفيات", H + "HospitalMedicalDashboard"]].forEach(function (l) {
+    [["الأطباء", dashboardRoute + "HospitalDashboardDoctorTable"], ["لوحة المستشفيات", dashboardRoute + "HospitalMedicalDashboard"]].forEach(function (l) {
         $("<span style='margin-left:8px'>").appendTo(links).dxButton({ text: l[0], onClick: function () { show(l[0], "/api/" + l[1] + "/" + id); } });
     });
     detailTitle = $("<h4>").appendTo(root);
