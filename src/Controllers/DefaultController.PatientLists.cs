@@ -163,7 +163,7 @@ namespace Re3ayaApp.Controllers
                 IQueryable<PatientState> result = _db.PatientStates.Where(r => r.IsEntryOnly).AsQueryable();
                 if (!string.IsNullOrEmpty(term))
                     result = result.Where(a => a.Title.ToLower().Trim().Contains(term.ToLower())).AsQueryable();
-                return Ok(result.Select(a => new s<int, string>
+                return Ok(result.Select(a => new BindSelect
                 {
                     ID = a.ID,
                     Name = a.Title

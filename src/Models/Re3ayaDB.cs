@@ -126,17 +126,17 @@ namespace Re3ayaApp.Models
 
         // ---------------------------------------------------------------- function imports
 
-        static NpgsqlParameter P(string name, int? value)
+        static NpgsqlParameter Parameter(string name, int? value)
         {
             return new NpgsqlParameter(name, NpgsqlDbType.Integer) { Value = (object)value ?? DBNull.Value };
         }
 
-        static NpgsqlParameter P(string name, string value)
+        static NpgsqlParameter Parameter(string name, string value)
         {
             return new NpgsqlParameter(name, NpgsqlDbType.Text) { Value = (object)value ?? DBNull.Value };
         }
 
-        static NpgsqlParameter P(string name, DateTime? value)
+        static NpgsqlParameter Parameter(string name, DateTime? value)
         {
             return new NpgsqlParameter(name, NpgsqlDbType.Timestamp) { Value = (object)value ?? DBNull.Value };
         }
@@ -149,22 +149,22 @@ namespace Re3ayaApp.Models
 
         public virtual List<sp_MasterMedicalDashboard_Result> sp_MasterMedicalDashboard(Nullable<int> hospitalID)
         {
-            return Rows<sp_MasterMedicalDashboard_Result>("sp_MasterMedicalDashboard", P("p0", hospitalID));
+            return Rows<sp_MasterMedicalDashboard_Result>("sp_MasterMedicalDashboard", Parameter("p0", hospitalID));
         }
 
         public virtual List<sp_HospitalMedicalDashboard_Result> sp_HospitalMedicalDashboard(Nullable<int> hospitalID)
         {
-            return Rows<sp_HospitalMedicalDashboard_Result>("sp_HospitalMedicalDashboard", P("p0", hospitalID));
+            return Rows<sp_HospitalMedicalDashboard_Result>("sp_HospitalMedicalDashboard", Parameter("p0", hospitalID));
         }
 
         public virtual List<sp_MissedPatientDoctorTransactionList_Result> sp_MissedPatientDoctorTransactionList(Nullable<int> hospitalID)
         {
-            return Rows<sp_MissedPatientDoctorTransactionList_Result>("sp_MissedPatientDoctorTransactionList", P("p0", hospitalID));
+            return Rows<sp_MissedPatientDoctorTransactionList_Result>("sp_MissedPatientDoctorTransactionList", Parameter("p0", hospitalID));
         }
 
         public virtual List<sp_MissedPatientInformationRecordCount_Result> sp_MissedPatientInformationRecordCount(Nullable<int> hospitalID)
         {
-            return Rows<sp_MissedPatientInformationRecordCount_Result>("sp_MissedPatientInformationRecordCount", P("p0", hospitalID));
+            return Rows<sp_MissedPatientInformationRecordCount_Result>("sp_MissedPatientInformationRecordCount", Parameter("p0", hospitalID));
         }
 
         /// <summary>
@@ -172,72 +172,72 @@ namespace Re3ayaApp.Models
         /// </summary>
         public virtual int sp_ResetPassword(string userId)
         {
-            return Rows<int>("sp_ResetPassword", P("p0", userId)).FirstOrDefault();
+            return Rows<int>("sp_ResetPassword", Parameter("p0", userId)).FirstOrDefault();
         }
 
         public virtual List<fn_GetHospitalBed_Result> fn_GetHospitalBed(Nullable<int> hospitalID)
         {
-            return Rows<fn_GetHospitalBed_Result>("fn_GetHospitalBed", P("p0", hospitalID));
+            return Rows<fn_GetHospitalBed_Result>("fn_GetHospitalBed", Parameter("p0", hospitalID));
         }
 
         public virtual List<fn_GetHospitalVentilator_Result> fn_GetHospitalVentilator(Nullable<int> hospitalID)
         {
-            return Rows<fn_GetHospitalVentilator_Result>("fn_GetHospitalVentilator", P("p0", hospitalID));
+            return Rows<fn_GetHospitalVentilator_Result>("fn_GetHospitalVentilator", Parameter("p0", hospitalID));
         }
 
         public virtual List<fn_GetDiagnoseWithPatientVisit_Result> fn_GetDiagnoseWithPatientVisit(Nullable<int> patientVisitID)
         {
-            return Rows<fn_GetDiagnoseWithPatientVisit_Result>("fn_GetDiagnoseWithPatientVisit", P("p0", patientVisitID));
+            return Rows<fn_GetDiagnoseWithPatientVisit_Result>("fn_GetDiagnoseWithPatientVisit", Parameter("p0", patientVisitID));
         }
 
         public virtual List<fn_GetHospitalCareTypeWithPatientVisit_Result> fn_GetHospitalCareTypeWithPatientVisit(Nullable<int> patientVisitID)
         {
-            return Rows<fn_GetHospitalCareTypeWithPatientVisit_Result>("fn_GetHospitalCareTypeWithPatientVisit", P("p0", patientVisitID));
+            return Rows<fn_GetHospitalCareTypeWithPatientVisit_Result>("fn_GetHospitalCareTypeWithPatientVisit", Parameter("p0", patientVisitID));
         }
 
         public virtual List<fn_GetPatientVisitLastStateInfo_Result> fn_GetPatientVisitLastStateInfo(Nullable<int> patientVisitID)
         {
-            return Rows<fn_GetPatientVisitLastStateInfo_Result>("fn_GetPatientVisitLastStateInfo", P("p0", patientVisitID));
+            return Rows<fn_GetPatientVisitLastStateInfo_Result>("fn_GetPatientVisitLastStateInfo", Parameter("p0", patientVisitID));
         }
 
         public virtual List<sp_GetHospitalOxygenTankLastRate_Result> sp_GetHospitalOxygenTankLastRate(Nullable<int> hospitalID)
         {
-            return Rows<sp_GetHospitalOxygenTankLastRate_Result>("sp_GetHospitalOxygenTankLastRate", P("p0", hospitalID));
+            return Rows<sp_GetHospitalOxygenTankLastRate_Result>("sp_GetHospitalOxygenTankLastRate", Parameter("p0", hospitalID));
         }
 
         public virtual List<sp_GetHospitalDoctorWithShiftList_Result> sp_GetHospitalDoctorWithShiftList(Nullable<int> hospitalID, Nullable<DateTime> currentDate)
         {
-            return Rows<sp_GetHospitalDoctorWithShiftList_Result>("sp_GetHospitalDoctorWithShiftList", P("p0", hospitalID), P("p1", currentDate));
+            return Rows<sp_GetHospitalDoctorWithShiftList_Result>("sp_GetHospitalDoctorWithShiftList", Parameter("p0", hospitalID), Parameter("p1", currentDate));
         }
 
         public virtual List<sp_GetDoctorShiftList_Result> sp_GetDoctorShiftList(Nullable<int> doctorID)
         {
-            return Rows<sp_GetDoctorShiftList_Result>("sp_GetDoctorShiftList", P("p0", doctorID));
+            return Rows<sp_GetDoctorShiftList_Result>("sp_GetDoctorShiftList", Parameter("p0", doctorID));
         }
 
         public virtual List<sp_GetUserActivityList_Result> sp_GetUserActivityList(string userId)
         {
-            return Rows<sp_GetUserActivityList_Result>("sp_GetUserActivityList", P("p0", userId));
+            return Rows<sp_GetUserActivityList_Result>("sp_GetUserActivityList", Parameter("p0", userId));
         }
 
         public virtual List<sp_GetUserNotificationList_Result> sp_GetUserNotificationList(string userId)
         {
-            return Rows<sp_GetUserNotificationList_Result>("sp_GetUserNotificationList", P("p0", userId));
+            return Rows<sp_GetUserNotificationList_Result>("sp_GetUserNotificationList", Parameter("p0", userId));
         }
 
         public virtual List<sp_GetUserPageList_Result> sp_GetUserPageList(string userId)
         {
-            return Rows<sp_GetUserPageList_Result>("sp_GetUserPageList", P("p0", userId));
+            return Rows<sp_GetUserPageList_Result>("sp_GetUserPageList", Parameter("p0", userId));
         }
 
         public virtual List<sp_GetAllUserPages_Result> sp_GetAllUserPages(string userId)
         {
-            return Rows<sp_GetAllUserPages_Result>("sp_GetAllUserPages", P("p0", userId));
+            return Rows<sp_GetAllUserPages_Result>("sp_GetAllUserPages", Parameter("p0", userId));
         }
 
         public virtual List<sp_GetEmployeeNotification_Result> sp_GetEmployeeNotification(string userId)
         {
-            return Rows<sp_GetEmployeeNotification_Result>("sp_GetEmployeeNotification", P("p0", userId));
+            return Rows<sp_GetEmployeeNotification_Result>("sp_GetEmployeeNotification", Parameter("p0", userId));
         }
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace Re3ayaApp.Models
         public virtual List<AspNetUser> sp_GetRoleTypeUserListByRoleName(Nullable<int> hospitalID, string roleName)
         {
             return AspNetUsers.SqlQuery("SELECT * FROM dbo.\"sp_GetRoleTypeUserListByRoleName\"(@p0, @p1)",
-                P("p0", hospitalID), P("p1", roleName)).ToList();
+                Parameter("p0", hospitalID), Parameter("p1", roleName)).ToList();
         }
 
         /// <summary>
@@ -254,7 +254,7 @@ namespace Re3ayaApp.Models
         /// </summary>
         public virtual List<string> sp_GetUserRoleName(string userId)
         {
-            return Rows<string>("sp_GetUserRoleName", P("p0", userId));
+            return Rows<string>("sp_GetUserRoleName", Parameter("p0", userId));
         }
     }
 }
